@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Tracks the single open menu and closes the previous one on switch.
+/// </summary>
+public class MenuManager : MonoBehaviour {
+
+    public Menu CurrentMenu;
+
+    public void Start() {
+        ShowMenu(CurrentMenu);
+    }
+
+    public void ShowMenu(Menu menu) {
+        // CurrentMenu may be unset at Start, so only a non-null previous menu is closed.
+        if (CurrentMenu != null) CurrentMenu.IsOpen = false;
+        CurrentMenu = menu;
+        CurrentMenu.IsOpen = true;
+    }
+}
