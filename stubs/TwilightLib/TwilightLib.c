@@ -1,0 +1,1 @@
+void SetDebugFunction(void (*f)(const char*)) {}

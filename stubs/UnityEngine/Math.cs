@@ -1,0 +1,66 @@
+// Stand-in of the Unity engine (not Unity itself): the value types and math that the project's scripts use.
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public float magnitude { get { return (float)System.Math.Sqrt(x * x + y * y); } }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+	}
+
+	public struct Quaternion
+	{
+		public float x, y, z, w;
+		public static Quaternion identity { get { return new Quaternion { w = 1f }; } }
+	}
+
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+	}
+
+	public struct Color32
+	{
+		public byte r, g, b, a;
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+	}
+
+	public struct Rect
+	{
+		public float width { get; set; }
+		public float height { get; set; }
+	}
+
+	public struct Mathf
+	{
+		public static float Abs(float f) { return System.Math.Abs(f); }
+		public static int Abs(int i) { return System.Math.Abs(i); }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+	}
+
+	public static class Random
+	{
+		static System.Random s_random = new System.Random();
+		public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
+		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
+	}
+}
