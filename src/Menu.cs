@@ -6,15 +6,14 @@ using UnityEngine;
 public class Menu : MonoBehaviour {
 
     /// <summary>
-    /// The getter returns "isHidden" itself, so it reads true when the menu is hidden, while the
-    /// setter writes the given value straight into "isHidden".
+    /// Open is the inverse of the animator's "isHidden" bool.
     /// </summary>
     public bool IsOpen {
         get {
-            return _animator.GetBool("isHidden");
+            return !_animator.GetBool("isHidden");
         }
         set {
-            _animator.SetBool("isHidden", value);
+            _animator.SetBool("isHidden", !value);
         }
     }
     private Animator _animator;

@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	}
 
 	public struct Quaternion
@@ -59,7 +61,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random s_random = new System.Random();
+		static System.Random s_random = new System.Random(0);
+		public static void InitState(int seed) { s_random = new System.Random(seed); }
 		public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 	}
