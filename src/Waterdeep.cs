@@ -10,6 +10,12 @@ public class WaterdeepLib
 	/// </summary>
 	const string DLL_NAME = "WaterdeepLib";
 
+	// Ids shared with the native library (stubs/WaterdeepLib/WaterdeepLib.h): animation locators, option hints
+	// and resource types.
+	public enum ANIMATION_LOCATION { PLAYER_WORKER = 11, WAITING_FOR_COMMAND = 18 }
+	public enum GAME_OPTION_ID { ASSIGN_AGENT = SelectionHint.ASSIGN_WORKER, ACTIVATE_SELF_AGENT = SelectionHint.MANIPULATE_AGENT, PLAY_RESOURCE_GOLD = SelectionHint.PLACE_GOLD, PLAY_RESOURCE_CLERIC = SelectionHint.PLACE_CLERIC, PLAY_RESOURCE_FIGHTER = SelectionHint.PLACE_FIGHTER, PLAY_RESOURCE_ROGUE = SelectionHint.PLACE_ROGUE, PLAY_RESOURCE_WIZARD = SelectionHint.PLACE_WIZARD, PLAY_RESOURCE_SKULL = SelectionHint.PLACE_CORRUPTION }
+	public enum RESOURCE_TYPE { GOLD = 0, CLERIC = 1, FIGHTER = 2, ROGUE = 3, WIZARD = 4, SKULL = 6 }
+
 	// Options.
 	public delegate void GameOptionsListenerDelegate (int playerID, System.IntPtr pOptionPrompt, int numOptions, System.IntPtr pOptions);
 	/// <summary>
@@ -75,6 +81,8 @@ public class WaterdeepLib
 	/// </summary>
 	[DllImport(DLL_NAME)]	public static extern int GetInstanceList (int instanceType, int playerIndex, System.IntPtr pInstanceIDs, int maxInstanceCount);
 	[DllImport(DLL_NAME)]	public static extern int GetInstanceData (int instanceType, int instanceID, System.IntPtr pData, int maxDataSize);
+	[DllImport(DLL_NAME, EntryPoint = "GetInstanceList")]	public static extern int GetInstanceList (uint instanceType, int playerIndex, System.IntPtr pInstanceIDs, int maxInstanceCount);
+	[DllImport(DLL_NAME, EntryPoint = "GetInstanceData")]	public static extern int GetInstanceData (uint instanceType, int instanceID, System.IntPtr pData, int maxDataSize);
 
 	// Game Set-up.
 	[DllImport(DLL_NAME)]	public static extern void Initialize (string data_path, int processorCount);
@@ -91,11 +99,13 @@ public class WaterdeepLib
 	// Resume data functions
 	[DllImport(DLL_NAME)]	public static extern void ResumeGame (System.IntPtr pGameWorldData, int size, int WorldDataVersion);
 	/// <summary>
-	/// This follows the same lifetime rule as the options listener. Keep the instance passed to
-	/// SetSaveDataFunc referenced while saves can still fire.
+	/// This follows the same lifetime rule as the options listener: SetSaveDataFunc keeps the instance passed
+	/// to it referenced while saves can still fire.
 	/// </summary>
 	public delegate void SaveWorldDataDelegate(System.IntPtr pSaveData, int size, System.IntPtr pShortSave);
-	[DllImport(DLL_NAME)]	public static extern void SetSaveDataFunc(SaveWorldDataDelegate pOutputMessageFunc);
+	static SaveWorldDataDelegate s_SaveDataFunc;
+	[DllImport(DLL_NAME, EntryPoint = "SetSaveDataFunc")]	static extern void SetSaveDataFuncNative(SaveWorldDataDelegate pOutputMessageFunc);
+	public static void SetSaveDataFunc(SaveWorldDataDelegate pOutputMessageFunc) { s_SaveDataFunc = pOutputMessageFunc; SetSaveDataFuncNative(pOutputMessageFunc); }
 
 	// Ending the current game
 	[DllImport (WaterdeepLib.DLL_NAME)]	public static extern void ExitCurrentGame ();

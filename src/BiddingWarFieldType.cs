@@ -1,0 +1,4 @@
+public enum BiddingWarFieldType
+{
+	REVEALED_QUEST_CARD_INSTANCE_ID = 1,
+}

@@ -1,0 +1,7 @@
+namespace GameData
+{
+	public enum WaterdeepCardType
+	{
+		CARD_TYPE_QUEST = 0,
+	}
+}
