@@ -15,6 +15,6 @@ public struct PlayerProfile
 	public uint userID;
 	[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
 	public string displayName;
-	public int userAvatar;
+	public ushort userAvatar;
 	public UserGameStats userGameStats;
 }

@@ -204,6 +204,15 @@ namespace UnityEngine.Events
 		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0); }
 	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
+		public void AddListener(UnityAction<T0, T1> call) { m_Calls.Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { m_Calls.Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> call in m_Calls.ToArray()) call(arg0, arg1); }
+	}
 }
 
 namespace UnityEngine.UI

@@ -450,6 +450,12 @@ typedef struct { int32_t event_type; int32_t event_data; } WDNetworkEvent;   /* 
 #define WD_MATCHMAKING_FAILED           2
 #define WD_MATCHMAKING_TOO_MANY_OPEN    3
 
+/* Seat states of an online game record (ShortSaveStruct playerNState in the game lists) */
+#define WD_NET_SEAT_OPEN        0
+#define WD_NET_SEAT_INVITED     1
+#define WD_NET_SEAT_JOINED      2
+#define WD_NET_SEAT_FORFEIT     3
+
 typedef struct {
 	uint32_t userID;
 	uint16_t userAvatar;
@@ -460,7 +466,7 @@ typedef struct { uint32_t userRating; } WDUserGameStats;
 typedef struct {
 	uint32_t userID;
 	char displayName[WD_NAME_LEN];
-	int32_t userAvatar;
+	uint16_t userAvatar;
 	WDUserGameStats userGameStats;
 } WDPlayerProfile;
 typedef struct { uint32_t userID; int32_t initialRating; int32_t updatedRating; } WDNetworkGameResultPlayer;
