@@ -146,6 +146,7 @@ namespace UnityEngine
 			s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); s_Operations.Clear();
 			s_Building = 0; s_EndOfFramePass = 0; frameCount = 0; quitRequested = false;
 			Input.Reset(); Resources.Clear(); SceneManager.Clear(); PlayerPrefs.Reload();
+			Screen.SetResolution(1280, 720, true);
 			Random.InitState(0);
 			EventSystems.EventSystem.current = null;
 			EventSystems.PointerInput.Reset();
