@@ -3,8 +3,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The front end (build index 0 for now). Blank placeholders: only the objects, components and references that the
-/// code looks up, with the names and paths it uses; buttons and toggles call the handlers a scene would wire.
+/// The front end (build index 1), loaded behind the start-up logo and again whenever a game is left. Blank
+/// placeholders: only the objects, components and references that the code looks up, with the names and paths it
+/// uses; buttons and toggles call the handlers a scene would wire. Its screens are in FrontEndScreens.
 /// </summary>
 public static class FrontEndScene
 {
@@ -14,7 +15,6 @@ public static class FrontEndScene
 	public static void Build()
 	{
 		new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputPointerAccess));
-		new GameObject("ResourceManager - Startup", typeof(ResourceManager), typeof(DontDestroyOnLoad));
 
 		// Round 1 plays the harbour and market clips; the storm has no clip, so it is passed over.
 		GameObject ambiance = new GameObject("Ambiance", typeof(AudioSource), typeof(AmbianceController));
@@ -39,58 +39,16 @@ public static class FrontEndScene
 		return new AmbianceController.AmbientSound { path = path, minimumRound = minimumRound, maximumRound = maximumRound };
 	}
 
-	/// <summary>A screen: its Animator's "isHidden" says whether it is hidden.</summary>
-	static Menu Screen(string name, GameObject parent, bool hidden)
-	{
-		GameObject screen = SceneKit.UI(name, parent, typeof(Animator), typeof(CanvasGroup), typeof(Menu));
-		screen.GetComponent<Animator>().SetBool("isHidden", hidden);
-		return screen.GetComponent<Menu>();
-	}
-
+	/// <summary>The frame around the screens: StartupFrame keeps the saved theme's backdrop and logo.</summary>
 	static void BuildScreens()
 	{
-		GameObject frontEnd = SceneKit.UI("FrontEnd", null, typeof(Canvas), typeof(MenuManager), typeof(StartupFrame));
-		MenuManager menus = frontEnd.GetComponent<MenuManager>();
-		Menu main = Screen("MainMenu", frontEnd, false);
-		menus.CurrentMenu = main;
-
+		GameObject frontEnd = SceneKit.UI("FrontEnd", null, typeof(Canvas), typeof(StartupFrame));
 		StartupFrame frame = frontEnd.GetComponent<StartupFrame>();
 		frame.m_themeVariableName = k_ThemeKey;
 		frame.m_themes = new StartupFrame.Theme[2];
-		frame.m_themes[0].nodes = new[] { SceneKit.Image("Background_Classic", main.gameObject, Color.white).gameObject, SceneKit.Label("Logo_Classic", main.gameObject, "").gameObject };
-		frame.m_themes[1].nodes = new[] { SceneKit.Image("Background_Dark", main.gameObject, Color.white).gameObject, SceneKit.Label("Logo_Dark", main.gameObject, "").gameObject };
-
-		// The rulebook starts hidden: MenuTransition.Start deactivates it.
-		Menu rules = Screen("Rulebook", frontEnd, true);
-		MenuTransition transition = rules.gameObject.AddComponent<MenuTransition>();
-		transition.menuTrans = rules.GetComponent<Animator>();
-		UI_Rulebook rulebook = rules.gameObject.AddComponent<UI_Rulebook>();
-		rulebook.m_animator = SceneKit.UI("Pages", rules.gameObject, typeof(Animator)).GetComponent<Animator>();
-		rulebook.m_animatorIntName = "Page";
-		rulebook.m_buttons = new UI_Rulebook.RulebookButton[4];
-		for (int i = 0; i < rulebook.m_buttons.Length; i++)
-			rulebook.m_buttons[i].m_toggle = SceneKit.Toggle("Page" + (i + 1), rules.gameObject, i == 0, isOn => rulebook.HandleToggleChange());
-		SceneKit.Get<MenuTransition.EnterMenuEvent>(transition, "m_OnEnterMenu").AddListener(rulebook.OnMenuEnter);
-		MenuTransition.ExitMenuEvent exit = SceneKit.Get<MenuTransition.ExitMenuEvent>(transition, "m_OnExitMenu");
-		exit.AddListener(rulebook.OnMenuExit);
-		exit.AddListener(underPopup => menus.ShowMenu(main));
-		SceneKit.Button("BackButton", rules.gameObject, transition.MenuOff);
-
-		GameObject mainObject = main.gameObject;
-		SceneKit.Button("RulebookButton", mainObject, () => menus.ShowMenu(rules), transition.MenuOn);
-
-		GoToLevel play = SceneKit.Button("PlayButton", mainObject).gameObject.AddComponent<GoToLevel>();
-		play.levelToLoad = 1;
-		play.GetComponent<Button>().onClick.AddListener(play.LoadLevel);
-
-		URLButton link = SceneKit.Button("WebsiteButton", mainObject).gameObject.AddComponent<URLButton>();
-		link.URL = "https://www.example.com/";
-		link.GetComponent<Button>().onClick.AddListener(link.GoToURL);
-
-		// RegisterStaticButton brings its Button through RequireComponent.
-		UI_MainMenu mainMenu = mainObject.AddComponent<UI_MainMenu>();
-		mainMenu.m_QuitGameButton = SceneKit.UI("QuitButton", mainObject, typeof(Image), typeof(RegisterStaticButton), typeof(ExitButton));
-		mainMenu.m_QuitGameButton.GetComponent<Button>().onClick.AddListener(mainMenu.OnExitButtonPress);
+		frame.m_themes[0].nodes = new[] { SceneKit.Image("Background_Classic", frontEnd, Color.white).gameObject, SceneKit.Label("Logo_Classic", frontEnd, "").gameObject };
+		frame.m_themes[1].nodes = new[] { SceneKit.Image("Background_Dark", frontEnd, Color.white).gameObject, SceneKit.Label("Logo_Dark", frontEnd, "").gameObject };
+		FrontEndScreens.Build(frontEnd);
 	}
 
 	static void BuildHud()

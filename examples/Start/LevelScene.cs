@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// The scene at build index 1, which GoToLevel loads: a placeholder until the game scene comes.
+/// The scene at build index 2, the game's (ScreenManager.LoadIntoGameScreen and GoToLevel load it): a placeholder until
+/// the game scene comes. Its back button returns to the front end as leaving a game does.
 /// </summary>
 public static class LevelScene
 {
@@ -13,8 +14,6 @@ public static class LevelScene
 		new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
 		GameObject level = SceneKit.UI("Level", null, typeof(Canvas));
 		SceneKit.Label("Title", level, "Level 1 (placeholder)");
-		GoToLevel back = SceneKit.Button("BackButton", level).gameObject.AddComponent<GoToLevel>();
-		back.levelToLoad = 0;
-		back.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(back.LoadLevel);
+		SceneKit.Button("BackButton", level, () => ScreenManager.instance.GoToFrontEndScreens(false));
 	}
 }

@@ -22,6 +22,7 @@ public static class Program
 	/// <summary>The scenes in build order, and the resources.</summary>
 	public static void Setup()
 	{
+		SceneManager.RegisterScene(StartupScene.k_Name, StartupScene.Build);
 		SceneManager.RegisterScene(FrontEndScene.k_Name, FrontEndScene.Build);
 		SceneManager.RegisterScene(LevelScene.k_Name, LevelScene.Build);
 		Assets.Register();

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -11,46 +12,45 @@ public class FrontEndTests : HostTest
 	public void StartupFrameKeepsOnlyTheSavedThemesNodesAndFallsBackToTheFirst(int saved, string shown, string hidden)
 	{
 		PlayerPrefs.SetInt(FrontEndScene.k_ThemeKey, saved);
-		Load(0);
-		Assert.True(Object("/FrontEnd/MainMenu/Background_" + shown).activeSelf);
-		Assert.True(Object("/FrontEnd/MainMenu/Logo_" + shown).activeSelf);
-		Assert.False(Object("/FrontEnd/MainMenu/Background_" + hidden).activeSelf);
-		Assert.False(Object("/FrontEnd/MainMenu/Logo_" + hidden).activeSelf);
+		StartUp();
+		Assert.True(Object("/FrontEnd/Background_" + shown).activeSelf);
+		Assert.True(Object("/FrontEnd/Logo_" + shown).activeSelf);
+		Assert.False(Object("/FrontEnd/Background_" + hidden).activeSelf);
+		Assert.False(Object("/FrontEnd/Logo_" + hidden).activeSelf);
 	}
 
 	[Fact]
-	public void RulebookScreenOpensAndClosesThroughMenuManagerAndMenuTransition()
+	public void ExtrasPanelOpensAndClosesThroughMenuManagerAndMenuTransition()
 	{
-		Load(0);
-		Assert.False(Object("/FrontEnd/Rulebook").activeSelf);
-		Assert.True(Get<CanvasGroup>("/FrontEnd/MainMenu").interactable);
-		Get<Animator>("/FrontEnd/Rulebook/Pages").SetInteger("Page", 3);
+		StartUp();
+		Assert.False(Object("/FrontEnd/MainMenu/Extras").activeSelf);
+		Assert.True(Get<CanvasGroup>("/FrontEnd/MainMenu/Buttons").interactable);
 
-		Do("click /FrontEnd/MainMenu/RulebookButton");
-		Assert.True(Object("/FrontEnd/Rulebook").activeSelf);
-		Assert.False(Get<Animator>("/FrontEnd/Rulebook").GetBool("isHidden"));
-		Assert.Equal(0, Get<Animator>("/FrontEnd/Rulebook/Pages").GetInteger("Page"));
-		Assert.True(Get<CanvasGroup>("/FrontEnd/Rulebook").interactable);
-		Assert.False(Get<CanvasGroup>("/FrontEnd/MainMenu").interactable);
-		Do("click /FrontEnd/MainMenu/QuitButton");
+		Do("click /FrontEnd/MainMenu/Buttons/ExtrasButton");
+		Assert.True(Object("/FrontEnd/MainMenu/Extras").activeSelf);
+		Assert.False(Get<Animator>("/FrontEnd/MainMenu/Extras").GetBool("isHidden"));
+		Assert.Same(Object("/FrontEnd/MainMenu/Extras/WebsiteButton"), EventSystem.current.currentSelectedGameObject);
+		Assert.True(Get<CanvasGroup>("/FrontEnd/MainMenu/Extras").interactable);
+		Assert.False(Get<CanvasGroup>("/FrontEnd/MainMenu/Buttons").interactable);
+		Do("click /FrontEnd/MainMenu/Buttons/QuitButton");
 		Assert.False(PlayerLoop.quitRequested);
 
-		Do("click /FrontEnd/Rulebook/BackButton", "wait 0.7");
-		Assert.True(Object("/FrontEnd/Rulebook").activeSelf);
-		Assert.False(Get<CanvasGroup>("/FrontEnd/MainMenu").interactable);
+		Do("click /FrontEnd/MainMenu/Extras/BackButton", "wait 0.7");
+		Assert.True(Object("/FrontEnd/MainMenu/Extras").activeSelf);
+		Assert.False(Get<CanvasGroup>("/FrontEnd/MainMenu/Buttons").interactable);
 		Do("wait 0.1");
-		Assert.False(Object("/FrontEnd/Rulebook").activeSelf);
-		Assert.True(Get<CanvasGroup>("/FrontEnd/MainMenu").interactable);
+		Assert.False(Object("/FrontEnd/MainMenu/Extras").activeSelf);
+		Assert.True(Get<CanvasGroup>("/FrontEnd/MainMenu/Buttons").interactable);
 	}
 
 	[Fact]
-	public void PlayLoadsTheNextSceneAndKeepsTheStartupObjects()
+	public void PlayLoadsTheGameSceneByBuildIndexAndKeepsTheStartupObjects()
 	{
-		Load(0);
+		StartUp();
 		GameObject kept = Object("/ResourceManager - Startup");
 		GameObject menus = Object("/FrontEnd");
-		Do("click /FrontEnd/MainMenu/PlayButton");
-		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+		Do("click /FrontEnd/MainMenu/Buttons/PlayButton");
+		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 		Assert.NotNull(GameObject.Find("/Level/Title"));
 		Assert.True(menus == null);
 		Assert.Same(kept, GameObject.Find("/ResourceManager - Startup"));
@@ -59,28 +59,31 @@ public class FrontEndTests : HostTest
 	[Fact]
 	public void QuitButtonQuitsTheApplication()
 	{
-		Load(0);
-		Do("click /FrontEnd/MainMenu/QuitButton");
+		StartUp();
+		Do("click /FrontEnd/MainMenu/Buttons/QuitButton");
 		Assert.True(PlayerLoop.quitRequested);
 	}
 
 	[Fact]
 	public void WebsiteButtonOpensItsAddressAndAnEmptyAddressNothing()
 	{
-		Load(0);
-		Do("click /FrontEnd/MainMenu/WebsiteButton");
+		StartUp();
+		Do("click /FrontEnd/MainMenu/Buttons/ExtrasButton");
+		Do("click /FrontEnd/MainMenu/Extras/WebsiteButton");
 		Assert.Contains("OpenURL: https://www.example.com/", Log);
-		Get<URLButton>("/FrontEnd/MainMenu/WebsiteButton").URL = "";
-		Do("click /FrontEnd/MainMenu/WebsiteButton");
+		Get<URLButton>("/FrontEnd/MainMenu/Extras/WebsiteButton").URL = "";
+		Do("click /FrontEnd/MainMenu/Extras/WebsiteButton");
 		Assert.Single(Regex.Matches(Log, "OpenURL"));
 	}
 
 	[Fact]
 	public void RulebookPageFollowsTheOneToggleThatIsOn()
 	{
-		Load(0);
-		Do("click /FrontEnd/MainMenu/RulebookButton");
+		StartUp();
+		Get<Animator>("/FrontEnd/Rulebook/Pages").SetInteger("Page", 3);
+		Do("click /FrontEnd/MainMenu/Buttons/RulebookButton");
 		Animator pages = Get<Animator>("/FrontEnd/Rulebook/Pages");
+		Assert.Equal(0, pages.GetInteger("Page"));
 		Do("toggle /FrontEnd/Rulebook/Page3");
 		Assert.Equal(0, pages.GetInteger("Page"));
 		Do("toggle /FrontEnd/Rulebook/Page1");

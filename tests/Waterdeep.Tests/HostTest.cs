@@ -22,6 +22,7 @@ public abstract class HostTest : IDisposable
 		Environment.SetEnvironmentVariable(Application.k_DataPathVariable, m_DataPath);
 		Console.SetOut(m_Log);
 		PlayerLoop.Reset();
+		Store.BillingService.ClearOwnedForTest();
 		Program.Setup();
 	}
 
@@ -40,6 +41,16 @@ public abstract class HostTest : IDisposable
 	{
 		SceneManager.LoadScene(buildIndex);
 		PlayerLoop.RunFrame();
+	}
+
+	/// <summary>
+	/// The start command's beginning: the start-up scene, then the logo's length, after which the front end shows its
+	/// main menu.
+	/// </summary>
+	protected static void StartUp()
+	{
+		Load(0);
+		PlayerLoop.RunFor(StartupScene.k_LogoLength + 0.2f);
 	}
 
 	/// <summary>Runs typed commands of the start command (each followed by its frames).</summary>

@@ -7,7 +7,7 @@ public class HudTests : HostTest
 	[Fact]
 	public void TraysOpenAndClose()
 	{
-		Load(0);
+		StartUp();
 		Animator quests = Get<Animator>("/uGui_HUD/QuestTray");
 		Animator intrigue = Get<Animator>("/uGui_HUD/IntrigueTray");
 		Assert.True(intrigue.GetBool("isHidden"));
@@ -24,7 +24,7 @@ public class HudTests : HostTest
 	[Fact]
 	public void TooltipShowsOnceThePointerHasRestedAndReadsTapForClick()
 	{
-		Load(0);
+		StartUp();
 		Text tip = Get<Text>("/uGui_HUD/ToolTip_Text");
 		Do("press /uGui_HUD/HelpIcon", "wait 0.4");
 		Assert.False(tip.enabled);
@@ -38,7 +38,7 @@ public class HudTests : HostTest
 	[Fact]
 	public void MapZoomsByWheelAndPinchWithinItsBounds()
 	{
-		Load(0);
+		StartUp();
 		Camera map = Get<Camera>("/Map Camera");
 		Do("scroll 1");
 		Assert.Equal(2.9f, map.orthographicSize, 3);
@@ -59,7 +59,7 @@ public class HudTests : HostTest
 	[Fact]
 	public void GlowImagesTakeTheGlowColourAndKeepTheirAlpha()
 	{
-		Load(0);
+		StartUp();
 		Color a = Get<Image>("/uGui_HUD/Glow/GlowA").color;
 		Color b = Get<Image>("/uGui_HUD/Glow/GlowB").color;
 		Assert.Equal((1f, 0.8f, 0.2f, 0.5f), (a.r, a.g, a.b, a.a));

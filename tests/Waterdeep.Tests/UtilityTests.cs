@@ -32,11 +32,11 @@ public class UtilityTests : HostTest
 	[Fact]
 	public void PointerDataIsTheInputModulesLeftMouseEntry()
 	{
-		Load(0);
+		StartUp();
 		StandaloneInputPointerAccess input = Get<StandaloneInputPointerAccess>("/EventSystem");
 		Assert.Throws<KeyNotFoundException>(() => input.GetPointerData());
-		Do("click /FrontEnd/MainMenu/WebsiteButton");
-		Assert.Same(Object("/FrontEnd/MainMenu/WebsiteButton"), input.GetPointerData().pointerPress);
+		Do("click /FrontEnd/MainMenu/Buttons/ExtrasButton");
+		Assert.Same(Object("/FrontEnd/MainMenu/Buttons/ExtrasButton"), input.GetPointerData().pointerPress);
 	}
 
 	[DllImport("TwilightLib")]
