@@ -94,6 +94,11 @@ public static class GameOptions
 		return (index >= 0 && index < s_Options.Count) ? s_Options[index].selection_hint : (ushort)0;
 	}
 
+	public static ushort GetSelectionIDForOptionIndex(int index)
+	{
+		return (index >= 0 && index < s_Options.Count) ? s_Options[index].selection_id : (ushort)0;
+	}
+
 	// Index of the first option matching the hint and/or id (-1 = any), or -1.
 	private static int FindOption(int id, int hint, bool includeHidden)
 	{

@@ -1,5 +1,4 @@
 using System;
-using TutorialSystem;
 
 /// <summary>
 /// Holds the scripted tutorial for Skullport's Corruption resource as one static step table. There
