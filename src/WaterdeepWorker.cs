@@ -267,7 +267,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 		WaterdeepAnimationLocator worker_destination_locator = destinationLocator as WaterdeepAnimationLocator;
 		if( worker_destination_locator != null )
 		{
-			if(	worker_destination_locator.GetCardDisplayState() != EAnimationLocatorCardDisplayState.Unchanged )
+			if(	worker_destination_locator.GetCardDisplayState() != EWaterdeepCardDisplayState.DISPLAY_NONE )
 			{
 				float targetScale = worker_destination_locator.GetCardDisplayScale();
 				if ( targetScale > 0.0f )
@@ -298,7 +298,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 		{
 			SetDragType( worker_location.GetCardDragType() );
 
-			if( worker_location.GetCardDisplayState() != EAnimationLocatorCardDisplayState.Unchanged )
+			if( worker_location.GetCardDisplayState() != EWaterdeepCardDisplayState.DISPLAY_NONE )
 			{
 				float worker_scale = worker_location.GetCardDisplayScale();
 				AnimateObject animate_object = GetComponent<AnimateObject>();

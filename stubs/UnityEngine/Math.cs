@@ -25,7 +25,35 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public float x, y, z, w;
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion { w = 1f }; } }
+
+		// Unity's order: z, then x, then y (degrees).
+		public static Quaternion Euler(Vector3 euler)
+		{
+			double r = System.Math.PI / 360.0;
+			double cx = System.Math.Cos(euler.x * r), sx = System.Math.Sin(euler.x * r);
+			double cy = System.Math.Cos(euler.y * r), sy = System.Math.Sin(euler.y * r);
+			double cz = System.Math.Cos(euler.z * r), sz = System.Math.Sin(euler.z * r);
+			return new Quaternion((float)(sx * cy * cz + cx * sy * sz), (float)(cx * sy * cz - sx * cy * sz),
+				(float)(cx * cy * sz - sx * sy * cz), (float)(cx * cy * cz + sx * sy * sz));
+		}
+		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			double d = System.Math.Min(System.Math.Abs(Dot(a, b)), 1.0);
+			return d > 0.999999 ? 0f : (float)(System.Math.Acos(d) * 2.0 * 180.0 / System.Math.PI);
+		}
+		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+		{
+			float angle = Angle(from, to);
+			if (angle <= maxDegreesDelta || angle == 0f) return to;
+			float t = maxDegreesDelta / angle;
+			if (Dot(from, to) < 0f) to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
+			double theta = System.Math.Acos(System.Math.Min(Dot(from, to), 1f));
+			double s = System.Math.Sin(theta), a = System.Math.Sin((1 - t) * theta) / s, b = System.Math.Sin(t * theta) / s;
+			return new Quaternion((float)(a * from.x + b * to.x), (float)(a * from.y + b * to.y), (float)(a * from.z + b * to.z), (float)(a * from.w + b * to.w));
+		}
 	}
 
 	public struct Color
@@ -57,6 +85,10 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			return Abs(target - current) <= maxDelta ? target : current + (target > current ? maxDelta : -maxDelta);
+		}
 	}
 
 	public static class Random

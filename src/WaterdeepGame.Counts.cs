@@ -1,0 +1,36 @@
+using GameData;
+
+/// <summary>
+/// The draw pile counts and the corruption track, read from the library's deck counts.
+/// </summary>
+public partial class WaterdeepGame
+{
+	private static unsafe GameDeckCounts GetGameDeckCounts()
+	{
+		GameDeckCounts counts = new GameDeckCounts();
+		WaterdeepLib.GetGameDeckCounts(&counts, sizeof(GameDeckCounts));
+		return counts;
+	}
+
+	private void UpdateDrawPileCounts()
+	{
+		GameDeckCounts counts = GetGameDeckCounts();
+		if (m_TextQuestDrawPileCount != null) {
+			m_TextQuestDrawPileCount.text = counts.questDraw.ToString();
+		}
+		if (m_TextBuildingDrawPileCount != null) {
+			m_TextBuildingDrawPileCount.text = counts.buildingDraw.ToString();
+		}
+		if (m_TextIntrigueDrawPileCount != null) {
+			m_TextIntrigueDrawPileCount.text = counts.intrigueDraw.ToString();
+		}
+	}
+
+	private void UpdateCorruptionTrack()
+	{
+		if (m_CorruptionTrack != null) {
+			GameDeckCounts counts = GetGameDeckCounts();
+			m_CorruptionTrack.SetCorruptionCount(counts.corruptionTrackCount, counts.corruptionAnimationFlags);
+		}
+	}
+}
