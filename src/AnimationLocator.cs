@@ -50,7 +50,7 @@ public class AnimationLocator : MonoBehaviour
 	/// <summary>
 	/// Parents the object here without callbacks. An object already under this locator keeps its sibling place.
 	/// </summary>
-	public void AttachAnimateObject(AnimateObject animate_object, bool bSetPosition, bool bSetRotation, bool bIgnoreOverride)
+	internal void AttachAnimateObject(AnimateObject animate_object, bool bSetPosition, bool bSetRotation, bool bIgnoreOverride)
 	{
 		Transform parent = (!bIgnoreOverride && m_OverrideAnimationLayer != null) ? m_OverrideAnimationLayer.transform : transform;
 		animate_object.transform.SetParent(parent, true);

@@ -72,7 +72,7 @@ public class AnimationManager : MonoBehaviour
 		m_AnimationSpeedScale = scale;
 	}
 
-	public float GetAnimationSpeedScale()
+	internal float GetAnimationSpeedScale()
 	{
 		return m_AnimationSpeedScale;
 	}

@@ -17,7 +17,7 @@ public class CardObject : MonoBehaviour
 		return m_CardInstanceID;
 	}
 
-	public void SetCardInstanceID(int instanceID)
+	internal void SetCardInstanceID(int instanceID)
 	{
 		m_CardInstanceID = instanceID;
 	}

@@ -47,7 +47,7 @@ public class MagnifyManager : MonoBehaviour
 		return m_MagnifiedCard != null || m_ReturningCard != null;
 	}
 
-	public bool IsMagnifying(CardObject card)
+	internal bool IsMagnifying(CardObject card)
 	{
 		if (card == null || (card != m_MagnifiedCard && card != m_ReturningCard)) {
 			return false;
@@ -121,7 +121,7 @@ public class MagnifyManager : MonoBehaviour
 	/// <summary>
 	/// Ends the card's flight to or from the magnify locator at once.
 	/// </summary>
-	public void FinishMagnify(CardObject card)
+	internal void FinishMagnify(CardObject card)
 	{
 		if (!IsMagnifying(card)) {
 			return;
