@@ -37,6 +37,6 @@ public static class GameStruct
 
 	public enum eMaterialLocation
 	{
-		CARD_WORLD_INFORM = 23,
+		CARD_WORLD_INFORM = 22,
 	}
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public enum SynchronizedAnimation
 {
-	k_None = 29,
+	k_None = 4,
 	k_UserSelectResources = 30,	// keyed by card type: 0 quest, 1 intrigue, 2 building
 }

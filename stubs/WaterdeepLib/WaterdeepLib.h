@@ -53,14 +53,16 @@
                                                resources to/from a player [player instance] */
 #define WD_LOC_BUILDER_HALL             21  /* AnimationType.BuilderHall [hall slot 0..2] */
 #define WD_LOC_DISCARD_ANNOUNCE         22  /* GameStruct.eCardLocation.LOCATION_DISCARD [0,1 visible, 2 hidden] */
-#define WD_LOC_CARD_WORLD_INFORM        23  /* GameStruct.eMaterialLocation.CARD_WORLD_INFORM [1 visible, 2 hidden] */
+#define WD_LOC_CARD_WORLD_INFORM        22  /* GameStruct.eMaterialLocation.CARD_WORLD_INFORM [1 visible, 2 hidden]: the announce
+                                               locators of LOCATION_DISCARD, where the C# sends its inform step */
 #define WD_LOC_CORRUPTION               24  /* FIXED eResourceTokenLocation.LOCATION_CORRUPTION [track node, 1-based from the end] */
 #define WD_LOC_CORRUPTION_TRACK         25  /* FIXED eResourceTokenLocation.LOCATION_CORRUPTION_TRACK [first free node] */
 /* C#-only locators (never sent by the library), kept in the same space: */
-#define WD_LOC_WAIT_ANIMATION_END       26  /* WaterdeepAnimationTargetType.WAIT_ANIMATION_END */
+#define WD_LOC_WAIT_ANIMATION_END       4   /* WaterdeepAnimationTargetType.WAIT_ANIMATION_END: a dismissed popup's card goes
+                                               back to the resolve position */
 #define WD_LOC_BIDDING_WAR_RESOLVING    27  /* WaterdeepAnimationTargetType.BIDDING_WAR_RESOLVING_CARD */
 #define WD_LOC_BIDDING_WAR_DECK         28  /* WaterdeepAnimationTargetType.BIDDING_WAR_CARD_DECK */
-#define WD_LOC_SYNC_NONE                29  /* SynchronizedAnimation.k_None */
+#define WD_LOC_SYNC_NONE                4   /* SynchronizedAnimation.k_None: back to the resolve position, as above */
 #define WD_LOC_SYNC_USER_SELECT         30  /* SynchronizedAnimation.k_UserSelectResources [0 quest, 1 intrigue, 2 building] */
 #define WD_LOC_TEMPORARY_WORKER_DRAG    31  /* EA.TemporaryWorkerDrag */
 
