@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using UnityEngine;
 
 /// <summary>
 /// The client's copy of the decisions the rules engine currently offers. The library delivers each new list
@@ -166,8 +167,7 @@ public static class GameOptions
 	}
 
 	/// <summary>
-	/// Sends the option at index (hidden or not). The list is cleared at once, so nothing stale is offered
-	/// until the library sends the next one.
+	/// Sends the option at index (hidden or not).
 	/// </summary>
 	public static bool SelectOption(int index)
 	{
@@ -175,20 +175,32 @@ public static class GameOptions
 			return false;
 		}
 		WaterdeepLib.SelectGameOption(index);
-		Clear();
-		s_bUpdated = true;
+		OnSelected();
 		return true;
 	}
 
 	private static bool SelectOptionWithData(int index, uint data)
 	{
-		if (index < 0) {
+		if (index < 0 || index >= s_Options.Count) {
 			return false;
 		}
 		WaterdeepLib.SelectGameOptionWithData(index, data);
+		OnSelected();
+		return true;
+	}
+
+	// The list is cleared at once, so nothing stale is offered until the library sends the next one; in a
+	// tutorial the selection advances the step that asked for it.
+	private static void OnSelected()
+	{
 		Clear();
 		s_bUpdated = true;
-		return true;
+		if (WaterdeepLib.GetIsTutorialGame()) {
+			GameObject game = GameObject.Find("/WaterdeepGame");
+			if (game != null) {
+				game.GetComponent<WaterdeepGame>().HandleTutorialGameOptionSelection();
+			}
+		}
 	}
 
 	public static bool SelectOptionByHint(int hint)
