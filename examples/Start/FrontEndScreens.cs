@@ -182,7 +182,8 @@ public static class FrontEndScreens
 		Back(screen);
 	}
 
-	static void BuildCardGallery(GameObject frontEnd)
+	/// <summary>Also the pause screen's card gallery in the game scene.</summary>
+	public static UI_CardGallery BuildCardGallery(GameObject frontEnd)
 	{
 		GameObject screen = Screen("CardGallery", frontEnd, "Card Gallery");
 		UI_CardGallery gallery = screen.AddComponent<UI_CardGallery>();
@@ -217,9 +218,11 @@ public static class FrontEndScreens
 		SceneKit.Button("LeftButton", screen, gallery.MoveLeft);
 		SceneKit.Button("RightButton", screen, gallery.MoveRight);
 		Back(screen);
+		return gallery;
 	}
 
-	static void BuildRulebook(GameObject frontEnd)
+	/// <summary>Also the pause screen's rulebook in the game scene.</summary>
+	public static UI_Rulebook BuildRulebook(GameObject frontEnd)
 	{
 		GameObject screen = Screen("Rulebook", frontEnd, "Rulebook");
 		UI_Rulebook rulebook = screen.AddComponent<UI_Rulebook>();
@@ -229,6 +232,7 @@ public static class FrontEndScreens
 		for (int i = 0; i < rulebook.m_buttons.Length; i++)
 			rulebook.m_buttons[i].m_toggle = SceneKit.Toggle("Page" + (i + 1), screen, i == 0, isOn => rulebook.HandleToggleChange());
 		Back(screen);
+		return rulebook;
 	}
 
 	static void BuildStore(GameObject frontEnd)

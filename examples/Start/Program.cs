@@ -24,8 +24,9 @@ public static class Program
 	{
 		SceneManager.RegisterScene(StartupScene.k_Name, StartupScene.Build);
 		SceneManager.RegisterScene(FrontEndScene.k_Name, FrontEndScene.Build);
-		SceneManager.RegisterScene(LevelScene.k_Name, LevelScene.Build);
+		SceneManager.RegisterScene(GameScene.k_Name, GameScene.Build);
 		Assets.Register();
+		GameScene.RegisterCards();
 	}
 
 	public static void Run(TextReader input)
@@ -70,7 +71,9 @@ public static class Program
 				field.onEndEdit.Invoke(field.text);
 				break;
 			case "drag":
-				GameObject from = Find(Next(ref rest)), to = Find(rest.Trim().Trim('"'));
+				// The drop target is found when the drop happens (an action banner shows once the drag begins).
+				GameObject from = Find(Next(ref rest)), to = PlayerLoop.Find(rest.Trim().Trim('"'), true);
+				if (to == null) Console.WriteLine(rest.Trim().Trim('"') + ": no object");
 				if (from != null && to != null && !PointerInput.Drag(from, to)) Console.WriteLine("drag: the source is not hit");
 				break;
 			case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(path)); break;

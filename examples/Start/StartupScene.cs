@@ -14,6 +14,9 @@ public static class StartupScene
 
 	public static void Build()
 	{
+		// Boots the native engine in its Awake, before any Start uses it.
+		new GameObject("FirstStartup", typeof(FirstStartup));
+
 		GameObject screens = new GameObject("ScreenManager - Startup", typeof(ScreenManager), typeof(ProfileManager), typeof(AvatarManager),
 			typeof(AchievementManagerWrapper), typeof(AudioSettingsHandler), typeof(AudioSource), typeof(DontDestroyOnLoad));
 		screens.tag = "Screen Manager";
@@ -21,6 +24,12 @@ public static class StartupScene
 		audio.m_toggleSound = screens.GetComponent<AudioSource>();
 		audio.m_toggleSound.clip = new AudioClip { name = "Toggle" };
 		screens.GetComponent<ScreenManager>().m_audioHandler = audio;
+		// The music source plays the end of game's music.
+		GameObject music = new GameObject("Music", typeof(AudioSource));
+		music.transform.SetParent(screens.transform, false);
+		audio.m_musicSources = new[] { music.GetComponent<AudioSource>() };
+		audio.m_winMusic = new AudioClip { name = "WinMusic" };
+		audio.m_loseMusic = new AudioClip { name = "LoseMusic" };
 		screens.GetComponent<AvatarManager>().m_avatarCount = FrontEndScreens.k_AvatarCount;
 
 		new GameObject("ResourceManager - Startup", typeof(ResourceManager), typeof(DontDestroyOnLoad));

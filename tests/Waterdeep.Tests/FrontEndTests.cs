@@ -51,7 +51,7 @@ public class FrontEndTests : HostTest
 		GameObject menus = Object("/FrontEnd");
 		Do("click /FrontEnd/MainMenu/Buttons/PlayButton");
 		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
-		Assert.NotNull(GameObject.Find("/Level/Title"));
+		Assert.NotNull(GameObject.Find("/WaterdeepGame"));
 		Assert.True(menus == null);
 		Assert.Same(kept, GameObject.Find("/ResourceManager - Startup"));
 	}

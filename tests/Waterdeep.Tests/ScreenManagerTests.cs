@@ -84,7 +84,8 @@ public class ScreenManagerTests : HostTest
 		StartUp();
 		Do("click /FrontEnd/MainMenu/Buttons/PlayButton");
 		ScreenManager.s_onStartScreen = startScreen;
-		Do("click /Level/BackButton", "frames 2");
+		ScreenManager.instance.GoToFrontEndScreens(false);
+		Do("frames 2");
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 		Assert.True(Shown(opened));
 		// Above the first screen, so going back leads to the main menu.
