@@ -43,9 +43,10 @@ void rules_start(WDGame *g, const WDAppPlayerData *players, int numPlayers, uint
 		b->def = (uint8_t)d;
 		b->order = (uint16_t)d;
 		g->building_count = d + 1;
+		if (inGame) {
+			b->card = (uint16_t)(add_card(g, CK_BUILDING, d, bd->kind == BK_PURCHASE ? L_NONE : L_BUILDING) + 1);
+		}
 		if (bd->kind == BK_PURCHASE) {
-			int c = add_card(g, CK_BUILDING, d, L_NONE);
-			b->card = (uint16_t)(c + 1);
 			b->loc = inGame ? B_DECK : B_OFF;
 			if (inGame) {
 				g->building_deck[g->building_deck_n++] = (uint8_t)d;
