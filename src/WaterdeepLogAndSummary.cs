@@ -41,6 +41,7 @@ public class WaterdeepLogAndSummary : MonoBehaviour
     public Text m_logLoadingPercent;
     public Image m_logLoadingImage;
     private int m_logRound;
+    private GameObject m_logRoundDivider;
 
     private WaterdeepCardManager m_cardManager;
     private bool m_bIgnoreToggleInputs;
@@ -458,6 +459,14 @@ public class WaterdeepLogAndSummary : MonoBehaviour
         {
             toggle.gameObject.SetActive(false);
         }
+
+        // The chosen round's divider heads its entries.
+        if (m_logRoundDivider == null)
+        {
+            m_logRoundDivider = Instantiate(m_logRoundDividerPrefab) as GameObject;
+            m_logRoundDivider.transform.SetParent(m_logNodeContent.transform);
+        }
+        m_logRoundDivider.GetComponent<UIP_WaterdeepLogRoundDivider>().SetRoundText(roundNumber);
 
         int logCount = m_logDataEntries.Count;
         int playerID = WaterdeepLib.GetLocalPlayerIndex();

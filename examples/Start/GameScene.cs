@@ -72,6 +72,7 @@ public static partial class GameScene
 			"m_LocatorAnnounceHidden", Locator("AnnounceHidden", animation.gameObject, ELocatorHiddenStatus.HIDDEN));
 		foreach (string token in new[] { "Cleric", "Fighter", "Rogue", "Wizard", "OneCoin", "VictoryPoint", "VictoryPointPenalty", "Skull" })
 			SceneKit.Set(animation, "m_Animate" + token + "TokenPrefab", s_Token);
+		animation.m_ResourceAudioClips = new AudioClip[0];
 
 		WaterdeepAnimationLocator[] offered = new WaterdeepAnimationLocator[4];
 		GameObject offeredRow = SceneKit.UI("OfferedQuests", board);
@@ -145,18 +146,21 @@ public static partial class GameScene
 		WaterdeepAnimationLocator[] hall = new WaterdeepAnimationLocator[3];
 		GameObject hallRow = SceneKit.UI("BuildersHall", board);
 		for (int i = 0; i < hall.Length; i++)
-			hall[i] = Locator("Slot" + i, hallRow, ELocatorHiddenStatus.VISIBLE);
+			hall[i] = Locator("Slot" + i, hallRow, ELocatorHiddenStatus.VISIBLE, ECardDragType.Selectable);
 		GameObject inPlay = Building("Building", null).gameObject;
 		inPlay.AddComponent<AnimateObject>();
 		PlayerLoop.MakePrefab(inPlay);
 		Set(manager, "m_AnimationManager", animation, "m_DragManager", drag, "m_CardManager", cards,
 			"m_DefaultBuildingList", defaults, "m_BuilderHallLocations", hall, "m_BuildingInPlayPrefab", inPlay,
-			"m_OwnedBuildingList", Locator("OwnedBuildings", board, ELocatorHiddenStatus.VISIBLE, ECardDragType.Never, typeof(WaterdeepAnimationLocatorOwnedBuildings)));
+			"m_OwnedBuildingList", Locator("OwnedBuildings", board, ELocatorHiddenStatus.VISIBLE, ECardDragType.Selectable, typeof(WaterdeepAnimationLocatorOwnedBuildings)));
 		Fill(manager, board, "m_WaterdeepHarborBanner");
 		return manager;
 	}
 
-	/// <summary>A building: its locator takes the workers and its card; the glow shows that an agent may go there.</summary>
+	/// <summary>
+	/// A building: its locator takes the workers and its card; the glow shows that an agent may go there. A building
+	/// placed at another locator (a Builder's Hall slot, the owned buildings) takes that locator's drag type for its card.
+	/// </summary>
 	static WaterdeepBuilding Building(string name, GameObject parent)
 	{
 		WaterdeepBuilding building = Add<WaterdeepBuilding>(name, parent);
@@ -181,13 +185,14 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// The card art under Resources, one blank prefab (with its "CardBase") per scene name the library gives:
+	/// The card art under Resources, one blank prefab (with its "CardBase") per scene name the library gives (the
+	/// board's buildings have cards too):
 	/// WaterdeepCardManager looks in the folder named by the first of Quest, Intrigue, Buildings or Lord the name holds.
 	/// </summary>
 	public static void RegisterCards()
 	{
 		foreach (string[] kind in k_Cards)
-		foreach (string card in kind[1].Split('|'))
+		foreach (string card in (kind[0] == "Buildings_" ? string.Join("|", k_Buildings) + "|" + kind[1] : kind[1]).Split('|'))
 		{
 			string name = kind[0] + card;
 			string folder = name.Contains("Quest") ? "Quest" : name.Contains("Intrigue") ? "Intrigue" : name.Contains("Buildings") ? "Buildings" : "Lords";

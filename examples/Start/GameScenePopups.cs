@@ -198,9 +198,11 @@ public static partial class GameScene
 	{
 		WaterdeepLogAndSummary log = Add<WaterdeepLogAndSummary>("LogAndSummary", root);
 		GameObject screen = log.gameObject;
-		Fill(log, screen, "m_summaryToggle", "m_logToggle", "m_TopText", "m_magnifyUI", "m_summaryBase", "m_summaryNodeContent", "m_cardsDisplay",
-			"m_activeQuestToggle", "m_intrigueToggle", "m_completedQuestToggle", "m_buildingToggle", "m_logBase", "m_logNodeContent",
+		Fill(log, screen, "m_summaryToggle", "m_logToggle", "m_TopText", "m_magnifyUI", "m_summaryBase", "m_cardsDisplay",
+			"m_activeQuestToggle", "m_intrigueToggle", "m_completedQuestToggle", "m_buildingToggle", "m_logBase",
 			"m_factionDisplay", "m_roundDisplay", "m_logLoadingPercent", "m_logLoadingImage");
+		Fill(log, log.m_summaryBase, "m_summaryNodeContent");
+		Fill(log, log.m_logBase, "m_logNodeContent");
 		log.m_logScrollRectTransform = log.m_logNodeContent.GetComponent<RectTransform>();
 		foreach (Toggle toggle in new[] { log.m_summaryToggle, log.m_logToggle })
 			toggle.onValueChanged.AddListener(isOn => log.OnLogSummaryTogglePress());

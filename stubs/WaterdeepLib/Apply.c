@@ -355,6 +355,12 @@ static int harbor_worker(const WDGame *g, int *harborSlot)
 	return -1;
 }
 
+/* The turn log names the visited building by its card (the log shows cards). */
+static uint16_t log_action(const WDGame *g, int b)
+{
+	return g->buildings[b].card != 0 ? (uint16_t)ID_CARD(g->buildings[b].card - 1) : (uint16_t)ID_BUILDING(b);
+}
+
 int build_options(const WDGame *g, WDGameOption *o, const char **prompt)
 {
 	const int p = g->dec_player;
@@ -425,7 +431,7 @@ int apply_option(WDGame *g, int index, uint32_t data)
 			ev_harbor(g);
 		}
 		if (g->log_cur >= 0) {
-			g->log[g->log_cur].action = o.selection_id;
+			g->log[g->log_cur].action = log_action(g, b);
 		}
 		g->phase = PH_POST;
 		visit_building(g, p, b, ID_WORKER(p, k));
@@ -453,7 +459,7 @@ int apply_option(WDGame *g, int index, uint32_t data)
 		ev_worker(w, WD_LOC_AUX_CARD_IN_PLAY, ID_BUILDING(from), WD_LOC_AUX_CARD_IN_PLAY, o.selection_id);
 		ev_harbor(g);
 		if (g->log_cur >= 0) {
-			g->log[g->log_cur].action = o.selection_id;
+			g->log[g->log_cur].action = log_action(g, b);
 		}
 		g->phase = PH_POST;
 		visit_building(g, p, b, w);

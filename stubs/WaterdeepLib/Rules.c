@@ -406,35 +406,12 @@ static void reassign(WDGame *g)
 
 static void game_over(WDGame *g)
 {
-	int local = g->local_player;
-	int best = 0, bestScore = -100000, localScore = 0, humans = 0;
 	g->over = 1;
 	g->phase = PH_OVER;
 	for (int p = 1; p <= g->num_players; ++p) {
-		WDGamePlayerScoreState s;
-		compute_score(g, p, &s);
-		if (s.total_vp > bestScore) {
-			bestScore = s.total_vp;
-			best = p;
-		}
-		if (p == local) {
-			localScore = s.total_vp;
-		}
-		humans += player_is_human(g, p);
 		ev_lord(ID_PLAYER(p), ID_CARD(g->players[p].lord_card));
 	}
-	if (humans == 1 && !g->tutorial) {
-		ev_achievement(WD_ACH_PLAY_10_OFFLINE_GAMES, 1);
-		ev_achievement(WD_ACH_PLAY_30_OFFLINE_GAMES, 1);
-		if (best == local) {
-			ev_achievement(WD_ACH_WIN_1_GAME, 1);
-			ev_achievement(WD_ACH_WIN_5_GAMES, 1);
-			ev_achievement(WD_ACH_WIN_100_GAMES, 1);
-		}
-		if (localScore >= 125) {
-			ev_achievement(WD_ACH_SCORE_125_POINTS, 1);
-		}
-	}
+	/* The end-of-game achievements are the client's to count (Popup_EndGame.HandleAchievements), so none is sent. */
 	ev_game_over(1);
 }
 
