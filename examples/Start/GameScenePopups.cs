@@ -188,9 +188,18 @@ public static partial class GameScene
 		pause.m_rulebookScreen = FrontEndScreens.BuildRulebook(screen);
 		foreach (MonoBehaviour sub in new MonoBehaviour[] { pause.m_cardGalleryScreen, pause.m_rulebookScreen })
 			sub.transform.Find("BackButton").GetComponent<Button>().onClick.AddListener(pause.OnPauseButtonPressed);
-		pause.m_cardGalleryAnimator = pause.m_cardGalleryScreen.gameObject.AddComponent<Animator>();
-		pause.m_rulebookAnimator = pause.m_rulebookScreen.gameObject.AddComponent<Animator>();
+		pause.m_cardGalleryAnimator = ScreenAnimator(pause.m_cardGalleryScreen.gameObject);
+		pause.m_rulebookAnimator = ScreenAnimator(pause.m_rulebookScreen.gameObject);
 		SceneKit.Set(s_Game, "m_PauseScreen", pause);
+	}
+
+	/// <summary>A screen's Animator whose "isHidden" states show and hide it, as its animation clips would.</summary>
+	static Animator ScreenAnimator(GameObject screen)
+	{
+		Animator animator = screen.AddComponent<Animator>();
+		animator.AddState("Shown", "isHidden", false, new ScreenShownState { m_Shown = true });
+		animator.AddState("Hidden", "isHidden", true, new ScreenShownState());
+		return animator;
 	}
 
 	/// <summary>The log and current summary, opened from the log button; it shows and hides itself.</summary>
@@ -244,5 +253,20 @@ public static partial class GameScene
 		log.m_logRoundDividerPrefab = divider;
 		screen.SetActive(false);
 		SceneKit.Set(s_Game, "m_LogSummaryScreen", log);
+	}
+}
+
+/// <summary>
+/// The host's stand-in for a screen's show and hide animation clips: entering the state lets the screen's CanvasGroup
+/// take the pointer (shown) or not (hidden).
+/// </summary>
+public class ScreenShownState : StateMachineBehaviour
+{
+	public bool m_Shown;
+
+	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+	{
+		CanvasGroup group = animator.GetComponent<CanvasGroup>();
+		if (group != null) group.interactable = group.blocksRaycasts = m_Shown;
 	}
 }

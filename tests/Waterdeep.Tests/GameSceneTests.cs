@@ -83,7 +83,7 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
-	public void AnAgentGoesOnAGlowingBuildingByDragOrByTheActionButtonOfItsMagnifiedCard()
+	public void AnAgentGoesOnAGlowingBuildingByDragOrByItsMagnifiedCardsButtonAndAGlowingAgentIsSelectedByAClick()
 	{
 		StartGame(16);
 		PlaceAgent("The Grinning Lion Tavern");
@@ -106,6 +106,14 @@ public class GameSceneTests : GameTest
 		Do("click /WaterdeepGame/Magnify/ActionButtons/Action0", "wait 1");
 		Assert.NotNull(Object(k_Board + "/Buildings/The Plinth/Worker: Ann"));
 		Assert.Equal("1", Text(k_Local + "/TextResourceCleric"));
+		EndTurn();
+
+		// A click on a glowing agent selects it: "Recall Orders" sends the one on the tavern back to Ann.
+		PlaceAgent("Waterdeep Harbor 1");
+		Do("drag \"" + k_Local + "/IntrigueCards/Card: Recall Orders\" " + k_Banners + "/PlayIntrigue", "wait 1");
+		Assert.True(Shown(k_Board + "/Buildings/The Grinning Lion Tavern/Worker: Ann/WorkerGlow"));
+		Do("click " + k_Board + "/Buildings/The Grinning Lion Tavern/Worker: Ann", "wait 1");
+		Assert.Equal("2", Text(k_Local + "/TextWorkerCount"));
 		Assert.DoesNotContain("Error:", Log);
 	}
 

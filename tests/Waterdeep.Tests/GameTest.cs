@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,6 +20,12 @@ public abstract class GameTest : HostTest
 	protected const string k_Round = "/WaterdeepGame/Popups/AnnounceRound";
 	protected const string k_Choice = "/WaterdeepGame/Popups/SelectResources";
 	protected const string k_EndGame = "/WaterdeepGame/Popups/EndGame";
+
+	/// <summary>As in a new run of the program, the game's static hold of events after a load starts at none.</summary>
+	protected GameTest()
+	{
+		typeof(WaterdeepGame).GetField("m_LoadingScreenHoldUpdateCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0u);
+	}
 
 	/// <summary>The start command's way in: Ann (a human) and an easy AI seated on the create-game screen, then Start.</summary>
 	protected static void CreateGame()
@@ -44,7 +51,8 @@ public abstract class GameTest : HostTest
 		WaterdeepLib.StartGame(parameters.AddrOfPinnedObject(), seats.Length, seats, seed);
 		parameters.Free();
 		ScreenManager.instance.LoadIntoGameScreen(1);
-		RunUntil(() => Object(k_Worker) != null, 30);
+		RunUntil(() => Shown(k_Round), 30);
+		RunUntil(() => !Shown(k_Round) && Object(k_Worker) != null, 30);
 	}
 
 	static AppPlayerData Seat(string name, byte avatar, byte faction, int playerType)
@@ -93,10 +101,11 @@ public abstract class GameTest : HostTest
 		Do("drag \"" + k_Worker + "\" " + k_Board + "/Buildings/" + building, "wait 1");
 	}
 
+	/// <summary>Ends the local player's turn and waits until it is theirs again (the AI has played).</summary>
 	protected static void EndTurn()
 	{
 		Do("click " + k_Buttons + "/EndTurn");
-		RunUntil(() => Object(k_Worker) != null, 30);
+		RunUntil(() => GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.ASSIGN_AGENT) && Object(k_Worker) != null, 30);
 	}
 
 	protected static bool Shown(string path)
