@@ -262,6 +262,10 @@ void save_game(const WDGame *g)
 	int32_t *states[WD_MAX_PLAYERS] = { &s.player1State, &s.player2State, &s.player3State, &s.player4State, &s.player5State, &s.player6State };
 	uint32_t *ids[WD_MAX_PLAYERS] = { &s.player1ID, &s.player2ID, &s.player3ID, &s.player4ID, &s.player5ID, &s.player6ID };
 	int32_t *avatars[WD_MAX_PLAYERS] = { &s.player1Avatar, &s.player2Avatar, &s.player3Avatar, &s.player4Avatar, &s.player5Avatar, &s.player6Avatar };
+	if (g->online) {
+		net_store_game(g);
+		return;
+	}
 	if (g_SaveFunc == 0 || g->num_players == 0) {
 		return;
 	}

@@ -55,6 +55,7 @@ int GetGamePlayerState(int playerIndex, void *pData, int maxDataSize)
 	memcpy(s.displayName, pl->name, WD_NAME_LEN);
 	s.playerFaction = pl->faction;
 	s.playerAvatar = pl->avatar;
+	s.playerRating = net_player_rating(playerIndex);
 	s.resourceCountGold = pl->res[WD_RES_GOLD];
 	s.resourceCountCleric = pl->res[WD_RES_CLERIC];
 	s.resourceCountFighter = pl->res[WD_RES_FIGHTER];
@@ -95,6 +96,7 @@ int GetGamePlayerInfo(int playerIndex, void *pData, int maxDataSize)
 	memset(&s, 0, sizeof s);
 	if (valid_player(playerIndex)) {
 		memcpy(s.displayName, G->players[playerIndex].name, WD_NAME_LEN);
+		s.forfeit = G->players[playerIndex].forfeit;
 	}
 	copy_out(pData, maxDataSize, &s, sizeof s);
 	return valid_player(playerIndex);
@@ -104,6 +106,9 @@ int GetGamePlayerTimer(int playerIndex, void *pData, int maxDataSize)
 {
 	WDGamePlayerTimer s;
 	memset(&s, 0, sizeof s);
+	if (valid_player(playerIndex)) {
+		net_player_timer(playerIndex, &s);
+	}
 	copy_out(pData, maxDataSize, &s, sizeof s);
 	return valid_player(playerIndex);
 }

@@ -139,7 +139,8 @@ typedef struct {
 	uint8_t lord_card;      /* card slot */
 	uint16_t worker_at[MAX_AGENTS];    /* building id, 0 = in the pool */
 	uint8_t worker_spent[MAX_AGENTS];  /* forfeited this round */
-	uint8_t pad[3];
+	uint8_t forfeit;        /* online: forfeited the game */
+	uint8_t pad[2];
 } WDPlayer;
 
 enum { FR_BUILDING, FR_CARD };
@@ -175,7 +176,7 @@ typedef struct {
 	int8_t tutorial, tutorial_index;
 	int8_t num_players, round, first_player, turn_player;
 	int8_t phase, over, dec_kind, dec_player;
-	int8_t local_player, reassigning, pad[2];
+	int8_t local_player, reassigning, online, pad;
 	int16_t order_counter, track;
 	int32_t turn;
 	WDPlayer players[WD_MAX_PLAYERS + 1];       /* 1..num_players */
@@ -288,6 +289,11 @@ void send_options(const WDGame *g, int empty);
 void save_game(const WDGame *g);
 extern WDOptionsListener g_Listener;
 extern WDSaveFunc g_SaveFunc;
+
+/* ---- Network.c: an online game is kept on the server ---- */
+void net_store_game(const WDGame *g);
+void net_player_timer(int playerIndex, WDGamePlayerTimer *t);
+int net_player_rating(int playerIndex);
 
 /* ---- WaterdeepLib.c: the one game and its flags ---- */
 extern WDGame g_Game;

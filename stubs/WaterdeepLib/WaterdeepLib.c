@@ -295,7 +295,7 @@ int GetNewLocalPlayerID(void)
 
 int GetIsOnlineGame(void)
 {
-	return 0;
+	return g_Game.num_players > 0 && g_Game.online;
 }
 
 int GetIsTutorialGame(void)
