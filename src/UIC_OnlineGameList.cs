@@ -92,6 +92,7 @@ public class UIC_OnlineGameList : MonoBehaviour
 		{
 			ShortSaveStruct data = (ShortSaveStruct)Marshal.PtrToStructure(buffer + i * size, typeof(ShortSaveStruct));
 			UIP_GameSlot slot = Instantiate(m_gameSlotPrefab, m_content != null ? m_content : transform);
+			slot.name = "Game" + data.gameID;
 			slot.SetData(this, data, kind);
 			m_slots.Add(slot);
 		}

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The front end's screens, each registered with the ScreenManager by RegisterMenuConditional (two themes, each
 /// with its own Animator): the main menu (registered first, so it is the bottom screen), the offline create-game
-/// screen ("Offline Games"), the card gallery, the rulebook and the in-app purchase menu.
+/// screen ("Offline Games"), the card gallery, the rulebook, the in-app purchase menu and the online screens
+/// (OnlineScreens).
 /// </summary>
 public static class FrontEndScreens
 {
@@ -20,9 +21,10 @@ public static class FrontEndScreens
 		BuildCardGallery(frontEnd);
 		BuildRulebook(frontEnd);
 		BuildStore(frontEnd);
+		OnlineScreens.Build(frontEnd, avatars);
 	}
 
-	static GameObject Screen(string name, GameObject parent, string menuName)
+	internal static GameObject Screen(string name, GameObject parent, string menuName)
 	{
 		GameObject screen = SceneKit.UI(name, parent, typeof(CanvasGroup), typeof(RegisterMenuConditional));
 		RegisterMenuConditional register = screen.GetComponent<RegisterMenuConditional>();
@@ -38,12 +40,12 @@ public static class FrontEndScreens
 		return new RegisterMenuConditional.Theme { animator = node.GetComponent<Animator>(), nodes = new[] { node } };
 	}
 
-	static void Back(GameObject screen)
+	internal static void Back(GameObject screen)
 	{
 		SceneKit.Button("BackButton", screen, () => ScreenManager.instance.PopScene());
 	}
 
-	static Avatar_UI Avatar(GameObject parent, Sprite[] avatars)
+	internal static Avatar_UI Avatar(GameObject parent, Sprite[] avatars)
 	{
 		Avatar_UI avatar = SceneKit.UI("Avatar", parent, typeof(Avatar_UI)).GetComponent<Avatar_UI>();
 		avatar.m_image = SceneKit.Image("Picture", avatar.gameObject, Color.white);
@@ -70,6 +72,7 @@ public static class FrontEndScreens
 		SceneKit.Button("CardGalleryButton", panel, () => ScreenManager.instance.PushScene("Card Gallery"));
 		SceneKit.Button("RulebookButton", panel, () => ScreenManager.instance.PushScene("Rulebook"));
 		SceneKit.Button("StoreButton", panel, () => ScreenManager.instance.PushScene("In-App Purchase"));
+		SceneKit.Button("OnlineButton", panel, () => ScreenManager.instance.PushScene("Login"));
 
 		GoToLevel play = SceneKit.Button("PlayButton", panel).gameObject.AddComponent<GoToLevel>();
 		play.levelToLoad = 2;

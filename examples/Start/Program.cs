@@ -73,6 +73,13 @@ public static class Program
 				GameObject from = Find(Next(ref rest)), to = Find(rest.Trim().Trim('"'));
 				if (from != null && to != null && !PointerInput.Drag(from, to)) Console.WriteLine("drag: the source is not hit");
 				break;
+			case "key":
+				// KEY or Shift+KEY: pressed for one frame (the frame below), then released.
+				KeyCode[] keys = Array.ConvertAll(path.Split('+'), k => (KeyCode)Enum.Parse(typeof(KeyCode), k == "Shift" ? "LeftShift" : k));
+				foreach (KeyCode key in keys) Input.PressKey(key);
+				PlayerLoop.RunFrame();
+				foreach (KeyCode key in keys) Input.ReleaseKey(key);
+				return;
 			case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(path)); break;
 			case "pinch":
 				// Two fingers 1000 pixels apart move PIXELS further apart (a negative value brings them together).

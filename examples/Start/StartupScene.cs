@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start-up scene (build index 0): the objects kept for the whole run (screen manager with the profiles,
-/// avatars, achievements and audio settings; resource manager; in-app purchases; platform; loading splash), and the
+/// avatars, achievements and audio settings; resource manager; in-app purchases; platform; the network client; loading splash), and the
 /// logo, whose animation end lets the front end, loaded behind it, appear.
 /// </summary>
 public static class StartupScene
@@ -26,6 +26,7 @@ public static class StartupScene
 		new GameObject("ResourceManager - Startup", typeof(ResourceManager), typeof(DontDestroyOnLoad));
 		new GameObject("IAP Manager", typeof(InAppPurchaseWrapper), typeof(DontDestroyOnLoad)).tag = "IAP Manager";
 		new GameObject("PlatformManager", typeof(PlatformManager), typeof(DontDestroyOnLoad));
+		new GameObject("Network", typeof(Network), typeof(DontDestroyOnLoad));
 
 		GameObject splash = SceneKit.UI("LoadLevelSplashScreen", null, typeof(Canvas), typeof(LoadLevelSplashScreen), typeof(DontDestroyOnLoad));
 		LoadLevelSplashScreen loading = splash.GetComponent<LoadLevelSplashScreen>();
