@@ -24,6 +24,11 @@ public partial class WaterdeepGame
 		if (m_TextIntrigueDrawPileCount != null) {
 			m_TextIntrigueDrawPileCount.text = counts.intrigueDraw.ToString();
 		}
+		// The track follows the library's count each frame as well: a token's flight from the track carries no
+		// source locator (its begin callback cannot tell), and a load or undo rebuilds no animation at all.
+		if (m_CorruptionTrack != null) {
+			m_CorruptionTrack.SetCorruptionCount(counts.corruptionTrackCount, counts.corruptionAnimationFlags);
+		}
 	}
 
 	private void UpdateCorruptionTrack()

@@ -100,6 +100,8 @@ public static partial class GameScene
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
 		BuildPopups(root, cards, animation, drag, magnify);
+		BuildInspect(root, board);
+		BuildExpansions(root, board, buildings);
 	}
 
 	static WaterdeepCardManager BuildCards(DragManager drag)
@@ -192,7 +194,7 @@ public static partial class GameScene
 	public static void RegisterCards()
 	{
 		foreach (string[] kind in k_Cards)
-		foreach (string card in (kind[0] == "Buildings_" ? string.Join("|", k_Buildings) + "|" + kind[1] : kind[1]).Split('|'))
+		foreach (string card in (kind[0] == "Buildings_" ? string.Join("|", k_Buildings) + "|" + string.Join("|", k_UndermountainSpaces) + "|" + string.Join("|", k_SkullportSpaces) + "|" + kind[1] : kind[1]).Split('|'))
 		{
 			string name = kind[0] + card;
 			string folder = name.Contains("Quest") ? "Quest" : name.Contains("Intrigue") ? "Intrigue" : name.Contains("Buildings") ? "Buildings" : "Lords";
