@@ -561,6 +561,7 @@ public class Popup_EndGame : PopupBase
     public void RunTest()
     {
         Init();
+        PopulateBreakdownTest();
     }
 
     //-------------------------------------------------------------------------

@@ -163,6 +163,7 @@ public static partial class GameScene
 			"m_mapWiggleToggle", "m_mapParallaxToggle", "m_confirmForfeitPopup", "m_OnlineGameNumberObj", "m_profileFactionImage");
 		Fill(pause, pause.m_OnlineGameNumberObj, "m_OnlineGameNumberText");
 		pause.m_profileFactionSprites = Sprites("Faction", 6);
+		pause.m_animationSpeedSlider.maxValue = 2f;
 		pause.m_animationSpeedSlider.onValueChanged.AddListener(value => pause.OnAnimSpeedChanged());
 		pause.m_windowedScreenToggle.onValueChanged.AddListener(isOn => pause.OnWindowedModePressed());
 		pause.m_confirmForfeitPopup.SetActive(false);

@@ -63,6 +63,13 @@ public static class Program
 				if (toggle.IsActive() && toggle.IsInteractable()) toggle.isOn = !toggle.isOn;
 				else Console.WriteLine(path + ": not interactable");
 				break;
+			case "slide":
+				path = Next(ref rest);
+				Slider slider = Find<Slider>(path);
+				if (slider == null) break;
+				if (slider.IsActive() && slider.IsInteractable()) slider.value = Number(rest.Trim());
+				else Console.WriteLine(path + ": not interactable");
+				break;
 			case "type":
 				path = Next(ref rest);
 				InputField field = Find<InputField>(path);

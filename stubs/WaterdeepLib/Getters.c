@@ -180,9 +180,11 @@ uint32_t HasRevealedCards(void)
 }
 
 /* ---- Turn log and decks ---- */
+/* A turn's entry counts from its action (the agent's placement) on: a turn just begun has nothing to show yet. */
 int GetGameTurnLogCount(void)
 {
-	return G->num_players > 0 ? G->log_n : 0;
+	int n = G->num_players > 0 ? G->log_n : 0;
+	return (n > 0 && G->log_cur == n - 1 && G->log[n - 1].action == 0) ? n - 1 : n;
 }
 
 int GetGameTurnLogBuffer(int logIndex, void *pData, int maxDataSize)
