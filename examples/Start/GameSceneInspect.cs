@@ -12,6 +12,8 @@ public static partial class GameScene
 		PlayerData chosen = Panel("ActiveOpponent", root.transform.Find("Hud").gameObject, null, ELocatorHiddenStatus.HIDDEN);
 		PlayerInterface panel = chosen.GetComponent<PlayerInterface>();
 		Object.DestroyImmediate(chosen);
+		// Always shown (there is always an opponent to show): no owner hides or shows its root.
+		SceneKit.Set(panel, "m_NodeRoot", null);
 		foreach (PlayerData opponent in SceneKit.Get<PlayerData[]>(s_Game, "m_OpponentPlayerData"))
 			SceneKit.Set(opponent, "m_InterfaceActivated", panel);
 

@@ -60,7 +60,7 @@ public class GameInspectTests : GameTest
 	}
 
 	[Fact]
-	public void TheLordButtonShowsAnnsLordEachTimeAndTheChosenOpponentsButtonTheMaskedLord()
+	public void TheLordButtonShowsAnnsLordEachTimeTheChosenOpponentsTheMaskedLordAndTheBreakdownsTheirOwn()
 	{
 		StartGame(16);
 		for (int time = 0; time < 2; time++)
@@ -72,6 +72,13 @@ public class GameInspectTests : GameTest
 		}
 		Do("click " + k_Chosen + "/LordButton", "wait 1");
 		Assert.Equal("Card: Masked Lord", Magnified());
+
+		// At the end the breakdown's lord button shows the opponent's lord, revealed.
+		Do("click " + k_Magnify + "/UnmagnifyButton", "wait 1");
+		Assert.True(PlayUntil(() => Shown(k_EndGame), 300));
+		Do("click " + k_EndGame + "/SkipButton", "click " + k_EndGame + "/GameOverButton", "click " + k_EndGame + "/breakdownBase/Faction1/LordButton", "wait 1");
+		string revealed = Get<WaterdeepCardManager>("/Waterdeep Card Manager").GetCardFromInstanceID(WaterdeepLib.GetGamePlayerLordCard(2), false).name;
+		Assert.NotNull(Object(k_EndGame + "/magnifyUI/" + revealed));
 		Assert.DoesNotContain("Error:", Log);
 	}
 

@@ -82,6 +82,14 @@ public class GameScreensTests : GameTest
 		Assert.Equal("1", Text(k_Log + "/logBase/logNodeContent/RoundDivider(Clone)/roundText"));
 		Assert.Equal(new[] { "Ann", "AI Player 2" }, Entries().Select(e => e.Find("name").GetComponent<Text>().text));
 
+		// A card the log shows (the quest the AI took) is magnified over the log by a click on its icon, and goes back.
+		UIP_WaterdeepLogCardIcon icon = Object(k_Log).GetComponentsInChildren<UIP_WaterdeepLogCardIcon>().First(i => i.m_glow.activeSelf);
+		UnityEngine.EventSystems.PointerInput.Click(icon.m_button.gameObject);
+		Do("wait 1");
+		Assert.NotNull(Object(k_Log + "/magnifyUI/" + icon.m_card.name));
+		Do("click /WaterdeepGame/Magnify/UnmagnifyButton", "wait 1");
+		Assert.Equal(icon.m_card.transform.parent, icon.m_locator.transform);
+
 		// Without the AI's faction (1) only Ann's turn shows.
 		Do("toggle " + k_Log + "/factionDisplay/factionToggles1");
 		Assert.Equal(new[] { true, false }, Entries().Select(e => e.gameObject.activeSelf));
@@ -208,6 +216,7 @@ public class GameScreensTests : GameTest
 
 		Do("click " + k_Hotseat + "/Continue", "wait 1");
 		Assert.Equal("Bob", Text(k_Local + "/TextPlayerName"));
+		Assert.True(Shown("/WaterdeepGame/Hud/ActiveOpponent/Root/TextPlayerName"));
 		Assert.Equal("Ann", Text("/WaterdeepGame/Hud/ActiveOpponent/Root/TextPlayerName"));
 		Assert.NotNull(Object(k_Worker));
 		Assert.DoesNotContain("Error:", Log);
