@@ -21,6 +21,9 @@ public class DragManager : MonoBehaviour
 		InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GIVEQUEST,
 		InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SELECTBUILDING,
 		InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARDBUILDING,
+		InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_REVEALEDQUEST,
+		InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_REVEALEDBUILDING,
+		InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_RETURNAGENT,
 	};
 
 	// Dragged objects fly above the board under this layer (optional).

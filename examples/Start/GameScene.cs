@@ -21,7 +21,7 @@ public static partial class GameScene
 		"Castle Waterdeep", "Builder's Hall", "Cliffwatch Inn A", "Cliffwatch Inn B", "Cliffwatch Inn C",
 		"Waterdeep Harbor 1", "Waterdeep Harbor 2", "Waterdeep Harbor 3" };
 
-	/// <summary>The library's cards: the prefix of their art's scene name, then their names.</summary>
+	/// <summary>The library's cards: the prefix of their art's scene name, then their names (a mandatory quest played from an intrigue card is a quest card too).</summary>
 	static readonly string[][] k_Cards = {
 		new[] { "Quest_", "Safeguard Eltorchul Mage|Domesticate Owlbears|Study the Illusk Arch|Recruit for Blackstaff Academy|" +
 			"Investigate Aberrant Infestation|Ally With House Thann|Bolster City Guard|Train Castle Guards|" +
@@ -30,7 +30,7 @@ public static partial class GameScene
 			"Protect the House of Wonder|Raid on Undermountain|Discover Hidden Temple of Lolth|Bury the Bodies|" +
 			"Survive a Meeting with Halaster|Unleash Crime Spree|Deal With the Black Viper|" +
 			"Break into Blackstaff Tower|Swindle the Builders' Guilds|Fund the Market Guild|" +
-			"Escort a Merchant Caravan|Tend the City Shrines" },
+			"Escort a Merchant Caravan|Tend the City Shrines|Repel Drow Invaders" },
 		new[] { "Intrigue_", "Call for Adventurers|Inevitable Betrayal|Free Drinks!|Scapegoat|Corrupting Influence|Proselytize|" +
 			"Ambush|Arcane Mishap|Recruit Spies|Release the Hounds|Call in a Favor|Open Recruitment|Goodwill Gift|" +
 			"Change of Plans|Quest Auction|Land Grant|Hostile Takeover|Demolition Order|Recall Orders|" +
@@ -100,6 +100,7 @@ public static partial class GameScene
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
 		BuildPopups(root, cards, animation, drag, magnify);
+		BuildMoves(root.transform.Find("Hud").gameObject, cards, drag);
 	}
 
 	static WaterdeepCardManager BuildCards(DragManager drag)

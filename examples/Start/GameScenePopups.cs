@@ -19,9 +19,10 @@ public static partial class GameScene
 		Set(resources, "m_WaterdeepGame", s_Game, "m_DragManager", drag, "m_AnimationManager", animation,
 			"m_ResolvingCardLocator", Locator("ResolvingCard", resources.gameObject, ELocatorHiddenStatus.VISIBLE),
 			"m_ActionButton_Confirm", SceneKit.Button("Confirm", resources.gameObject, resources.OnActionButtonConfirm).gameObject,
-			"m_PrefabQuestIcons", Tokens(8), "m_PrefabPlayerIcons", Tokens(6));
+			"m_PrefabQuestIcons", Tokens("QuestIcon", 8), "m_PrefabPlayerIcons", Tokens("PlayerIcon", 6));
+		// Each choice's token is named after its field (m_PrefabResourceNone → "ResourceNone"), so it can be told apart.
 		foreach (FieldInfo field in typeof(ActionPopup_SelectResources).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-			if (field.FieldType == typeof(GameObject) && field.Name.StartsWith("m_Prefab")) field.SetValue(resources, s_Token);
+			if (field.FieldType == typeof(GameObject) && field.Name.StartsWith("m_Prefab")) field.SetValue(resources, Token(field.Name.Substring(8)));
 		SceneKit.Toggle("Hide", resources.gameObject, false, resources.SetHideValue);
 		indexed[(int)EPopups.SELECT_RESOURCES] = resources;
 		indexed[(int)EPopups.BIDDING_WAR] = RevealedCards("BiddingWar", popups, cards, animation);
@@ -71,11 +72,18 @@ public static partial class GameScene
 		return component;
 	}
 
-	static GameObject[] Tokens(int count)
+	static GameObject[] Tokens(string name, int count)
 	{
 		GameObject[] tokens = new GameObject[count];
-		for (int i = 0; i < count; i++) tokens[i] = s_Token;
+		for (int i = 0; i < count; i++) tokens[i] = Token(name + i);
 		return tokens;
+	}
+
+	static GameObject Token(string name)
+	{
+		GameObject token = Prefab(name, typeof(WaterdeepResource));
+		Fill(token.GetComponent<WaterdeepResource>(), token, "m_ResourceCountText");
+		return token;
 	}
 
 	static ActionPopup_BiddingWar RevealedCards(string name, GameObject parent, WaterdeepCardManager cards, WaterdeepAnimationManager animation)

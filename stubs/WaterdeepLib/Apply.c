@@ -103,6 +103,20 @@ static int valid_adventurers(const WDGame *g, int p, int code, uint32_t data)
 	return (data >> 16) == 0 && total == (code >> 12);
 }
 
+/* A played mandatory-quest intrigue card gives the target a quest card of its own (a new instance, as the client
+ * builds a card as a quest or an intrigue once); the intrigue card itself is discarded when it has resolved. */
+static int mandatory_quest(WDGame *g, int c)
+{
+	if (g->card_count >= MAX_CARDS) {
+		return c;
+	}
+	int k = g->card_count++;
+	memset(&g->cards[k], 0, sizeof g->cards[k]);
+	g->cards[k].kind = CK_QUEST;
+	g->cards[k].def = g->cards[c].def;
+	return k;
+}
+
 /* Applies the chosen option of the step; 0 if the data is not valid for it. */
 static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption *o, uint32_t data)
 {
@@ -192,7 +206,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		break;
 	case OP_TARGET:
 		if (s->arg == TG_MANDATORY || s->arg == TG_GIVEN_QUEST) {
-			int qc = s->arg == TG_MANDATORY ? f->slot : f->data - 1;
+			int qc = s->arg == TG_MANDATORY ? mandatory_quest(g, f->slot) : f->data - 1;
 			g->cards[qc].loc = L_ACTIVE;
 			g->cards[qc].owner = (uint8_t)q;
 			g->cards[qc].order = next_order(g);
@@ -200,7 +214,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 				WD_LOC_PLAYER_ACTIVE_QUEST, id, id);
 			ev_quest_list(id);
 			ev_quest_list(pid);
-			log_card(g, q, qc, WD_LOG_CARD_QUEST);
+			log_card(g, q, s->arg == TG_MANDATORY ? f->slot : qc, WD_LOG_CARD_QUEST);
 		}
 		else if (s->arg == TG_GOLD2) {
 			gain(g, q, WD_RES_GOLD, 2, frame_src_loc(f), frame_src_id(f));

@@ -38,7 +38,7 @@ public class GameSceneTests : GameTest
 	{
 		PlaceAgent("The Grinning Lion Tavern");
 		Do("drag \"" + k_Local + "/ActiveQuests/Card: Investigate Thayan Vessel\" " + k_Banners + "/CompleteQuest", "wait 1");
-		Do("click " + k_Choice + "/PanelTopContent/Token(Clone)", "click " + k_Choice + "/PanelTopContent/Token(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
+		Do("click " + k_Choice + "/PanelTopContent/ResourceClericPile(Clone)", "click " + k_Choice + "/PanelTopContent/ResourceClericPile(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
 	}
 
 	/// <summary>Seed 12's first turn: at the harbour Ann gives "Repel Drow Invaders" to the AI, then commits.</summary>
@@ -46,7 +46,7 @@ public class GameSceneTests : GameTest
 	{
 		PlaceAgent("Waterdeep Harbor 1");
 		Do("drag \"" + k_Local + "/IntrigueCards/Card: Repel Drow Invaders\" " + k_Banners + "/PlayIntrigue", "wait 1");
-		Do("click " + k_Choice + "/PanelBottomContent/Token(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
+		Do("click " + k_Choice + "/PanelBottomContent/PlayerIcon1(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
 	}
 
 	[Fact]
@@ -167,7 +167,7 @@ public class GameSceneTests : GameTest
 		EndTurn();
 		PlaceAgent("Waterdeep Harbor 1");
 		Do("drag \"" + k_Local + "/IntrigueCards/Card: Call for Adventurers\" " + k_Banners + "/PlayIntrigue", "wait 1");
-		Do("click " + k_Choice + "/PanelTopContent/Token(Clone)", "click " + k_Choice + "/PanelTopContent/Token(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
+		Do("click " + k_Choice + "/PanelTopContent/ResourceClericPile(Clone)", "click " + k_Choice + "/PanelTopContent/ResourceClericPile(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
 		Do("click " + k_Buttons + "/Commit", "wait 1");
 
 		foreach (KeyValuePair<string, int> panel in new Dictionary<string, int> { { k_Local, 1 }, { k_Opponent, 2 } })
