@@ -65,6 +65,7 @@ static void finish_reveal(WDGame *g)
 			g->building_deck[0] = g->cards[c].def;
 			g->building_deck_n++;
 			g->cards[c].loc = L_NONE;
+			ev_card(ID_CARD(c), WD_LOC_BIDDING_WAR_DECK, 0, WD_LOC_BUILDING_DRAW_PILE, 0, 0);
 		}
 		else {
 			discard_card(g, c, WD_LOC_BIDDING_WAR_DECK, 0);
@@ -287,6 +288,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		g->cards[c].loc = L_BUILDING;
 		log_card(g, p, c, WD_LOG_CARD_BUILDING);
 		ev_building(g, g->cards[c].def);
+		ev_card(id, WD_LOC_BIDDING_WAR_DECK, 0, WD_LOC_CARD_IN_PLAY, ID_BUILDING(g->cards[c].def), pid);
 		finish_reveal(g);
 		break;
 	}

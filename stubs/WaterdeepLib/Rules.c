@@ -235,10 +235,11 @@ void refill_hall(WDGame *g, int slot)
 	bd->owner = 0;
 	bd->purchase_vp = 0;
 	g->hall[slot] = (int16_t)(b + 1);
+	ev_building(g, b);
 	if (bd->card != 0) {
 		g->cards[bd->card - 1].loc = L_BUILDING;
+		ev_card(ID_CARD(bd->card - 1), WD_LOC_BUILDING_DRAW_PILE, 0, WD_LOC_CARD_IN_PLAY, ID_BUILDING(b), 0);
 	}
-	ev_building(g, b);
 }
 
 void discard_card(WDGame *g, int c, int srcLoc, int srcId)

@@ -56,6 +56,14 @@ int step_decider(const WDGame *g, const WDFrame *f, const WDStep *s)
 	return f->actor;
 }
 
+/* The revealed cards fly from their pile to the popup (opened by event 11 before them). */
+static void reveal_cards(const WDGame *g, int pile)
+{
+	for (int i = 0; i < g->revealed_n; ++i) {
+		ev_card(ID_CARD(g->revealed[i] - 1), pile, 0, WD_LOC_BIDDING_WAR_DECK, 0, 0);
+	}
+}
+
 void step_begin(WDGame *g, WDFrame *f, const WDStep *s)
 {
 	if (s->op == OP_REVEAL_QUESTS) {
@@ -71,6 +79,7 @@ void step_begin(WDGame *g, WDFrame *f, const WDStep *s)
 		if (g->revealed_n > 0) {
 			g->revealed_kind = 1;
 			ev_revealed(1, ID_CARD(f->slot));
+			reveal_cards(g, WD_LOC_QUEST_DRAW_PILE);
 		}
 	}
 	else if (s->op == OP_REVEAL_BUILDINGS) {
@@ -84,6 +93,7 @@ void step_begin(WDGame *g, WDFrame *f, const WDStep *s)
 		if (g->revealed_n > 0) {
 			g->revealed_kind = 4;
 			ev_revealed(2, ID_CARD(f->slot));
+			reveal_cards(g, WD_LOC_BUILDING_DRAW_PILE);
 		}
 	}
 	else if (s->op == OP_CHOICE_ALL) {

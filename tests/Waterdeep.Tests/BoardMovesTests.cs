@@ -44,4 +44,82 @@ public class BoardMovesTests : GameTest
 		Assert.False(Dimmed("Safeguard Eltorchul Mage") || Dimmed("Ally With House Thann"));
 		Assert.DoesNotContain("Error:", Log);
 	}
+
+	/// <summary>
+	/// Seed 15: Ann plays "Quest Auction"; three quests are revealed in the bidding-war popup, which may step aside
+	/// and come back; her pick is committed at once, then the AI picks and the popup closes.
+	/// </summary>
+	[Fact]
+	public void TheBiddingWarPopupShowsTheRevealedQuestsAndAPickIsCommitted()
+	{
+		const string popup = "/WaterdeepGame/Popups/BiddingWar";
+		StartGame(15);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Quest Auction");
+		Assert.True(Shown(popup));
+		Assert.NotNull(Object(popup + "/ResolvingCard/Card: Quest Auction"));
+		Assert.Equal(3, Object(popup + "/RevealedCards").transform.childCount);
+
+		ActionPopup_BiddingWar bidding = Get<ActionPopup_BiddingWar>(popup);
+		Do("toggle " + popup + "/Hide");
+		Assert.True(bidding.GetIsHidden());
+		Do("toggle " + popup + "/Hide");
+		Assert.False(bidding.GetIsHidden());
+
+		string quest = Child(popup + "/RevealedCards", 0);
+		Drag(quest, "SelectRevealedQuest");
+		Assert.NotNull(Object(k_Local + "/ActiveQuests/" + quest.Substring(quest.LastIndexOf('/') + 1)));
+		Assert.False(WaterdeepLib.HasTemporaryMoveBuffer());
+		Assert.True(RunUntil(() => !Shown(popup), 5));
+		Assert.Equal(0, Object(popup + "/RevealedCards").transform.childCount);
+		Assert.Equal("3", Text("/WaterdeepGame/Hud/Opponents/Faction1/Root/TextActiveQuestCount"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	/// <summary>Seed 15: "Land Grant" reveals three buildings in the rapid-expansion popup; Ann takes one for free.</summary>
+	[Fact]
+	public void ARevealedBuildingIsTakenFromTheRapidExpansionPopup()
+	{
+		const string popup = "/WaterdeepGame/Popups/RapidExpansion";
+		StartGame(15);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Land Grant");
+		Assert.True(Shown(popup));
+		Assert.Equal(3, Object(popup + "/RevealedCards").transform.childCount);
+		Drag(popup + "/RevealedCards/Card: House of Wonder", "SelectRevealedBuilding");
+		Assert.True(RunUntil(() => !Shown(popup), 5));
+		Assert.Equal(0, Object(popup + "/RevealedCards").transform.childCount);
+		Assert.NotNull(Object(k_Board + "/OwnedBuildings/[Building] House of Wonder/Card: House of Wonder"));
+		Assert.Equal("4", Text(k_Local + "/TextResourceGold"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	/// <summary>
+	/// Seed 278: "Demolition Order" discards a building of the Builder's Hall for 2 gold; the AI then buys The Thrown
+	/// Gauntlet, which "Hostile Takeover" makes Ann's.
+	/// </summary>
+	[Fact]
+	public void ABuildingIsDiscardedFromTheBuildersHallAndAnOpponentsBuildingTakenOver()
+	{
+		StartGame(278);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Demolition Order");
+		Drag(k_Board + "/BuildersHall/Slot0/[Building] Guild Archive/Card: Guild Archive", "DiscardBuilding");
+		Assert.Null(Object(k_Board + "/BuildersHall/Slot0/[Building] Guild Archive"));
+		Assert.NotNull(Object(k_Board + "/BuildersHall/Slot0/[Building] Fetlock Court/Card: Fetlock Court"));
+		Assert.Equal("1", Text(k_Hud + "/DiscardTray/TextBuildingDiscardPileCount"));
+		Assert.Equal("6", Text(k_Local + "/TextResourceGold"));
+		Do("click " + k_Buttons + "/Commit");
+		EndTurn();
+		PlaceAgent("Blackstaff Tower");
+		EndTurn();
+
+		const string gauntlet = k_Board + "/OwnedBuildings/[Building] The Thrown Gauntlet";
+		Assert.Equal(1, SceneKit.Get<int>(Get<WaterdeepBuilding>(gauntlet), "m_FactionIndex"));
+		PlaceAgent("Waterdeep Harbor 2");
+		PlayIntrigue("Hostile Takeover");
+		Drag(gauntlet + "/Card: The Thrown Gauntlet", "SelectBuilding");
+		Assert.Equal(0, SceneKit.Get<int>(Get<WaterdeepBuilding>(gauntlet), "m_FactionIndex"));
+		Assert.DoesNotContain("Error:", Log);
+	}
 }
