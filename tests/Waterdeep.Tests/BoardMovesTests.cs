@@ -122,4 +122,91 @@ public class BoardMovesTests : GameTest
 		Assert.Equal(0, SceneKit.Get<int>(Get<WaterdeepBuilding>(gauntlet), "m_FactionIndex"));
 		Assert.DoesNotContain("Error:", Log);
 	}
+
+	/// <summary>
+	/// Seed 20: Ann buys Guild Archive, plays "Arcane Mishap" at the harbour, discards "Goodwill Gift" at the archive;
+	/// at the round's end her harbour agent glows and is dragged to the shop.
+	/// </summary>
+	[Fact]
+	public void AnIntrigueCardIsPlayedAtTheHarbourAnotherDiscardedAndTheHarbourAgentReassignedAtTheRoundsEnd()
+	{
+		StartGame(20);
+		PlaceAgent("Builder's Hall");
+		Drag(k_Board + "/BuildersHall/Slot2/[Building] Guild Archive/Card: Guild Archive", "SelectBuilding");
+		EndTurn();
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Arcane Mishap");
+		Assert.Equal("1", Text(k_Local + "/TextResourceWizard"));
+		Assert.NotNull(Object(k_Local + "/IntrigueCards/Card: Open Recruitment"));
+		Assert.Equal("1", Text(k_Hud + "/DiscardTray/TextIntrigueDiscardPileCount"));
+		Do("click " + k_Buttons + "/Commit");
+		EndTurn();
+
+		Do("drag \"" + k_Worker + "\" " + k_Board + "/OwnedBuildings/[Building] Guild Archive", "wait 1");
+		Drag(k_Local + "/IntrigueCards/Card: Goodwill Gift", "DiscardIntrigue");
+		Assert.Equal("3", Text(k_Local + "/TextResourceWizard"));
+		Assert.Equal("1", Text(k_Local + "/TextIntrigueCardCount"));
+		Assert.Equal("2", Text(k_Hud + "/DiscardTray/TextIntrigueDiscardPileCount"));
+		EndTurn();
+		PlaceAgent("The Plinth");
+		Do("click " + k_Buttons + "/EndTurn");
+
+		const string agent = k_Board + "/Buildings/Waterdeep Harbor 1/Worker: Ann";
+		Assert.True(RunUntil(() => GameOptions.IsSelectableHint(40990), 10));
+		Do("frames 1");
+		Assert.True(Shown(agent + "/WorkerGlow"));
+		Do("drag \"" + agent + "\" " + k_Board + "/Buildings/Aurora's Realms Shop", "wait 2");
+		Assert.NotNull(Object(k_Board + "/Buildings/Aurora's Realms Shop/Worker: Ann"));
+		Assert.Null(Object(agent));
+		Assert.Equal("4", Text(k_Local + "/TextResourceGold"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	/// <summary>Seed 16: with Recall Orders, Ann's agent on the tavern is dragged onto the return-agent banner.</summary>
+	[Fact]
+	public void AnAgentIsRecalledByDraggingItOntoTheReturnAgentBanner()
+	{
+		StartGame(16);
+		PlaceAgent("The Grinning Lion Tavern");
+		EndTurn();
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Recall Orders");
+		Do("drag \"" + k_Board + "/Buildings/The Grinning Lion Tavern/Worker: Ann\" " + k_Banners + "/ReturnAgent", "wait 1");
+		Assert.Null(Object(k_Board + "/Buildings/The Grinning Lion Tavern/Worker: Ann"));
+		Assert.Equal("3", Text(k_Local + "/TextWorkerCount"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	/// <summary>
+	/// Seed 20: "Arcane Mishap" at the harbour asks for a commit (event 42); Undo instead reverts the turn and the
+	/// board is rebuilt as it was; played again and committed, the move can no longer be undone.
+	/// </summary>
+	[Fact]
+	public void CommitIsAskedForAfterAnIntrigueCardAndUndoRevertsTheTurnAndRebuildsTheBoard()
+	{
+		StartGame(20);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Arcane Mishap");
+		Assert.True(Shown(k_Buttons + "/Commit"));
+		Assert.Equal("Commit Your Decision", Text(k_Hud + "/Prompt/Text"));
+		Assert.True(Shown(k_Buttons + "/Undo"));
+
+		Do("click " + k_Buttons + "/Undo", "wait 1");
+		Assert.False(Shown(k_Buttons + "/Commit") || Shown(k_Buttons + "/Undo"));
+		Assert.NotNull(Object(k_Local + "/IntrigueCards/Card: Arcane Mishap"));
+		Assert.Null(Object(k_Local + "/IntrigueCards/Card: Open Recruitment"));
+		Assert.Null(Object(k_Board + "/Buildings/Waterdeep Harbor 1/Worker: Ann"));
+		Assert.True(Shown(k_Board + "/Buildings/Waterdeep Harbor 1/WorkerSpaceGlow"));
+		Assert.Equal(new[] { "0", "4", "0" }, new[] { Text(k_Local + "/TextResourceWizard"), Text(k_Local + "/TextWorkerCount"),
+			Text(k_Hud + "/DiscardTray/TextIntrigueDiscardPileCount") });
+		Assert.Equal("Assign an agent", Text(k_Hud + "/Prompt/Text"));
+
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Arcane Mishap");
+		Do("click " + k_Buttons + "/Commit", "wait 1");
+		Assert.False(Shown(k_Buttons + "/Commit") || Shown(k_Buttons + "/Undo"));
+		Assert.True(Shown(k_Buttons + "/EndTurn"));
+		Assert.Equal("1", Text(k_Local + "/TextResourceWizard"));
+		Assert.DoesNotContain("Error:", Log);
+	}
 }
