@@ -191,4 +191,72 @@ public class ChoicePopupTests : GameTest
 		Assert.Equal("2", Text(k_Local + "/TextResourceGold"));
 		Assert.DoesNotContain("Error:", Log);
 	}
+
+	static int Corruption()
+	{
+		byte[] buffer = new byte[512];
+		System.Runtime.InteropServices.GCHandle pinned = System.Runtime.InteropServices.GCHandle.Alloc(buffer, System.Runtime.InteropServices.GCHandleType.Pinned);
+		WaterdeepLib.GetGamePlayerState(1, pinned.AddrOfPinnedObject(), buffer.Length);
+		int corruption = System.Runtime.InteropServices.Marshal.PtrToStructure<GamePlayerState>(pinned.AddrOfPinnedObject()).resourceCountCorruption;
+		pinned.Free();
+		return corruption;
+	}
+
+	/// <summary>
+	/// The scene has no corruption track yet (the expansions' part of the board), so the corruption tokens find no
+	/// track node to fly from or to (locators 24 and 25); any other error counts.
+	/// </summary>
+	void AssertNoErrorBesideTheCorruptionTrack()
+	{
+		Assert.DoesNotContain(Log.Split('\n'), line => line.StartsWith("Error:") && !line.StartsWith("Error:    OutputEventAnimationResource source not found: 24,") &&
+			!line.StartsWith("Error:    OutputEventAnimationResource destination not found: 25,"));
+	}
+
+	/// <summary>Ann's first turn with the corruption of game type 8: the tavern's rogues complete "Bury the Bodies" (2 corruption).</summary>
+	static void BuryTheBodies(uint seed)
+	{
+		StartGame(seed, 8);
+		PlaceAgent("The Grinning Lion Tavern");
+		Do("drag \"" + k_Local + "/ActiveQuests/Card: Bury the Bodies\" " + k_Banners + "/CompleteQuest", "wait 1");
+		Assert.Equal(2, Corruption());
+		EndTurn();
+	}
+
+	/// <summary>
+	/// Seed 71 (game type 8): after "Bury the Bodies" and a turn at Field of Triumph, "Scapegoat" costs one of Ann's
+	/// adventurers (a fighter), then returns the amount of corruption she picks to the track.
+	/// </summary>
+	[Fact]
+	public void AnAdventurerIsPaidAndAnAmountOfCorruptionReturned()
+	{
+		BuryTheBodies(71);
+		PlaceAgent("Field of Triumph");
+		EndTurn();
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Scapegoat");
+		Assert.Equal(new[] { "ResourceFighterPile(Clone)" }, Tokens("PanelTopContent"));
+		Pick("PanelTopContent/ResourceFighterPile");
+		Confirm();
+		Assert.Equal("1", Text(k_Local + "/TextResourceFighter"));
+		Assert.Equal(new[] { "ReturnCorruption(Clone)", "ResourceNone(Clone)" }, Tokens("PanelBottomContent"));
+		Pick("PanelBottomContent/ReturnCorruption");
+		Confirm();
+		Assert.Equal(1, Corruption());
+		AssertNoErrorBesideTheCorruptionTrack();
+	}
+
+	/// <summary>Seed 308 (game type 8): after "Bury the Bodies", "Bribe the Watch" removes the amount of corruption Ann picks.</summary>
+	[Fact]
+	public void AnAmountOfCorruptionIsRemoved()
+	{
+		BuryTheBodies(308);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Bribe the Watch");
+		Assert.Equal(new[] { "ReturnCorruption(Clone)", "ReturnCorruption(Clone)", "ResourceNone(Clone)" }, Tokens("PanelBottomContent"));
+		Do("click " + k_Choice + "/PanelBottomContent/ResourceNone(Clone)");
+		Pick("PanelBottomContent/ReturnCorruption");
+		Confirm();
+		Assert.Equal(1, Corruption());
+		AssertNoErrorBesideTheCorruptionTrack();
+	}
 }

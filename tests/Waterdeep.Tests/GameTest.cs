@@ -39,15 +39,15 @@ public abstract class GameTest : HostTest
 
 	/// <summary>
 	/// What the create-game screen's Start does for Ann (faction 0, first seat) and an easy AI (faction 1), with a
-	/// fixed seed; then the game's first round banner is waited out.
+	/// fixed seed (and game type, GameParameters.gameType); then the game's first round banner is waited out.
 	/// </summary>
-	protected static void StartGame(uint seed)
+	protected static void StartGame(uint seed, ushort gameType = 0)
 	{
 		StartUp();
 		AppPlayerData[] seats = { Seat("Ann", 1, 0, 0), Seat("AI Player 2", 9, 1, 2) };
 		ScreenManager.s_shortFilename = UIC_OfflineGameList.GetShortFileName(0);
 		ScreenManager.s_fullFilename = UIC_OfflineGameList.GetFullFileName(0);
-		GCHandle parameters = GCHandle.Alloc(new GameParameters(), GCHandleType.Pinned);
+		GCHandle parameters = GCHandle.Alloc(new GameParameters { gameType = gameType }, GCHandleType.Pinned);
 		WaterdeepLib.StartGame(parameters.AddrOfPinnedObject(), seats.Length, seats, seed);
 		parameters.Free();
 		ScreenManager.instance.LoadIntoGameScreen(1);
