@@ -12,9 +12,11 @@ public class BoardMovesTests : GameTest
 
 	static void PlayIntrigue(string card) { Drag(k_Local + "/IntrigueCards/Card: " + card, "PlayIntrigue"); }
 
-	static bool Dimmed(string quest)
+	const string k_Opponent = "/WaterdeepGame/Hud/Opponents/Faction1/Root";
+
+	static bool Dimmed(string panel, string quest)
 	{
-		Transform overlay = Object(k_Local + "/ActiveQuests/Card: " + quest).transform.Find("CardBase(Clone)/DampenOverlay(Clone)");
+		Transform overlay = Object(panel + "/ActiveQuests/Card: " + quest).transform.Find("CardBase(Clone)/DampenOverlay(Clone)");
 		return overlay != null && overlay.gameObject.activeSelf;
 	}
 
@@ -32,16 +34,18 @@ public class BoardMovesTests : GameTest
 			EndTurn();
 		}
 		Assert.True(WaterdeepLib.HasMandatoryQuest(1));
-		Assert.True(Dimmed("Safeguard Eltorchul Mage") && Dimmed("Ally With House Thann"));
-		Assert.False(Dimmed("Repel Drow Invaders"));
+		Assert.True(Dimmed(k_Local, "Safeguard Eltorchul Mage") && Dimmed(k_Local, "Ally With House Thann"));
+		Assert.False(Dimmed(k_Local, "Repel Drow Invaders"));
 
 		PlaceAgent("Waterdeep Harbor 1");
 		PlayIntrigue("Shift the Burden");
 		Drag(k_Local + "/ActiveQuests/Card: Repel Drow Invaders", "GiveQuest");
 		Do("click " + k_Choice + "/PanelBottomContent/PlayerIcon1(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
-		Assert.NotNull(Object("/WaterdeepGame/Hud/Opponents/Faction1/Root/ActiveQuests/Card: Repel Drow Invaders"));
+		Assert.NotNull(Object(k_Opponent + "/ActiveQuests/Card: Repel Drow Invaders"));
 		Assert.False(WaterdeepLib.HasMandatoryQuest(1));
-		Assert.False(Dimmed("Safeguard Eltorchul Mage") || Dimmed("Ally With House Thann"));
+		Assert.False(Dimmed(k_Local, "Safeguard Eltorchul Mage") || Dimmed(k_Local, "Ally With House Thann"));
+		// Now the AI's other quests dim on its panel.
+		Assert.True(Dimmed(k_Opponent, "Steal Spellbook from Silverhand"));
 		Assert.DoesNotContain("Error:", Log);
 	}
 
@@ -72,7 +76,7 @@ public class BoardMovesTests : GameTest
 		Assert.False(WaterdeepLib.HasTemporaryMoveBuffer());
 		Assert.True(RunUntil(() => !Shown(popup), 5));
 		Assert.Equal(0, Object(popup + "/RevealedCards").transform.childCount);
-		Assert.Equal("3", Text("/WaterdeepGame/Hud/Opponents/Faction1/Root/TextActiveQuestCount"));
+		Assert.Equal("3", Text(k_Opponent + "/TextActiveQuestCount"));
 		Assert.DoesNotContain("Error:", Log);
 	}
 
@@ -207,6 +211,23 @@ public class BoardMovesTests : GameTest
 		Assert.False(Shown(k_Buttons + "/Commit") || Shown(k_Buttons + "/Undo"));
 		Assert.True(Shown(k_Buttons + "/EndTurn"));
 		Assert.Equal("1", Text(k_Local + "/TextResourceWizard"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	/// <summary>Seed 2: "Change of Plans" discards one of Ann's active quests, then she takes an offered one.</summary>
+	[Fact]
+	public void AnActiveQuestIsDiscardedThenAnOfferedOneTaken()
+	{
+		StartGame(2);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Change of Plans");
+		Drag(k_Local + "/ActiveQuests/Card: Raid on Undermountain", "DiscardQuest");
+		Assert.Null(Object(k_Local + "/ActiveQuests/Card: Raid on Undermountain"));
+		Assert.Equal("1", Text(k_Hud + "/DiscardTray/TextQuestDiscardPileCount"));
+		string quest = Child(k_Board + "/OfferedQuests/Quest0", 0);
+		Drag(quest, "AcquireQuest");
+		Assert.NotNull(Object(k_Local + "/ActiveQuests/" + quest.Substring(quest.LastIndexOf('/') + 1)));
+		Assert.Equal("2", Text(k_Local + "/TextActiveQuestCount"));
 		Assert.DoesNotContain("Error:", Log);
 	}
 }
