@@ -67,6 +67,24 @@ public class ChoicePopupTests : GameTest
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	/// <summary>Seed 14: Undo while the reward is being chosen closes the popup; played again, the card opens it afresh.</summary>
+	[Fact]
+	public void UndoWhileAChoiceIsOpenClosesItAndTheCardPlayedAgainOpensItAfresh()
+	{
+		StartGame(14);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Call in a Favor");
+		Pick("PanelBottomContent/Resource2Rogue");
+		Do("click " + k_Buttons + "/Undo", "wait 1");
+		Assert.False(Shown(k_Choice));
+		Assert.NotNull(Object(k_Local + "/IntrigueCards/Card: Call in a Favor"));
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Call in a Favor");
+		Assert.Equal(5, Tokens("PanelBottomContent").Length);
+		Assert.False(Shown(k_Choice + "/Confirm"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
 	/// <summary>
 	/// Seed 14: Ann buys The Frontal Lobe and uses it: 2 gold for an adventurer of the type she picks (or none);
 	/// Confirm shows only once a token is picked, and a click on it before does nothing.
