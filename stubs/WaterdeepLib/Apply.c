@@ -130,7 +130,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 	case OP_BUY: {
 		WDBuilding *bd = &g->buildings[b];
 		int h = bd->hall - 1;
-		gain(g, p, WD_RES_GOLD, -g_BuildingDefs[bd->def].cost, 0, 0);
+		gain(g, p, WD_RES_GOLD, s->arg != 0 ? 0 : -g_BuildingDefs[bd->def].cost, 0, 0);
 		gain(g, p, WD_RES_VP, bd->purchase_vp, WD_LOC_BUILDING, id);
 		bd->loc = B_OWNED;
 		bd->owner = (uint8_t)p;
@@ -168,12 +168,16 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		}
 		break;
 	case OP_ADVENTURERS:
+	case OP_OWNER_CHOICE:
 		if (!valid_adventurers(g, p, s->arg, data)) {
 			return 0;
 		}
 		for (int t = WD_RES_CLERIC; t <= WD_RES_WIZARD; ++t) {
 			int n = (int)(data >> (16 - 4 * t)) & 15;
 			gain(g, p, t, (s->arg & 0x10) ? n : -n, frame_src_loc(f), frame_src_id(f));
+		}
+		if ((s->arg & 0x10) == 0) {
+			draw_intrigue(g, p, (int)(data & 15) * s->res[WD_RES_WIZARD]);
 		}
 		break;
 	case OP_PAY:
@@ -367,7 +371,8 @@ int build_options(const WDGame *g, WDGameOption *o, const char **prompt)
 		*prompt = g->dec_kind == DEC_ASSIGN ? "Assign an agent" : "Reassign your agent from Waterdeep Harbor";
 		for (int b = 0; b < g->building_count; ++b) {
 			if (can_assign(g, p, b, g->dec_kind == DEC_REASSIGN)) {
-				add_option(o, &n, g->dec_kind == DEC_ASSIGN ? WD_HINT_ASSIGN_WORKER : WD_HINT_MANIPULATE_AGENT, ID_BUILDING(b));
+				/* a tutorial reassigns as it assigns (its tables ask for ASSIGN_WORKER) */
+				add_option(o, &n, g->dec_kind == DEC_ASSIGN || g->tutorial ? WD_HINT_ASSIGN_WORKER : WD_HINT_MANIPULATE_AGENT, ID_BUILDING(b));
 			}
 		}
 		if (n == 0 && g->dec_kind == DEC_ASSIGN) {
@@ -380,7 +385,7 @@ int build_options(const WDGame *g, WDGameOption *o, const char **prompt)
 		int k = g->players[p].quest_done ? 0 : list_cards(g, L_ACTIVE, p, 0, slots, MAX_CARDS);
 		*prompt = "Complete a quest or end your turn";
 		for (int i = 0; i < k; ++i) {
-			if (quest_completable(g, p, slots[i])) {
+			if (quest_completable(g, p, slots[i]) || tutorial_scripted(g, WD_HINT_COMPLETE_QUEST, ID_CARD(slots[i]))) {
 				add_option(o, &n, WD_HINT_COMPLETE_QUEST, ID_CARD(slots[i]));
 			}
 		}

@@ -31,11 +31,11 @@ static const WDStep s_SlaversMarket[] = { GAIN(0, 0, 2, 2, 0, 0, 1), END };
 static const WDStep s_HallOfTheVoice[] = { STEP(OP_TAKE_QUEST, 0), GAIN(5, 0, 0, 0, 0, 0, 1), END };
 
 /* ---- Purchasable buildings (the owner's benefit comes first) ---- */
-static const WDStep s_FetlockCourt[] = { { OP_OWNER_ACCEPT, 0, RES(2, 0, 0, 0, 0, 0, 0) }, GAIN(0, 0, 1, 0, 1, 0, 0), END };
-static const WDStep s_TowerOfLuck[] = { OWNER(0, 1, 0, 0, 0), GAIN(0, 1, 0, 2, 0, 0, 0), END };
+static const WDStep s_FetlockCourt[] = { STEP(OP_OWNER_CHOICE, 0x1015), GAIN(0, 0, 1, 0, 1, 0, 0), END };   /* owner: a fighter or a wizard */
+static const WDStep s_TowerOfLuck[] = { STEP(OP_OWNER_CHOICE, 0x101A), GAIN(0, 1, 0, 2, 0, 0, 0), END };    /* owner: a cleric or a rogue */
 static const WDStep s_HouseOfWonder[] = { OWNER(2, 0, 0, 0, 0), STEP(OP_QUEST_TYPE, 0), END };
-static const WDStep s_Shadowdusk[] = { OWNER(2, 0, 0, 0, 0), GAIN(3, 0, 0, 1, 0, 0, 0), END };
-static const WDStep s_Librarium[] = { OWNER(2, 0, 0, 0, 0), GAIN(2, 0, 0, 0, 1, 0, 0), END };
+static const WDStep s_Shadowdusk[] = { OWNER(0, 0, 0, 2, 0), GAIN(3, 0, 0, 1, 0, 0, 0), END };
+static const WDStep s_Librarium[] = { OWNER(2, 0, 0, 0, 0), GAIN(0, 0, 0, 0, 2, 0, 0), STEP(OP_PLACE, WD_RES_WIZARD), END };
 static const WDStep s_PoisonedQuill[] = { OWNER(2, 0, 0, 0, 0), STEP(OP_PLAY_INTRIGUE, 0), END };
 static const WDStep s_ThrownGauntlet[] = { OWNER(0, 0, 1, 0, 0), GAIN(0, 0, 3, 0, 0, 0, 0), END };
 static const WDStep s_FrontalLobe[] = { OWNER(2, 0, 0, 0, 0), STEP(OP_RES_TYPE, 0), END };
@@ -82,8 +82,12 @@ const int g_BuildingDefCount = sizeof(g_BuildingDefs) / sizeof(g_BuildingDefs[0]
 /* ---- Quest reward steps and intrigue play steps ---- */
 static const WDStep s_DrawIntrigue[] = { STEP(OP_INTRIGUE, 1), END };
 static const WDStep s_TwoAdventurers[] = { STEP(OP_ADVENTURERS, 0x201F), END };
+static const WDStep s_CallForAdventurers[] = { STEP(OP_ADVENTURERS, 0x201F), STEP(OP_CHOICE_ALL, 1), END };   /* each opponent: 1 */
 static const WDStep s_RescueVictim[] = { STEP(OP_ADVENTURERS, 0x101F), STEP(OP_CORR_RETURN, 1), END };
 static const WDStep s_SevenWoes[] = { STEP(OP_ADVENTURERS, 0x700F), END };   /* the cost: any 7 of one's adventurers */
+static const WDStep s_Halaster[] = { { OP_ADVENTURERS, 0x400F, RES(0, 0, 0, 0, 1, 0, 0) }, END };   /* any 4; an intrigue card a wizard */
+static const WDStep s_RogueBounty[] = { STEP(OP_PAY, WD_CHOICE_4R_FOR_10VP), END };
+static const WDStep s_Swindle[] = { STEP(OP_BUY, 1), STEP(OP_BUY, 1), END };    /* two buildings for free */
 static const WDStep s_InstituteReforms[] = { STEP(OP_CORR_RETURN, 3), END };
 static const WDStep s_GiveMandatory[] = { STEP(OP_TARGET, TG_MANDATORY), END };
 static const WDStep s_Betrayal[] = { STEP(OP_TARGET, TG_GOLD2), STEP(OP_ADVENTURERS, 0x113F), END };
@@ -120,8 +124,8 @@ static const WDStep s_Bribe[] = { STEP(OP_CORR_REMOVE, 2), END };
 #define K WD_GAMETYPE_SKULLPORT
 
 const WDCardDef g_CardDefs[] = {
-	QUEST("Safeguard Eltorchul Mage", A, 0, RES(0, 0, 1, 1, 1, 0, 0), RES(0, 0, 0, 0, 0, 6, 0), 0, 0),
-	QUEST("Domesticate Owlbears", A, 0, RES(0, 1, 1, 0, 0, 0, 0), RES(2, 0, 0, 0, 0, 8, 0), 0, 0),
+	QUEST("Safeguard Eltorchul Mage", C, 0, RES(4, 0, 1, 1, 1, 0, 0), RES(0, 0, 0, 0, 2, 4, 0), 0, 0),
+	QUEST("Domesticate Owlbears", A, 0, RES(0, 1, 0, 0, 2, 0, 0), RES(2, 0, 0, 0, 0, 8, 0), 0, 0),
 	QUEST("Study the Illusk Arch", A, 0, RES(0, 1, 0, 0, 2, 0, 0), RES(0, 0, 0, 0, 0, 4, 0), 0, CF_PLOT),
 	QUEST("Recruit for Blackstaff Academy", A, 0, RES(2, 0, 1, 1, 0, 0, 0), RES(0, 0, 0, 0, 2, 4, 0), 0, 0),
 	QUEST("Investigate Aberrant Infestation", A, 0, RES(0, 1, 1, 0, 1, 0, 0), RES(0, 0, 0, 0, 0, 8, 0), s_DrawIntrigue, 0),
@@ -140,15 +144,15 @@ const WDCardDef g_CardDefs[] = {
 	QUEST("Raid on Undermountain", W, 0, RES(0, 1, 4, 1, 1, 0, 0), RES(2, 0, 0, 0, 0, 20, 0), 0, 0),
 	QUEST("Discover Hidden Temple of Lolth", S, 0, RES(0, 2, 1, 2, 0, 0, 0), RES(0, 0, 0, 0, 0, 10, 0), 0, 0),
 	QUEST("Bury the Bodies", S, K, RES(0, 0, 0, 2, 0, 0, 0), RES(0, 0, 0, 0, 0, 6, 2), 0, 0),
-	QUEST("Survive a Meeting with Halaster", A, U, RES(2, 0, 2, 0, 2, 0, 0), RES(0, 0, 0, 0, 0, 15, 0), 0, 0),
-	QUEST("Unleash Crime Spree", S, U, RES(0, 1, 0, 4, 0, 0, 0), RES(0, 0, 0, 0, 0, 12, 0), 0, 0),
+	QUEST("Survive a Meeting with Halaster", A, U, RES(0, 1, 1, 0, 0, 0, 0), RES(0, 0, 0, 0, 0, 15, 0), s_Halaster, 0),
+	QUEST("Unleash Crime Spree", S, U, RES(0, 1, 0, 0, 0, 0, 0), RES(0, 0, 0, 0, 0, 12, 0), s_RogueBounty, 0),
 	QUEST("Deal With the Black Viper", S, 0, RES(2, 0, 1, 2, 0, 0, 0), RES(0, 0, 0, 0, 0, 8, 0), 0, 0),
 	QUEST("Break into Blackstaff Tower", A, 0, RES(4, 0, 0, 2, 1, 0, 0), RES(0, 0, 0, 0, 0, 9, 0), 0, 0),
-	QUEST("Swindle the Builders' Guilds", C, 0, RES(4, 0, 1, 2, 0, 0, 0), RES(0, 0, 0, 0, 0, 9, 0), 0, 0),
+	QUEST("Swindle the Builders' Guilds", C, 0, RES(4, 0, 1, 2, 0, 0, 0), RES(0, 0, 0, 0, 0, 9, 0), s_Swindle, 0),
 	QUEST("Fund the Market Guild", C, 0, RES(8, 1, 0, 0, 0, 0, 0), RES(0, 0, 0, 0, 0, 10, 0), 0, 0),
 	QUEST("Escort a Merchant Caravan", C, 0, RES(2, 0, 2, 1, 0, 0, 0), RES(6, 0, 0, 0, 0, 4, 0), 0, 0),
 	QUEST("Tend the City Shrines", P, 0, RES(0, 2, 0, 0, 1, 0, 0), RES(0, 0, 0, 0, 0, 8, 0), 0, 0),
-	INTRIGUE("Call for Adventurers", 0, 2, s_TwoAdventurers),
+	INTRIGUE("Call for Adventurers", 0, 2, s_CallForAdventurers),
 	{ "Repel Drow Invaders", CK_INTRIGUE, WD_QUEST_MANDATORY, 0, 2, RES(0, 0, 2, 1, 0, 0, 0), RES(0, 0, 0, 0, 0, 2, 0), s_GiveMandatory, 0 },
 	INTRIGUE("Inevitable Betrayal", 0, 1, s_Betrayal),
 	INTRIGUE("Free Drinks!", 0, 1, s_FreeDrinks),

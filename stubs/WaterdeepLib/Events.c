@@ -243,6 +243,12 @@ void ev_game_over(int popup)
 	push(WD_EVENT_GAME_OVER, &e, sizeof e);
 }
 
+void ev_tutorial_ai(int hint, int id)
+{
+	WDTutorialAISelectedOption e = { (uint16_t)hint, (uint16_t)id };
+	push(WD_EVENT_TUTORIAL_AI_SELECTED, &e, sizeof e);
+}
+
 /* The current decision's options (or an empty list) go to the listener. */
 void send_options(const WDGame *g, int empty)
 {

@@ -17,7 +17,7 @@
 #define OFFERED_SLOTS   4
 #define HALL_SLOTS      3
 #define HARBOR_SLOTS    3
-#define TRACK_SIZE      12
+#define TRACK_SIZE      27      /* corruption track: 9 spaces of 3 */
 #define MAX_REVEALED    8
 #define MAX_FRAMES      6
 #define MAX_LOG         400
@@ -46,12 +46,12 @@ enum {
 	OP_DECISION,        /* ---- decisions below ---- */
 	OP_OWNER_ACCEPT = OP_DECISION, /* owner may accept res [ACCEPT_USE_BUILDING] */
 	OP_TAKE_QUEST,      /* [SELECT_OFFEREDQUEST] */
-	OP_BUY,             /* [SELECT_BUILDING_TOBUILD] */
+	OP_BUY,             /* arg 1: for free [SELECT_BUILDING_TOBUILD] */
 	OP_PLAY_INTRIGUE,   /* [PLAY_INTRIGUE] */
 	OP_RES_OPTION,      /* arg = option group [SELECT_RESOURCEOPTION] */
 	OP_RES_TYPE,        /* pay 2 gold for 1 adventurer of a type [SELECT_RESOURCETYPE] */
-	OP_ADVENTURERS,     /* arg = packed code; 0x10 set: gain, else pay from one's own [SELECT_ADVENTURERS] */
-	OP_PAY,             /* [PAY_RESOURCES] */
+	OP_ADVENTURERS,     /* arg = packed code; 0x10 set: gain, else pay from one's own (res[wizard]: intrigue cards a wizard paid) [SELECT_ADVENTURERS] */
+	OP_PAY,             /* arg 0: The Exchange's choices, else that one choice or none [PAY_RESOURCES] */
 	OP_TARGET,          /* arg = TG_* [SELECT_TARGETOPPONENT] */
 	OP_GIVE_RES,        /* [GIVE_RESOURCES], the next OP_TARGET gets it */
 	OP_QUEST_TYPE,      /* [SELECT_QUESTTYPE] */
@@ -69,7 +69,8 @@ enum {
 	OP_TAVERN_CORR,     /* one of one's corruption [PLACE_TAVERN_CORRUPTION] */
 	OP_CORR_RETURN,     /* up to arg back to the track [SELECT_CORRUPTIONAMOUNT_TORETURN] */
 	OP_CORR_REMOVE,     /* up to arg out of the game [SELECT_CORRUPTIONAMOUNT_TOREMOVE] */
-	OP_CHOICE_ALL       /* every player picks an adventurer, event 12 [SELECT_1ADVENTURER] */
+	OP_CHOICE_ALL,      /* every player (arg 1: every opponent) picks an adventurer, event 12 [SELECT_1ADVENTURER] */
+	OP_OWNER_CHOICE     /* the owner picks adventurers as OP_ADVENTURERS [SELECT_ADVENTURERS] */
 };
 enum { TG_MANDATORY = 1, TG_GOLD2, TG_RECEIVE, TG_GIVEN_QUEST };
 
@@ -175,7 +176,8 @@ typedef struct {
 	int8_t tutorial, tutorial_index;
 	int8_t num_players, round, first_player, turn_player;
 	int8_t phase, over, dec_kind, dec_player;
-	int8_t local_player, reassigning, pad[2];
+	int8_t local_player, reassigning;
+	uint8_t tutorial_ai, pad;      /* tutorial: the AI's next scripted choice */
 	int16_t order_counter, track;
 	int32_t turn;
 	WDPlayer players[WD_MAX_PLAYERS + 1];       /* 1..num_players */
@@ -251,9 +253,14 @@ int build_options(const WDGame *g, WDGameOption *opts, const char **prompt);
 int apply_option(WDGame *g, int index, uint32_t data);
 int reassign_worker(const WDGame *g);
 
-/* ---- Ai.c ---- */
+/* ---- Ai.c and Tutorial.c ---- */
 int ai_choose(const WDGame *g, const WDGameOption *opts, int n, uint32_t *data);
 int ai_adventurers(const WDGame *g, int p, int code);
+void ai_move(void);
+void tutorial_deal(WDGame *g);
+void tutorial_replay(WDGame *g, int count, const WDTutorialAIStep *setup);
+int tutorial_ai_choose(WDGame *g, const WDGameOption *opts, int n, uint32_t *data);
+int tutorial_scripted(const WDGame *g, int hint, int id);
 
 /* ---- Events.c: the event queue, the option listener, the save callback ---- */
 void ev_clear(void);
@@ -279,6 +286,7 @@ void ev_load(float progress);
 void ev_commit(void);
 void ev_achievement(int id, int data);
 void ev_game_over(int popup);
+void ev_tutorial_ai(int hint, int id);
 void fill_building_data(const WDGame *g, int b, WDBuildingData *d);
 void fill_harbor(const WDGame *g, WDUpdateWaterdeepHarbor *h);
 void fill_choice(const WDGame *g, WDPlayerChoiceStatus *c);

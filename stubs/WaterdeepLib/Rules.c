@@ -344,12 +344,11 @@ static void round_start(WDGame *g)
 			}
 		}
 	}
-	if (g->round > 1) {
-		for (int h = 0; h < HALL_SLOTS; ++h) {
-			if (g->hall[h] != 0) {
-				g->buildings[g->hall[h] - 1].purchase_vp++;
-				ev_building(g, g->hall[h] - 1);
-			}
+	/* each round, round 1 too, adds 1 VP to every building in Builder's Hall */
+	for (int h = 0; h < HALL_SLOTS; ++h) {
+		if (g->hall[h] != 0) {
+			g->buildings[g->hall[h] - 1].purchase_vp++;
+			ev_building(g, g->hall[h] - 1);
 		}
 	}
 	ev_round(g);
@@ -434,6 +433,9 @@ static void game_over(WDGame *g)
 		if (localScore >= 125) {
 			ev_achievement(WD_ACH_SCORE_125_POINTS, 1);
 		}
+	}
+	if (g->tutorial) {
+		ev_game_over(0);    /* for the tutorial step that waits for the end, before the end-game popup */
 	}
 	ev_game_over(1);
 }

@@ -157,8 +157,8 @@ void compute_score(const WDGame *g, int p, WDGamePlayerScoreState *s)
 	}
 	s->vp_from_adventurers = adventurer_total(pl);
 	s->vp_from_gold = pl->res[WD_RES_GOLD] / 2;
-	/* each corruption costs 1 VP, plus 1 for every 3 tokens gone from the track */
-	s->vp_from_corruption = -pl->res[WD_RES_CORRUPTION] * (1 + (TRACK_SIZE - g->track) / 3);
+	/* each corruption costs the value of the highest space emptied on the track (3 tokens a space), at least 1 */
+	s->vp_from_corruption = -pl->res[WD_RES_CORRUPTION] * (g->track > TRACK_SIZE - 3 ? 1 : (TRACK_SIZE - g->track + 2) / 3);
 	s->gold_tiebreaker = pl->res[WD_RES_GOLD];
 	s->took_corruption = pl->res[WD_RES_CORRUPTION] > 0;
 	s->most_completed_quest_type = 0;

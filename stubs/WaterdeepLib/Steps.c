@@ -47,11 +47,11 @@ int visiting_owner(const WDGame *g, const WDFrame *f)
 
 int step_decider(const WDGame *g, const WDFrame *f, const WDStep *s)
 {
-	if (s->op == OP_OWNER_ACCEPT) {
+	if (s->op == OP_OWNER_ACCEPT || s->op == OP_OWNER_CHOICE) {
 		return visiting_owner(g, f);
 	}
 	if (s->op == OP_REVEAL_QUESTS || s->op == OP_CHOICE_ALL) {
-		return (f->actor - 1 + f->count) % g->num_players + 1;
+		return (f->actor - 1 + f->count + (s->op == OP_CHOICE_ALL ? s->arg : 0)) % g->num_players + 1;
 	}
 	return f->actor;
 }
@@ -87,9 +87,9 @@ void step_begin(WDGame *g, WDFrame *f, const WDStep *s)
 		}
 	}
 	else if (s->op == OP_CHOICE_ALL) {
-		g->choice_count = g->num_players;
-		for (int i = 0; i < g->num_players; ++i) {
-			g->choice_player[i] = (int8_t)((f->actor - 1 + i) % g->num_players + 1);
+		g->choice_count = (int8_t)(g->num_players - s->arg);
+		for (int i = 0; i < g->choice_count; ++i) {
+			g->choice_player[i] = (int8_t)((f->actor - 1 + i + s->arg) % g->num_players + 1);
 			g->choice_answer[i] = -1;
 		}
 		ev_choice(g);
@@ -108,7 +108,8 @@ void add_option(WDGameOption *o, int *n, int hint, int id)
 
 static int place_target(const WDGame *g, int b)
 {
-	return g->buildings[b].loc == B_BOARD && g_BuildingDefs[g->buildings[b].def].kind == BK_BOARD && g->buildings[b].worker == 0;
+	return ((g->buildings[b].loc == B_BOARD && g_BuildingDefs[g->buildings[b].def].kind == BK_BOARD) || g->buildings[b].loc == B_OWNED) &&
+		g->buildings[b].worker == 0;
 }
 
 static int basic_building(int b_def)
@@ -154,7 +155,7 @@ int step_options(const WDGame *g, const WDFrame *f, const WDStep *s, WDGameOptio
 	case OP_BUY:
 		*prompt = "Purchase a building";
 		for (int h = 0; h < HALL_SLOTS && owned_count(g, p) < MAX_OWNED; ++h) {
-			if (g->hall[h] != 0 && pl->res[WD_RES_GOLD] >= g_BuildingDefs[g->buildings[g->hall[h] - 1].def].cost) {
+			if (g->hall[h] != 0 && (s->arg != 0 || pl->res[WD_RES_GOLD] >= g_BuildingDefs[g->buildings[g->hall[h] - 1].def].cost)) {
 				add_option(o, &n, WD_HINT_SELECT_BUILDING_TOBUILD, ID_BUILDING(g->hall[h] - 1));
 			}
 		}
@@ -180,6 +181,11 @@ int step_options(const WDGame *g, const WDFrame *f, const WDStep *s, WDGameOptio
 		}
 		add_option(o, &n, WD_HINT_NONE, 0);
 		break;
+	case OP_OWNER_CHOICE:
+		if (p == 0) {
+			break;
+		}
+		/* fall through */
 	case OP_ADVENTURERS:
 		*prompt = (s->arg & 0x10) ? "Select adventurers" : "Select adventurers to pay";
 		k = 0;
@@ -192,6 +198,14 @@ int step_options(const WDGame *g, const WDFrame *f, const WDStep *s, WDGameOptio
 		break;
 	case OP_PAY:
 		*prompt = "Choose a payment";
+		if (s->arg != 0) {
+			/* one payment only, or none */
+			if (pl->res[WD_RES_ROGUE] >= 4 && s->arg == WD_CHOICE_4R_FOR_10VP) {
+				add_option(o, &n, WD_HINT_PAY_RESOURCES, s->arg);
+			}
+			add_option(o, &n, WD_HINT_NONE, 0);
+			break;
+		}
 		if (pl->res[WD_RES_FIGHTER] >= 4) {
 			add_option(o, &n, WD_HINT_PAY_RESOURCES, WD_CHOICE_4F_FOR_10VP);
 		}

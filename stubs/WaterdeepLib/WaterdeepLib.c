@@ -64,7 +64,8 @@ static void begin_game(void)
 	s_Params.gameType = g_Game.game_type;
 }
 
-static void start(const void *params, int numPlayers, const WDAppPlayerData *players, uint32_t seed, int tutorial, int tutorialIndex)
+static void start(const void *params, int numPlayers, const WDAppPlayerData *players, uint32_t seed, int tutorial, int tutorialIndex,
+	int setupCount, const WDTutorialAIStep *setup)
 {
 	uint16_t gameType = params != 0 ? ((const WDGameParameters *)params)->gameType : 0;
 	ev_clear();
@@ -76,26 +77,33 @@ static void start(const void *params, int numPlayers, const WDAppPlayerData *pla
 	rules_start(&g_Game, players, numPlayers, gameType, seed);
 	g_Game.tutorial = (int8_t)tutorial;
 	g_Game.tutorial_index = (int8_t)tutorialIndex;
+	if (tutorial) {
+		tutorial_deal(&g_Game);
+	}
 	ev_clear();
 	ev_load(0.5f);
 	ev_load(1.0f);
 	ev_load(2.0f);
 	rules_advance(&g_Game);
+	if (tutorial) {
+		tutorial_replay(&g_Game, setupCount, setup);
+	}
 	begin_game();
 }
 
 void StartGame(const void *pGameParameters, int numPlayers, const WDAppPlayerData *players, uint32_t randomSeed)
 {
-	start(pGameParameters, numPlayers, players, randomSeed, 0, 0);
+	start(pGameParameters, numPlayers, players, randomSeed, 0, 0, 0, 0);
 }
 
-/* For now a tutorial is a new game that remembers its index; the scripted set-up and AI come later. */
+/* A tutorial is a new game dealt and replayed to the tutorial's position (Tutorial.c); its AI plays the tutorial's
+ * script there. The cards, the AI's choices and the dice come with that script, so the last arguments are unused. */
 void StartTutorial(const void *pGameParameters, int numPlayers, const WDAppPlayerData *players, int tutorialIndex, uint32_t randomSeed,
 	int setupCount, const WDTutorialAIStep *setup, int aiCount, const WDTutorialAIStep *ai,
 	int deckCount, const uint16_t *drawDeckOrder, int dieCount, const uint8_t *dieResults)
 {
-	(void)setupCount; (void)setup; (void)aiCount; (void)ai; (void)deckCount; (void)drawDeckOrder; (void)dieCount; (void)dieResults;
-	start(pGameParameters, numPlayers, players, randomSeed, 1, tutorialIndex);
+	(void)aiCount; (void)ai; (void)deckCount; (void)drawDeckOrder; (void)dieCount; (void)dieResults;
+	start(pGameParameters, numPlayers, players, randomSeed, 1, tutorialIndex, setupCount, setup);
 }
 
 void ResumeGame(const void *data, int size, int worldDataVersion)
@@ -119,13 +127,13 @@ void ExitCurrentGame(void)
 }
 
 /* The AI player whose decision it is makes one move; a pause event paces it. */
-static void ai_move(void)
+void ai_move(void)
 {
 	WDGameOption opts[MAX_OPTIONS];
 	const char *prompt;
 	uint32_t data = 0;
 	int n = build_options(&g_Game, opts, &prompt);
-	int i = n > 0 ? ai_choose(&g_Game, opts, n, &data) : -1;
+	int i = n <= 0 ? -1 : g_Game.tutorial ? tutorial_ai_choose(&g_Game, opts, n, &data) : ai_choose(&g_Game, opts, n, &data);
 	if (i < 0 || !apply_option(&g_Game, i, data)) {
 		/* a step the AI cannot answer is skipped */
 		if (g_Game.dec_kind == DEC_STEP && g_Game.frame_n > 0) {
