@@ -103,13 +103,20 @@ public class Tutorial
 		return s_PanelLayouts[step.m_PanelLayout];
 	}
 
+	// A Wait step with this flag waits for the end of the game, which the player plays out.
+	private const uint k_StepFlagWaitForGameOver = 0x00004000;
+
 	/// <summary>
 	/// Hides every option the current step does not ask for: a UserAction step keeps the options with its hint and
-	/// selection id (0 = any); other steps keep none. A completed tutorial hides nothing.
+	/// selection id (0 = any); other steps keep none. A completed tutorial, or a step that waits for the end of the
+	/// game, hides nothing.
 	/// </summary>
 	public void UpdateGameOptions()
 	{
 		TutorialStep step = GetCurrentStep();
+		if (step != null && step.m_StepType == TutorialStepType.Wait && (step.m_StepFlags & k_StepFlagWaitForGameOver) != 0) {
+			step = null;
+		}
 		ushort selectionID = (step != null) ? step.GetSelectionID() : (ushort)0;
 		for (int i = 0; i < GameOptions.m_OptionCount; ++i) {
 			bool bHidden = false;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The front end's screens, each registered with the ScreenManager by RegisterMenuConditional (two themes, each
 /// with its own Animator): the main menu (registered first, so it is the bottom screen), the offline create-game
-/// screen ("Offline Games"), the card gallery, the rulebook and the in-app purchase menu.
+/// screen ("Offline Games"), the tutorials, the card gallery, the rulebook and the in-app purchase menu.
 /// </summary>
 public static class FrontEndScreens
 {
@@ -17,6 +17,7 @@ public static class FrontEndScreens
 		for (int i = 0; i < avatars.Length; i++) avatars[i] = new Sprite { name = "Avatar" + (i + 1) };
 		BuildMainMenu(frontEnd);
 		BuildOfflineGames(frontEnd, avatars);
+		BuildTutorials(frontEnd);
 		BuildCardGallery(frontEnd);
 		BuildRulebook(frontEnd);
 		BuildStore(frontEnd);
@@ -67,6 +68,7 @@ public static class FrontEndScreens
 		menus.CurrentMenu = buttons;
 		GameObject panel = buttons.gameObject;
 		SceneKit.Button("OfflineGamesButton", panel, () => ScreenManager.instance.PushScene("Offline Games"));
+		SceneKit.Button("TutorialsButton", panel, () => ScreenManager.instance.PushScene("Tutorials"));
 		SceneKit.Button("CardGalleryButton", panel, () => ScreenManager.instance.PushScene("Card Gallery"));
 		SceneKit.Button("RulebookButton", panel, () => ScreenManager.instance.PushScene("Rulebook"));
 		SceneKit.Button("StoreButton", panel, () => ScreenManager.instance.PushScene("In-App Purchase"));
@@ -179,6 +181,19 @@ public static class FrontEndScreens
 		offline.m_longGameLockObj = SceneKit.Image("LongGameLock", screen, Color.white).gameObject;
 
 		offline.m_startButton = SceneKit.Button("StartButton", screen, offline.CreateGame).gameObject;
+		Back(screen);
+	}
+
+	/// <summary>A button for each tutorial, Tutorial0 to Tutorial7.</summary>
+	static void BuildTutorials(GameObject frontEnd)
+	{
+		GameObject screen = Screen("Tutorials", frontEnd, "Tutorials");
+		UI_Tutorials tutorials = screen.AddComponent<UI_Tutorials>();
+		for (int i = 0; i < 8; i++)
+		{
+			int index = i;
+			SceneKit.Button("Tutorial" + i, screen, () => tutorials.OnTutorialButtonPressed(index));
+		}
 		Back(screen);
 	}
 
