@@ -24,8 +24,9 @@ public static class Program
 	{
 		SceneManager.RegisterScene(StartupScene.k_Name, StartupScene.Build);
 		SceneManager.RegisterScene(FrontEndScene.k_Name, FrontEndScene.Build);
-		SceneManager.RegisterScene(LevelScene.k_Name, LevelScene.Build);
+		SceneManager.RegisterScene(GameScene.k_Name, GameScene.Build);
 		Assets.Register();
+		GameScene.RegisterCards();
 	}
 
 	public static void Run(TextReader input)
@@ -70,9 +71,18 @@ public static class Program
 				field.onEndEdit.Invoke(field.text);
 				break;
 			case "drag":
-				GameObject from = Find(Next(ref rest)), to = Find(rest.Trim().Trim('"'));
+				// The drop target is found when the drop happens (an action banner shows once the drag begins).
+				GameObject from = Find(Next(ref rest)), to = PlayerLoop.Find(rest.Trim().Trim('"'), true);
+				if (to == null) Console.WriteLine(rest.Trim().Trim('"') + ": no object");
 				if (from != null && to != null && !PointerInput.Drag(from, to)) Console.WriteLine("drag: the source is not hit");
 				break;
+			case "key":
+				// KEY or Shift+KEY: pressed for one frame (the frame below), then released.
+				KeyCode[] keys = Array.ConvertAll(path.Split('+'), k => (KeyCode)Enum.Parse(typeof(KeyCode), k == "Shift" ? "LeftShift" : k));
+				foreach (KeyCode key in keys) Input.PressKey(key);
+				PlayerLoop.RunFrame();
+				foreach (KeyCode key in keys) Input.ReleaseKey(key);
+				return;
 			case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(path)); break;
 			case "pinch":
 				// Two fingers 1000 pixels apart move PIXELS further apart (a negative value brings them together).

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start-up scene (build index 0): the objects kept for the whole run (screen manager with the profiles,
-/// avatars, achievements and audio settings; resource manager; in-app purchases; platform; loading splash), and the
+/// avatars, achievements and audio settings; resource manager; in-app purchases; platform; the network client; loading splash), and the
 /// logo, whose animation end lets the front end, loaded behind it, appear.
 /// </summary>
 public static class StartupScene
@@ -14,6 +14,9 @@ public static class StartupScene
 
 	public static void Build()
 	{
+		// Boots the native engine in its Awake, before any Start uses it.
+		new GameObject("FirstStartup", typeof(FirstStartup));
+
 		GameObject screens = new GameObject("ScreenManager - Startup", typeof(ScreenManager), typeof(ProfileManager), typeof(AvatarManager),
 			typeof(AchievementManagerWrapper), typeof(AudioSettingsHandler), typeof(AudioSource), typeof(DontDestroyOnLoad));
 		screens.tag = "Screen Manager";
@@ -21,11 +24,18 @@ public static class StartupScene
 		audio.m_toggleSound = screens.GetComponent<AudioSource>();
 		audio.m_toggleSound.clip = new AudioClip { name = "Toggle" };
 		screens.GetComponent<ScreenManager>().m_audioHandler = audio;
+		// The music source plays the end of game's music.
+		GameObject music = new GameObject("Music", typeof(AudioSource));
+		music.transform.SetParent(screens.transform, false);
+		audio.m_musicSources = new[] { music.GetComponent<AudioSource>() };
+		audio.m_winMusic = new AudioClip { name = "WinMusic" };
+		audio.m_loseMusic = new AudioClip { name = "LoseMusic" };
 		screens.GetComponent<AvatarManager>().m_avatarCount = FrontEndScreens.k_AvatarCount;
 
 		new GameObject("ResourceManager - Startup", typeof(ResourceManager), typeof(DontDestroyOnLoad));
 		new GameObject("IAP Manager", typeof(InAppPurchaseWrapper), typeof(DontDestroyOnLoad)).tag = "IAP Manager";
 		new GameObject("PlatformManager", typeof(PlatformManager), typeof(DontDestroyOnLoad));
+		new GameObject("Network", typeof(Network), typeof(DontDestroyOnLoad));
 
 		GameObject splash = SceneKit.UI("LoadLevelSplashScreen", null, typeof(Canvas), typeof(LoadLevelSplashScreen), typeof(DontDestroyOnLoad));
 		LoadLevelSplashScreen loading = splash.GetComponent<LoadLevelSplashScreen>();

@@ -78,13 +78,15 @@ public class ScreenManagerTests : HostTest
 
 	[Theory]
 	[InlineData("Offline Games", "/FrontEnd/OfflineGames")]
-	[InlineData("Tutorials", "/FrontEnd/MainMenu")]
+	[InlineData("Tutorials", "/FrontEnd/Tutorials")]
+	[InlineData("No Such Screen", "/FrontEnd/MainMenu")]
 	public void LeavingAGameOpensTheStartScreenOrTheFirstWhenNoneHasThatName(string startScreen, string opened)
 	{
 		StartUp();
 		Do("click /FrontEnd/MainMenu/Buttons/PlayButton");
 		ScreenManager.s_onStartScreen = startScreen;
-		Do("click /Level/BackButton", "frames 2");
+		ScreenManager.instance.GoToFrontEndScreens(false);
+		Do("frames 2");
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 		Assert.True(Shown(opened));
 		// Above the first screen, so going back leads to the main menu.
