@@ -426,6 +426,7 @@ public class ActionPopup_SelectResources : PopupBase
         // before calling Reset.
         m_ResolvingCard = null;
         m_SelectHint = 0;
+        m_bExitTimer = false;
         for (int i = 0; i < 8; i++)
         {
             m_AvailableResources[i] = 0;

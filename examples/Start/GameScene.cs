@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// placeholders: only the objects, components, references, prefabs and animator states that the code looks up or
 /// dereferences, with the names it finds them by; buttons call the handlers a scene would wire. This part builds the
 /// roots, the managers and the board; GameScenePanels the player panels and buttons, GameScenePopups the popups and
-/// screens.
+/// screens, GameSceneTutorial the tutorial's panel and callouts.
 /// </summary>
 public static partial class GameScene
 {
@@ -90,6 +90,14 @@ public static partial class GameScene
 			"m_LocatorBuildingDiscardPile", Locator("BuildingDiscard", piles, ELocatorHiddenStatus.VISIBLE));
 		Fill(s_Game, piles, "m_TextQuestDrawPileCount", "m_TextIntrigueDrawPileCount", "m_TextBuildingDrawPileCount");
 
+		// The corruption track of a Skullport game: a node per token of the library's track (9 spaces of 3), and the
+		// space values.
+		WaterdeepCorruptionTrack track = Add<WaterdeepCorruptionTrack>("CorruptionTrack", board);
+		FillArray(track, track.gameObject, "m_CorruptionTrackNodes", 27);
+		FillArray(track, track.gameObject, "m_CorruptionTrackText", 9);
+		FillArray(track, track.gameObject, "m_CorruptionValues", 9);
+		SceneKit.Set(s_Game, "m_CorruptionTrack", track);
+
 		// The ambience of the game; the end of the game stops it.
 		AmbianceController ambiance = new GameObject("Ambiance", typeof(AudioSource), typeof(AmbianceController)).GetComponent<AmbianceController>();
 		ambiance.m_audioSource = ambiance.GetComponent<AudioSource>();
@@ -100,6 +108,7 @@ public static partial class GameScene
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
 		BuildPopups(root, cards, animation, drag, magnify);
+		BuildTutorial(root, magnify);
 	}
 
 	static WaterdeepCardManager BuildCards(DragManager drag)

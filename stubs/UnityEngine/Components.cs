@@ -125,6 +125,11 @@ namespace UnityEngine
 			return values;
 		}
 
+		internal void ResetState()
+		{
+			m_Current = null;
+		}
+
 		internal void Evaluate()
 		{
 			foreach (State s in m_States)

@@ -231,6 +231,11 @@ namespace UnityEngine
 			if (now == go.m_InHierarchy) return;
 			go.m_InHierarchy = now;
 			changed.Add(go);
+			// As in Unity (keepAnimatorStateOnDisable off), an Animator active again has left its state: the state its
+			// parameters call for is entered anew.
+			if (now)
+				foreach (Component c in go.m_Components)
+					if (c is Animator a) a.ResetState();
 			foreach (Transform c in t.m_Children) Recompute(c, changed);
 		}
 

@@ -160,20 +160,25 @@ static const char *entry_name(const WDGame *g, int op, int e)
 	return op == D_BUILDINGS ? g_BuildingDefs[e].name : g_CardDefs[g->cards[e].def].name;
 }
 
-/* Takes the first copy of a named card (or building) out of its deck; -1 if none is left there. */
+/* Takes the first copy of a named card (or building) out of its deck, the one GetInstanceID names; -1 if none is
+ * left there. */
 static int take(WDGame *g, int op, const char *name)
 {
 	int16_t *n;
 	uint8_t *d = deck(g, op, &n);
+	int at = -1;
 	for (int i = 0; i < *n; ++i) {
-		if (strcmp(entry_name(g, op, d[i]), name) == 0) {
-			int e = d[i];
-			memmove(&d[i], &d[i + 1], (size_t)(*n - i - 1));
-			(*n)--;
-			return e;
+		if (strcmp(entry_name(g, op, d[i]), name) == 0 && (at < 0 || d[i] < d[at])) {
+			at = i;
 		}
 	}
-	return -1;
+	if (at < 0) {
+		return -1;
+	}
+	int e = d[at];
+	memmove(&d[at], &d[at + 1], (size_t)(*n - at - 1));
+	(*n)--;
+	return e;
 }
 
 static void insert(WDGame *g, int op, int at, int e)
