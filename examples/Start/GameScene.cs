@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// placeholders: only the objects, components, references, prefabs and animator states that the code looks up or
 /// dereferences, with the names it finds them by; buttons call the handlers a scene would wire. This part builds the
 /// roots, the managers and the board; GameScenePanels the player panels and buttons, GameScenePopups the popups and
-/// screens.
+/// screens, GameSceneOnline the online parts.
 /// </summary>
 public static partial class GameScene
 {
@@ -100,6 +100,7 @@ public static partial class GameScene
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
 		BuildPopups(root, cards, animation, drag, magnify);
+		BuildOnline(root);
 	}
 
 	static WaterdeepCardManager BuildCards(DragManager drag)

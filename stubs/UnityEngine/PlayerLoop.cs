@@ -63,6 +63,7 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 		static int s_Building, s_EndOfFramePass;
+		static bool s_InFrame;
 
 		public static int frameCount { get; private set; }
 		// Set by Application.Quit; the host ends its loop.
@@ -71,6 +72,11 @@ namespace UnityEngine
 		// One frame: pending loads, Start, Update, coroutines, animator states, LateUpdate, end of frame, Destroy.
 		public static void RunFrame()
 		{
+			// The host's input between frames stands for the EventSystem's during the last frame: what it started to
+			// wait for the end of the frame resumes before this one.
+			foreach (Coroutine co in s_Coroutines.ToArray())
+				if (!co.m_Done && co.m_Wait is WaitForEndOfFrame && co.m_Pass < 0) Step(co);
+			s_InFrame = true;
 			frameCount++;
 			foreach (AsyncOperation op in s_Operations.ToArray())
 				if (op.m_Frame < frameCount) op.Step();
@@ -94,6 +100,7 @@ namespace UnityEngine
 			foreach (Object o in pending) Destroy(o, true);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
 			Input.EndFrame();
+			s_InFrame = false;
 		}
 
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
@@ -144,7 +151,7 @@ namespace UnityEngine
 		{
 			foreach (Transform root in s_Roots.ToArray()) DestroyTree(root);
 			s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_PendingDestroy.Clear(); s_Operations.Clear();
-			s_Building = 0; s_EndOfFramePass = 0; frameCount = 0; quitRequested = false;
+			s_Building = 0; s_EndOfFramePass = 0; s_InFrame = false; frameCount = 0; quitRequested = false;
 			Input.Reset(); Resources.Clear(); SceneManager.Clear(); PlayerPrefs.Reload();
 			Screen.SetResolution(1280, 720, true);
 			Random.InitState(0);
@@ -350,7 +357,7 @@ namespace UnityEngine
 				if (top.Current is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
 				co.m_Wait = top.Current;
 				co.m_Frame = frameCount;
-				co.m_Pass = s_EndOfFramePass;
+				co.m_Pass = s_InFrame ? s_EndOfFramePass : -1;
 				if (co.m_Wait is WaitForSeconds w) co.m_ResumeTime = Time.time + w.m_Seconds;
 				return;
 			}
