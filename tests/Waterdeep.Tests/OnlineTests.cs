@@ -191,6 +191,20 @@ public class OnlineTests : HostTest
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	[Fact]
+	public void JoinViewShowsBoughtContentWithoutItsLockAndItsSixthSeat()
+	{
+		Store.BillingService.MarkOwnedForTest(InAppPurchaseWrapper.k_undermountainID);
+		LogIn();
+		Do("toggle " + k_Lobby + "/FindGamesToggle", "click " + Row(5007) + "/OpenButton", "wait 1");
+		Assert.Equal("Join/View Game", Screen());
+		Assert.True(Object(k_Join + "/UndermountainIcon").activeSelf);
+		Assert.False(Object(k_Join + "/UndermountainLock").activeSelf);
+		Assert.True(Object(k_Join + "/SkullportLock").activeSelf);
+		Assert.True(Object(k_Join + "/Seats/SixthSeatBase").activeSelf);
+		Assert.Equal("(OPEN)", Text(k_Join + "/Seats/Seat2/Empty/Text"));
+	}
+
 	[Theory]
 	[InlineData(5003, false)]
 	[InlineData(5004, true)]
