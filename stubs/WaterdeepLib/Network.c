@@ -225,6 +225,7 @@ void NetworkSetLoginPassword(const char *email, const char *password)
 {
 	net_copy_text(s_Email, email, sizeof s_Email);
 	net_copy_text(s_Password, password, sizeof s_Password);
+	s_NewName[0] = 0;
 }
 
 void NetworkSetCreateAccount(const char *email, const char *password, const char *username)
