@@ -160,9 +160,7 @@ public static partial class GameScene
 		pause.m_ambiance = SceneKit.Get<AmbianceController>(s_Game, "m_ambiance");
 		Fill(pause, main, "m_ProfileDisplay", "m_musicVolumeSlider", "m_effectsVolumeSlider", "m_animationSpeedSlider", "m_animSpeedSlow",
 			"m_animSpeedMed", "m_animSpeedFast", "m_ambientSoundsToggle", "m_confirmationsToggle", "m_windowedScreenToggle",
-			"m_mapWiggleToggle", "m_mapParallaxToggle", "m_confirmForfeitPopup", "m_OnlineGameNumberObj", "m_profileFactionImage");
-		Fill(pause, pause.m_OnlineGameNumberObj, "m_OnlineGameNumberText");
-		pause.m_profileFactionSprites = Sprites("Faction", 6);
+			"m_mapWiggleToggle", "m_mapParallaxToggle", "m_confirmForfeitPopup", "m_OnlineGameNumberObj");
 		pause.m_animationSpeedSlider.onValueChanged.AddListener(value => pause.OnAnimSpeedChanged());
 		pause.m_windowedScreenToggle.onValueChanged.AddListener(isOn => pause.OnWindowedModePressed());
 		pause.m_confirmForfeitPopup.SetActive(false);
@@ -174,9 +172,6 @@ public static partial class GameScene
 		SceneKit.Button("CardGalleryButton", main, pause.OnCardGalleryButtonPressed);
 		SceneKit.Button("RulebookButton", main, pause.OnRulebookButtonPressed);
 
-		GameObject indicator = Prefab("OnlineIndicator", typeof(UIP_OnlineIndicator));
-		Fill(indicator.GetComponent<UIP_OnlineIndicator>(), indicator, "m_IndicatorOnline", "m_IndicatorOffline", "m_IndicatorAway", "m_IndicatorUnknown", "m_IndicatorForfeit");
-		pause.m_OnlineIndicatorPrefab = indicator;
 		pause.m_PlayerSlots = new WaterdeepPause.PausePlayer[6];
 		for (int faction = 0; faction < 6; faction++)
 		{
