@@ -345,12 +345,11 @@ static void round_start(WDGame *g)
 			}
 		}
 	}
-	if (g->round > 1) {
-		for (int h = 0; h < HALL_SLOTS; ++h) {
-			if (g->hall[h] != 0) {
-				g->buildings[g->hall[h] - 1].purchase_vp++;
-				ev_building(g, g->hall[h] - 1);
-			}
+	/* each round, round 1 too, adds 1 VP to every building in Builder's Hall */
+	for (int h = 0; h < HALL_SLOTS; ++h) {
+		if (g->hall[h] != 0) {
+			g->buildings[g->hall[h] - 1].purchase_vp++;
+			ev_building(g, g->hall[h] - 1);
 		}
 	}
 	ev_round(g);
@@ -413,6 +412,9 @@ static void game_over(WDGame *g)
 		ev_lord(ID_PLAYER(p), ID_CARD(g->players[p].lord_card));
 	}
 	/* The end-of-game achievements are the client's to count (Popup_EndGame.HandleAchievements), so none is sent. */
+	if (g->tutorial) {
+		ev_game_over(0);    /* for the tutorial step that waits for the end, before the end-game popup */
+	}
 	ev_game_over(1);
 }
 
