@@ -41,6 +41,19 @@ static int res_value(const int need[WD_RES_COUNT], const int8_t *res)
 	return v;
 }
 
+/* What the best occupied basic space would give (SELECT_BUILDING_TOUSE). */
+static int used_building_value(const WDGame *g, const int need[WD_RES_COUNT])
+{
+	int best = 0;
+	for (int b = 0; b < g->building_count; ++b) {
+		const WDStep *s = g_BuildingDefs[g->buildings[b].def].steps;
+		if (g->buildings[b].loc == B_BOARD && g->buildings[b].worker != 0 && s[0].op == OP_GAIN && s[1].op == OP_END && res_value(need, s[0].res) > best) {
+			best = res_value(need, s[0].res);
+		}
+	}
+	return best;
+}
+
 static int building_value(const WDGame *g, int p, int b, const int need[WD_RES_COUNT])
 {
 	int slots[MAX_CARDS];
@@ -54,6 +67,7 @@ static int building_value(const WDGame *g, int p, int b, const int need[WD_RES_C
 		case OP_FIRST: v += 2; break;
 		case OP_TAKE_QUEST: v += list_cards(g, L_ACTIVE, p, 0, slots, MAX_CARDS) < 3 ? 8 : 3; break;
 		case OP_BUY: v += 7; break;
+		case OP_USE_BUILDING: v += used_building_value(g, need); break;
 		case OP_PLAY_INTRIGUE: v += 6; break;
 		case OP_ADVENTURERS: v += 3 * (s->arg >> 12); break;
 		case OP_RES_OPTION: case OP_QUEST_TYPE: v += 5; break;

@@ -41,7 +41,7 @@ static const WDStep s_ThrownGauntlet[] = { OWNER(0, 0, 1, 0, 0), GAIN(0, 0, 3, 0
 static const WDStep s_FrontalLobe[] = { OWNER(2, 0, 0, 0, 0), STEP(OP_RES_TYPE, 0), END };
 static const WDStep s_TowerOfTheOrder[] = { OWNER(0, 0, 0, 0, 1), GAIN(0, 0, 0, 0, 2, 0, 0), END };
 static const WDStep s_Exchange[] = { OWNER(2, 0, 0, 0, 0), STEP(OP_PAY, 0), END };
-static const WDStep s_Shipyard[] = { OWNER(2, 0, 0, 0, 0), STEP(OP_USE_BUILDING, 0), END };
+static const WDStep s_Shipyard[] = { { OP_OWNER_ACCEPT, 0, RES(2, 0, 0, 0, 0, 0, 0) }, STEP(OP_USE_BUILDING, 0), END };   /* the owner may take 2 gold */
 static const WDStep s_GuildArchive[] = { OWNER(2, 0, 0, 0, 0), { OP_DISCARD_INTRIGUE, 0, RES(0, 0, 0, 0, 2, 0, 0) }, END };
 
 const WDBuildingDef g_BuildingDefs[] = {

@@ -21,20 +21,20 @@ public class BoardMovesTests : GameTest
 	}
 
 	/// <summary>
-	/// Seed 1021: Ann's four agents go to Blackstaff Tower, Field of Triumph, The Plinth and the shop; the AI then
+	/// Seed 1251: Ann's four agents go to Blackstaff Tower, Field of Triumph, The Plinth and the shop; the AI then
 	/// gives her "Repel Drow Invaders", which dims her other quests until "Shift the Burden" passes it back.
 	/// </summary>
 	[Fact]
 	public void AMandatoryQuestDimsTheOtherQuestsUntilItIsGivenToAnOpponent()
 	{
-		StartGame(1021);
+		StartGame(1251);
 		foreach (string building in new[] { "Blackstaff Tower", "Field of Triumph", "The Plinth", "Aurora's Realms Shop" })
 		{
 			PlaceAgent(building);
 			EndTurn();
 		}
 		Assert.True(WaterdeepLib.HasMandatoryQuest(1));
-		Assert.True(Dimmed(k_Local, "Safeguard Eltorchul Mage") && Dimmed(k_Local, "Ally With House Thann"));
+		Assert.True(Dimmed(k_Local, "Protect the House of Wonder") && Dimmed(k_Local, "Swindle the Builders' Guilds"));
 		Assert.False(Dimmed(k_Local, "Repel Drow Invaders"));
 
 		PlaceAgent("Waterdeep Harbor 1");
@@ -43,9 +43,9 @@ public class BoardMovesTests : GameTest
 		Do("click " + k_Choice + "/PanelBottomContent/PlayerIcon1(Clone)", "click " + k_Choice + "/Confirm", "wait 1");
 		Assert.NotNull(Object(k_Opponent + "/ActiveQuests/Card: Repel Drow Invaders"));
 		Assert.False(WaterdeepLib.HasMandatoryQuest(1));
-		Assert.False(Dimmed(k_Local, "Safeguard Eltorchul Mage") || Dimmed(k_Local, "Ally With House Thann"));
+		Assert.False(Dimmed(k_Local, "Protect the House of Wonder") || Dimmed(k_Local, "Swindle the Builders' Guilds"));
 		// Now the AI's other quests dim on its panel.
-		Assert.True(Dimmed(k_Opponent, "Steal Spellbook from Silverhand"));
+		Assert.True(Dimmed(k_Opponent, "Bolster City Guard"));
 		Assert.DoesNotContain("Error:", Log);
 	}
 

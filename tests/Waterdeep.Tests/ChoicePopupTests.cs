@@ -194,19 +194,23 @@ public class ChoicePopupTests : GameTest
 		return Tokens("PanelTopContent").Select(player => Object(k_Choice + "/PanelTopContent/" + player).transform.GetChild(1).name).ToArray();
 	}
 
-	/// <summary>Seed 3: Ann buys Fetlock Court, which the AI then visits; Ann accepts the owner's 2 gold.</summary>
+	/// <summary>
+	/// Seed 1423: Ann buys Old Shipyard, then the AI uses it (to use Field of Triumph again, where its agent is): Ann, its owner,
+	/// accepts the 2 gold it offers her.
+	/// </summary>
 	[Fact]
 	public void TheOwnerAcceptsTheBonusWhenAnotherPlayerUsesTheirBuilding()
 	{
-		StartGame(3);
-		PlaceAgent("Aurora's Realms Shop");
-		EndTurn();
-		Buy("Fetlock Court");
+		StartGame(1423);
+		Buy("Old Shipyard");
+		PlaceAgent("Blackstaff Tower");
+		Do("click " + k_Buttons + "/EndTurn");
 		Assert.True(RunUntil(() => Shown(k_Choice), 10));
 		Assert.Equal(new[] { "Agent(Clone)", "ResourceNone(Clone)" }, Tokens("PanelBottomContent"));
 		Pick("PanelBottomContent/Agent");
 		Confirm();
 		Assert.Equal("2", Text(k_Local + "/TextResourceGold"));
+		Assert.True(RunUntil(() => Text(k_Opponent + "/TextResourceFighter") == "4", 10));
 		Assert.DoesNotContain("Error:", Log);
 	}
 
