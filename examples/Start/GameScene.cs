@@ -21,7 +21,10 @@ public static partial class GameScene
 		"Castle Waterdeep", "Builder's Hall", "Cliffwatch Inn A", "Cliffwatch Inn B", "Cliffwatch Inn C",
 		"Waterdeep Harbor 1", "Waterdeep Harbor 2", "Waterdeep Harbor 3" };
 
-	/// <summary>The library's cards: the prefix of their art's scene name, then their names (a mandatory quest played from an intrigue card is a quest card too).</summary>
+	/// <summary>
+	/// The library's cards: the prefix of their art's scene name, then their names (a mandatory quest played from an
+	/// intrigue card is a quest card too).
+	/// </summary>
 	static readonly string[][] k_Cards = {
 		new[] { "Quest_", "Safeguard Eltorchul Mage|Domesticate Owlbears|Study the Illusk Arch|Recruit for Blackstaff Academy|" +
 			"Investigate Aberrant Infestation|Ally With House Thann|Bolster City Guard|Train Castle Guards|" +

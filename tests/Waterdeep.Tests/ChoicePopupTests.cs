@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -217,9 +218,9 @@ public class ChoicePopupTests : GameTest
 	static int Corruption()
 	{
 		byte[] buffer = new byte[512];
-		System.Runtime.InteropServices.GCHandle pinned = System.Runtime.InteropServices.GCHandle.Alloc(buffer, System.Runtime.InteropServices.GCHandleType.Pinned);
+		GCHandle pinned = GCHandle.Alloc(buffer, GCHandleType.Pinned);
 		WaterdeepLib.GetGamePlayerState(1, pinned.AddrOfPinnedObject(), buffer.Length);
-		int corruption = System.Runtime.InteropServices.Marshal.PtrToStructure<GamePlayerState>(pinned.AddrOfPinnedObject()).resourceCountCorruption;
+		int corruption = Marshal.PtrToStructure<GamePlayerState>(pinned.AddrOfPinnedObject()).resourceCountCorruption;
 		pinned.Free();
 		return corruption;
 	}
