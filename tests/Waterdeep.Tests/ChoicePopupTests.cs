@@ -229,12 +229,6 @@ public class ChoicePopupTests : GameTest
 	/// The scene has no corruption track yet (the expansions' part of the board), so the corruption tokens find no
 	/// track node to fly from or to (locators 24 and 25); any other error counts.
 	/// </summary>
-	void AssertNoErrorBesideTheCorruptionTrack()
-	{
-		Assert.DoesNotContain(Log.Split('\n'), line => line.StartsWith("Error:") && !line.StartsWith("Error:    OutputEventAnimationResource source not found: 24,") &&
-			!line.StartsWith("Error:    OutputEventAnimationResource destination not found: 25,"));
-	}
-
 	/// <summary>Ann's first turn with the corruption of game type 8: the tavern's rogues complete "Bury the Bodies" (2 corruption).</summary>
 	static void BuryTheBodies(uint seed)
 	{
@@ -265,7 +259,7 @@ public class ChoicePopupTests : GameTest
 		Pick("PanelBottomContent/ReturnCorruption");
 		Confirm();
 		Assert.Equal(1, Corruption());
-		AssertNoErrorBesideTheCorruptionTrack();
+		Assert.DoesNotContain("Error:", Log);
 	}
 
 	/// <summary>Seed 308 (game type 8): after "Bury the Bodies", "Bribe the Watch" removes the amount of corruption Ann picks.</summary>
@@ -280,6 +274,6 @@ public class ChoicePopupTests : GameTest
 		Pick("PanelBottomContent/ReturnCorruption");
 		Confirm();
 		Assert.Equal(1, Corruption());
-		AssertNoErrorBesideTheCorruptionTrack();
+		Assert.DoesNotContain("Error:", Log);
 	}
 }
