@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// placeholders: only the objects, components, references, prefabs and animator states that the code looks up or
 /// dereferences, with the names it finds them by; buttons call the handlers a scene would wire. This part builds the
 /// roots, the managers and the board; GameScenePanels the player panels and buttons, GameScenePopups the popups and
-/// screens.
+/// screens, GameSceneOnline the online parts, GameSceneTutorial the tutorial's panel and callouts.
 /// </summary>
 public static partial class GameScene
 {
@@ -21,7 +21,10 @@ public static partial class GameScene
 		"Castle Waterdeep", "Builder's Hall", "Cliffwatch Inn A", "Cliffwatch Inn B", "Cliffwatch Inn C",
 		"Waterdeep Harbor 1", "Waterdeep Harbor 2", "Waterdeep Harbor 3" };
 
-	/// <summary>The library's cards: the prefix of their art's scene name, then their names.</summary>
+	/// <summary>
+	/// The library's cards: the prefix of their art's scene name, then their names (a mandatory quest played from an
+	/// intrigue card is a quest card too).
+	/// </summary>
 	static readonly string[][] k_Cards = {
 		new[] { "Quest_", "Safeguard Eltorchul Mage|Domesticate Owlbears|Study the Illusk Arch|Recruit for Blackstaff Academy|" +
 			"Investigate Aberrant Infestation|Ally With House Thann|Bolster City Guard|Train Castle Guards|" +
@@ -30,7 +33,7 @@ public static partial class GameScene
 			"Protect the House of Wonder|Raid on Undermountain|Discover Hidden Temple of Lolth|Bury the Bodies|" +
 			"Survive a Meeting with Halaster|Unleash Crime Spree|Deal With the Black Viper|" +
 			"Break into Blackstaff Tower|Swindle the Builders' Guilds|Fund the Market Guild|" +
-			"Escort a Merchant Caravan|Tend the City Shrines" },
+			"Escort a Merchant Caravan|Tend the City Shrines|Repel Drow Invaders" },
 		new[] { "Intrigue_", "Call for Adventurers|Inevitable Betrayal|Free Drinks!|Scapegoat|Corrupting Influence|Proselytize|" +
 			"Ambush|Arcane Mishap|Recruit Spies|Release the Hounds|Call in a Favor|Open Recruitment|Goodwill Gift|" +
 			"Change of Plans|Quest Auction|Land Grant|Hostile Takeover|Demolition Order|Recall Orders|" +
@@ -90,6 +93,14 @@ public static partial class GameScene
 			"m_LocatorBuildingDiscardPile", Locator("BuildingDiscard", piles, ELocatorHiddenStatus.VISIBLE));
 		Fill(s_Game, piles, "m_TextQuestDrawPileCount", "m_TextIntrigueDrawPileCount", "m_TextBuildingDrawPileCount");
 
+		// The corruption track of a Skullport game: a node per token of the library's track (9 spaces of 3), and the
+		// space values.
+		WaterdeepCorruptionTrack track = Add<WaterdeepCorruptionTrack>("CorruptionTrack", board);
+		FillArray(track, track.gameObject, "m_CorruptionTrackNodes", 27);
+		FillArray(track, track.gameObject, "m_CorruptionTrackText", 9);
+		FillArray(track, track.gameObject, "m_CorruptionValues", 9);
+		SceneKit.Set(s_Game, "m_CorruptionTrack", track);
+
 		// The ambience of the game; the end of the game stops it.
 		AmbianceController ambiance = new GameObject("Ambiance", typeof(AudioSource), typeof(AmbianceController)).GetComponent<AmbianceController>();
 		ambiance.m_audioSource = ambiance.GetComponent<AudioSource>();
@@ -100,7 +111,10 @@ public static partial class GameScene
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
 		BuildPopups(root, cards, animation, drag, magnify);
+		BuildMoves(root.transform.Find("Hud").gameObject, cards, drag);
 		BuildInspect(root, board);
+		BuildOnline(root);
+		BuildTutorial(root, magnify);
 		BuildExpansions(root, board, buildings);
 	}
 

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The game scene's expansion parts, shown by the game type (WaterdeepGame.Start): the Undermountain and Skullport
-/// action spaces (board buildings named as the library names them), the corruption track, the tavern (the tokens an
-/// intrigue card places from the player's adventurers or corruption), the trays of the tokens placed on buildings and
-/// the panels' corruption rows.
+/// The game scene's expansion parts, shown by the game type (WaterdeepGame.Start; the corruption track is built with
+/// the board): the Undermountain and Skullport action spaces (board buildings named as the library names them), the
+/// tavern (the tokens an intrigue card places from the player's adventurers or corruption), the trays of the tokens
+/// placed on buildings and the panels' corruption rows.
 /// </summary>
 public static partial class GameScene
 {
@@ -19,19 +19,12 @@ public static partial class GameScene
 			"m_ActionSpacesSkullport", Spaces("Skullport", board, k_SkullportSpaces, spaces));
 		SceneKit.Set(buildings, "m_DefaultBuildingList", spaces.ToArray());
 
-		// The track's nodes (as many as the library's track holds), the text of each value step and their ornaments.
-		WaterdeepCorruptionTrack track = Add<WaterdeepCorruptionTrack>("CorruptionTrack", board);
-		FillArray(track, track.gameObject, "m_CorruptionTrackNodes", 12);
-		FillArray(track, track.gameObject, "m_CorruptionTrackText", 4);
-		FillArray(track, track.gameObject, "m_CorruptionValues", 4);
-		SceneKit.Set(s_Game, "m_CorruptionTrack", track);
-
 		// The tavern: a token for each adventurer kind (cleric, fighter, rogue, wizard) and one for corruption.
 		GameObject tavern = SceneKit.UI("Tavern", root.transform.Find("Hud").gameObject);
 		GameObject[] adventurers = new GameObject[4];
 		string[] kinds = { "Cleric", "Fighter", "Rogue", "Wizard" };
 		for (int i = 0; i < adventurers.Length; i++) adventurers[i] = SceneKit.UI(kinds[i], tavern);
-		Set(s_Game, "m_PrefabTavernAdventurers", Tokens(4), "m_LocatorTavernAdventurers", adventurers,
+		Set(s_Game, "m_PrefabTavernAdventurers", new[] { s_Token, s_Token, s_Token, s_Token }, "m_LocatorTavernAdventurers", adventurers,
 			"m_PrefabTavernCorruption", s_Token, "m_LocatorTavernCorruption", SceneKit.UI("Corruption", tavern));
 
 		// The tokens placed on a building: an icon and a count by resource type.

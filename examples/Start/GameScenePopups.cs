@@ -19,9 +19,10 @@ public static partial class GameScene
 		Set(resources, "m_WaterdeepGame", s_Game, "m_DragManager", drag, "m_AnimationManager", animation,
 			"m_ResolvingCardLocator", Locator("ResolvingCard", resources.gameObject, ELocatorHiddenStatus.VISIBLE),
 			"m_ActionButton_Confirm", SceneKit.Button("Confirm", resources.gameObject, resources.OnActionButtonConfirm).gameObject,
-			"m_PrefabQuestIcons", Tokens(8), "m_PrefabPlayerIcons", Tokens(6));
+			"m_PrefabQuestIcons", Tokens("QuestIcon", 8), "m_PrefabPlayerIcons", Tokens("PlayerIcon", 6));
+		// Each choice's token is named after its field (m_PrefabResourceNone → "ResourceNone"), so it can be told apart.
 		foreach (FieldInfo field in typeof(ActionPopup_SelectResources).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-			if (field.FieldType == typeof(GameObject) && field.Name.StartsWith("m_Prefab")) field.SetValue(resources, s_Token);
+			if (field.FieldType == typeof(GameObject) && field.Name.StartsWith("m_Prefab")) field.SetValue(resources, Token(field.Name.Substring(8)));
 		SceneKit.Toggle("Hide", resources.gameObject, false, resources.SetHideValue);
 		indexed[(int)EPopups.SELECT_RESOURCES] = resources;
 		indexed[(int)EPopups.BIDDING_WAR] = RevealedCards("BiddingWar", popups, cards, animation);
@@ -71,11 +72,18 @@ public static partial class GameScene
 		return component;
 	}
 
-	static GameObject[] Tokens(int count)
+	static GameObject[] Tokens(string name, int count)
 	{
 		GameObject[] tokens = new GameObject[count];
-		for (int i = 0; i < count; i++) tokens[i] = s_Token;
+		for (int i = 0; i < count; i++) tokens[i] = Token(name + i);
 		return tokens;
+	}
+
+	static GameObject Token(string name)
+	{
+		GameObject token = Prefab(name, typeof(WaterdeepResource));
+		Fill(token.GetComponent<WaterdeepResource>(), token, "m_ResourceCountText");
+		return token;
 	}
 
 	static ActionPopup_BiddingWar RevealedCards(string name, GameObject parent, WaterdeepCardManager cards, WaterdeepAnimationManager animation)
@@ -160,9 +168,7 @@ public static partial class GameScene
 		pause.m_ambiance = SceneKit.Get<AmbianceController>(s_Game, "m_ambiance");
 		Fill(pause, main, "m_ProfileDisplay", "m_musicVolumeSlider", "m_effectsVolumeSlider", "m_animationSpeedSlider", "m_animSpeedSlow",
 			"m_animSpeedMed", "m_animSpeedFast", "m_ambientSoundsToggle", "m_confirmationsToggle", "m_windowedScreenToggle",
-			"m_mapWiggleToggle", "m_mapParallaxToggle", "m_confirmForfeitPopup", "m_OnlineGameNumberObj", "m_profileFactionImage");
-		Fill(pause, pause.m_OnlineGameNumberObj, "m_OnlineGameNumberText");
-		pause.m_profileFactionSprites = Sprites("Faction", 6);
+			"m_mapWiggleToggle", "m_mapParallaxToggle", "m_confirmForfeitPopup", "m_OnlineGameNumberObj");
 		pause.m_animationSpeedSlider.maxValue = 2f;
 		pause.m_animationSpeedSlider.onValueChanged.AddListener(value => pause.OnAnimSpeedChanged());
 		pause.m_windowedScreenToggle.onValueChanged.AddListener(isOn => pause.OnWindowedModePressed());
@@ -175,9 +181,6 @@ public static partial class GameScene
 		SceneKit.Button("CardGalleryButton", main, pause.OnCardGalleryButtonPressed);
 		SceneKit.Button("RulebookButton", main, pause.OnRulebookButtonPressed);
 
-		GameObject indicator = Prefab("OnlineIndicator", typeof(UIP_OnlineIndicator));
-		Fill(indicator.GetComponent<UIP_OnlineIndicator>(), indicator, "m_IndicatorOnline", "m_IndicatorOffline", "m_IndicatorAway", "m_IndicatorUnknown", "m_IndicatorForfeit");
-		pause.m_OnlineIndicatorPrefab = indicator;
 		pause.m_PlayerSlots = new WaterdeepPause.PausePlayer[6];
 		for (int faction = 0; faction < 6; faction++)
 		{

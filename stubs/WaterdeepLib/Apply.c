@@ -65,6 +65,7 @@ static void finish_reveal(WDGame *g)
 			g->building_deck[0] = g->cards[c].def;
 			g->building_deck_n++;
 			g->cards[c].loc = L_NONE;
+			ev_card(ID_CARD(c), WD_LOC_BIDDING_WAR_DECK, 0, WD_LOC_BUILDING_DRAW_PILE, 0, 0);
 		}
 		else {
 			discard_card(g, c, WD_LOC_BIDDING_WAR_DECK, 0);
@@ -103,6 +104,20 @@ static int valid_adventurers(const WDGame *g, int p, int code, uint32_t data)
 	return (data >> 16) == 0 && total == (code >> 12);
 }
 
+/* A played mandatory-quest intrigue card gives the target a quest card of its own (a new instance, as the client
+ * builds a card as a quest or an intrigue once); the intrigue card itself is discarded when it has resolved. */
+static int mandatory_quest(WDGame *g, int c)
+{
+	if (g->card_count >= MAX_CARDS) {
+		return c;
+	}
+	int k = g->card_count++;
+	memset(&g->cards[k], 0, sizeof g->cards[k]);
+	g->cards[k].kind = CK_QUEST;
+	g->cards[k].def = g->cards[c].def;
+	return k;
+}
+
 /* Applies the chosen option of the step; 0 if the data is not valid for it. */
 static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption *o, uint32_t data)
 {
@@ -130,7 +145,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 	case OP_BUY: {
 		WDBuilding *bd = &g->buildings[b];
 		int h = bd->hall - 1;
-		gain(g, p, WD_RES_GOLD, -g_BuildingDefs[bd->def].cost, 0, 0);
+		gain(g, p, WD_RES_GOLD, s->arg != 0 ? 0 : -g_BuildingDefs[bd->def].cost, 0, 0);
 		gain(g, p, WD_RES_VP, bd->purchase_vp, WD_LOC_BUILDING, id);
 		bd->loc = B_OWNED;
 		bd->owner = (uint8_t)p;
@@ -168,12 +183,16 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		}
 		break;
 	case OP_ADVENTURERS:
+	case OP_OWNER_CHOICE:
 		if (!valid_adventurers(g, p, s->arg, data)) {
 			return 0;
 		}
 		for (int t = WD_RES_CLERIC; t <= WD_RES_WIZARD; ++t) {
 			int n = (int)(data >> (16 - 4 * t)) & 15;
 			gain(g, p, t, (s->arg & 0x10) ? n : -n, frame_src_loc(f), frame_src_id(f));
+		}
+		if ((s->arg & 0x10) == 0) {
+			draw_intrigue(g, p, (int)(data & 15) * s->res[WD_RES_WIZARD]);
 		}
 		break;
 	case OP_PAY:
@@ -192,7 +211,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		break;
 	case OP_TARGET:
 		if (s->arg == TG_MANDATORY || s->arg == TG_GIVEN_QUEST) {
-			int qc = s->arg == TG_MANDATORY ? f->slot : f->data - 1;
+			int qc = s->arg == TG_MANDATORY ? mandatory_quest(g, f->slot) : f->data - 1;
 			g->cards[qc].loc = L_ACTIVE;
 			g->cards[qc].owner = (uint8_t)q;
 			g->cards[qc].order = next_order(g);
@@ -200,7 +219,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 				WD_LOC_PLAYER_ACTIVE_QUEST, id, id);
 			ev_quest_list(id);
 			ev_quest_list(pid);
-			log_card(g, q, qc, WD_LOG_CARD_QUEST);
+			log_card(g, q, s->arg == TG_MANDATORY ? f->slot : qc, WD_LOG_CARD_QUEST);
 		}
 		else if (s->arg == TG_GOLD2) {
 			gain(g, q, WD_RES_GOLD, 2, frame_src_loc(f), frame_src_id(f));
@@ -273,6 +292,7 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		g->cards[c].loc = L_BUILDING;
 		log_card(g, p, c, WD_LOG_CARD_BUILDING);
 		ev_building(g, g->cards[c].def);
+		ev_card(id, WD_LOC_BIDDING_WAR_DECK, 0, WD_LOC_CARD_IN_PLAY, ID_BUILDING(g->cards[c].def), pid);
 		finish_reveal(g);
 		break;
 	}
@@ -373,7 +393,8 @@ int build_options(const WDGame *g, WDGameOption *o, const char **prompt)
 		*prompt = g->dec_kind == DEC_ASSIGN ? "Assign an agent" : "Reassign your agent from Waterdeep Harbor";
 		for (int b = 0; b < g->building_count; ++b) {
 			if (can_assign(g, p, b, g->dec_kind == DEC_REASSIGN)) {
-				add_option(o, &n, g->dec_kind == DEC_ASSIGN ? WD_HINT_ASSIGN_WORKER : WD_HINT_MANIPULATE_AGENT, ID_BUILDING(b));
+				/* a tutorial reassigns as it assigns (its tables ask for ASSIGN_WORKER) */
+				add_option(o, &n, g->dec_kind == DEC_ASSIGN || g->tutorial ? WD_HINT_ASSIGN_WORKER : WD_HINT_MANIPULATE_AGENT, ID_BUILDING(b));
 			}
 		}
 		if (n == 0 && g->dec_kind == DEC_ASSIGN) {
@@ -386,7 +407,7 @@ int build_options(const WDGame *g, WDGameOption *o, const char **prompt)
 		int k = g->players[p].quest_done ? 0 : list_cards(g, L_ACTIVE, p, 0, slots, MAX_CARDS);
 		*prompt = "Complete a quest or end your turn";
 		for (int i = 0; i < k; ++i) {
-			if (quest_completable(g, p, slots[i])) {
+			if (quest_completable(g, p, slots[i]) || tutorial_scripted(g, WD_HINT_COMPLETE_QUEST, ID_CARD(slots[i]))) {
 				add_option(o, &n, WD_HINT_COMPLETE_QUEST, ID_CARD(slots[i]));
 			}
 		}

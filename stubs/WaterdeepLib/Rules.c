@@ -235,10 +235,11 @@ void refill_hall(WDGame *g, int slot)
 	bd->owner = 0;
 	bd->purchase_vp = 0;
 	g->hall[slot] = (int16_t)(b + 1);
+	ev_building(g, b);
 	if (bd->card != 0) {
 		g->cards[bd->card - 1].loc = L_BUILDING;
+		ev_card(ID_CARD(bd->card - 1), WD_LOC_BUILDING_DRAW_PILE, 0, WD_LOC_CARD_IN_PLAY, ID_BUILDING(b), 0);
 	}
-	ev_building(g, b);
 }
 
 void discard_card(WDGame *g, int c, int srcLoc, int srcId)
@@ -344,12 +345,11 @@ static void round_start(WDGame *g)
 			}
 		}
 	}
-	if (g->round > 1) {
-		for (int h = 0; h < HALL_SLOTS; ++h) {
-			if (g->hall[h] != 0) {
-				g->buildings[g->hall[h] - 1].purchase_vp++;
-				ev_building(g, g->hall[h] - 1);
-			}
+	/* each round, round 1 too, adds 1 VP to every building in Builder's Hall */
+	for (int h = 0; h < HALL_SLOTS; ++h) {
+		if (g->hall[h] != 0) {
+			g->buildings[g->hall[h] - 1].purchase_vp++;
+			ev_building(g, g->hall[h] - 1);
 		}
 	}
 	ev_round(g);
@@ -412,6 +412,9 @@ static void game_over(WDGame *g)
 		ev_lord(ID_PLAYER(p), ID_CARD(g->players[p].lord_card));
 	}
 	/* The end-of-game achievements are the client's to count (Popup_EndGame.HandleAchievements), so none is sent. */
+	if (g->tutorial) {
+		ev_game_over(0);    /* for the tutorial step that waits for the end, before the end-game popup */
+	}
 	ev_game_over(1);
 }
 

@@ -52,7 +52,7 @@ public class GameExpansionTests : GameTest
 			"click " + screen + "/Opponents/EasyButton", "click " + screen + "/StartButton");
 		Assert.True(RunUntil(() => Object(k_Worker) != null && !Shown(k_Round), 30));
 		Assert.True(Shown(k_Board + "/Undermountain") && Shown(k_Board + "/Skullport") && Shown(k_Local + "/NodeCorruption"));
-		Assert.Equal(12, TrackShows());
+		Assert.Equal(27, TrackShows());
 
 		// Entry Well gives a gold token (two gold), the Grim Statue a fighter: the tray offers it, dropped on a free space.
 		string target = GameScene.k_Buildings.First(b => !b.StartsWith("Waterdeep Harbor") && Shown(k_Board + "/Buildings/" + b + "/WorkerSpaceGlow"));
@@ -106,10 +106,10 @@ public class GameExpansionTests : GameTest
 		{
 			Do("drag \"/WaterdeepGame/Hud/WorkerTray/ActiveResource/Token(Clone)\" \"" + k_Board + "/Buildings/" + GameScene.k_Buildings[token] + "\"", "wait 1");
 			Assert.Equal("1", Placed(GameScene.k_Buildings[token], "Corruption"));
-			Assert.Equal(12 - token, TrackShows());
+			Assert.Equal(27 - token, TrackShows());
 		}
 		Do("click " + k_Buttons + "/Undo", "wait 1");
-		Assert.Equal(12, TrackShows());
+		Assert.Equal(27, TrackShows());
 		Assert.Equal("0", Placed(GameScene.k_Buildings[1], "Corruption"));
 		Assert.DoesNotContain("Error:", Log);
 	}

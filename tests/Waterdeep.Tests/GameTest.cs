@@ -39,7 +39,7 @@ public abstract class GameTest : HostTest
 
 	/// <summary>
 	/// What the create-game screen's Start does for Ann (faction 0, first seat) and an easy AI (faction 1), with a
-	/// fixed seed (and game type bits); then the game's first round banner is waited out.
+	/// fixed seed (and game type, GameParameters.gameType); then the game's first round banner is waited out.
 	/// </summary>
 	protected static void StartGame(uint seed, ushort gameType = 0)
 	{

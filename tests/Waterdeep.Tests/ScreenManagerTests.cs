@@ -78,7 +78,8 @@ public class ScreenManagerTests : HostTest
 
 	[Theory]
 	[InlineData("Offline Games", "/FrontEnd/OfflineGames")]
-	[InlineData("Tutorials", "/FrontEnd/MainMenu")]
+	[InlineData("Tutorials", "/FrontEnd/Tutorials")]
+	[InlineData("No Such Screen", "/FrontEnd/MainMenu")]
 	public void LeavingAGameOpensTheStartScreenOrTheFirstWhenNoneHasThatName(string startScreen, string opened)
 	{
 		StartUp();
