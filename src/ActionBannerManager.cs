@@ -46,8 +46,6 @@ public class ActionBannerManager : MonoBehaviour
             return;
         }
 
-        // The select revealed quest, select revealed building and return agent banners are never
-        // registered here.
         m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_PLAY_INTRIGUE] = (m_BannerPlayIntrigue == null) ? null : m_BannerPlayIntrigue.GetComponent<DragTargetZone>();
         m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_DISCARD_INTRIGUE] = (m_BannerDiscardIntrigue == null) ? null : m_BannerDiscardIntrigue.GetComponent<DragTargetZone>();
         m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_ACQUIRE_QUEST] = (m_BannerAcquireQuest == null) ? null : m_BannerAcquireQuest.GetComponent<DragTargetZone>();
@@ -56,6 +54,9 @@ public class ActionBannerManager : MonoBehaviour
         m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_GIVE_QUEST] = (m_BannerGiveQuest == null) ? null : m_BannerGiveQuest.GetComponent<DragTargetZone>();
         m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_SELECT_BUILDING] = (m_BannerSelectBuilding == null) ? null : m_BannerSelectBuilding.GetComponent<DragTargetZone>();
         m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_DISCARD_BUILDING] = (m_BannerDiscardBuilding == null) ? null : m_BannerDiscardBuilding.GetComponent<DragTargetZone>();
+        m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_SELECT_REVEALED_QUEST] = (m_BannerSelectRevealedQuest == null) ? null : m_BannerSelectRevealedQuest.GetComponent<DragTargetZone>();
+        m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_SELECT_REVEALED_BUILDING] = (m_BannerSelectRevealedBuilding == null) ? null : m_BannerSelectRevealedBuilding.GetComponent<DragTargetZone>();
+        m_DragManager.m_DragTargetZones[(int)DragTargetZoneType.ACTION_BANNER_RETURN_AGENT] = (m_BannerReturnAgent == null) ? null : m_BannerReturnAgent.GetComponent<DragTargetZone>();
     }
 
     /// <summary>

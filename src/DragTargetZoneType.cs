@@ -1,6 +1,5 @@
 /// <summary>
-/// Index of an action banner's drop zone in DragManager.m_DragTargetZones. ActionBannerManager registers the first
-/// eight; the scene registers the revealed quest, revealed building and return agent banners.
+/// Index of an action banner's drop zone in DragManager.m_DragTargetZones (ActionBannerManager registers them).
 /// </summary>
 public enum DragTargetZoneType
 {

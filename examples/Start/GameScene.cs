@@ -111,7 +111,6 @@ public static partial class GameScene
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
 		BuildPopups(root, cards, animation, drag, magnify);
-		BuildMoves(root.transform.Find("Hud").gameObject, cards, drag);
 		BuildOnline(root);
 		BuildTutorial(root, magnify);
 	}
@@ -123,7 +122,8 @@ public static partial class GameScene
 		GameObject glow = Prefab("Glow", typeof(Image), typeof(GlowColorAdjust));
 		Set(cards, "m_DragManager", drag, "m_CardLimbo", Limbo(cards.gameObject),
 			"m_PrefabCardQuest", card, "m_PrefabCardMandatoryQuest", card, "m_PrefabCardIntrigue", card, "m_PrefabCardBuilding", card, "m_PrefabCardLord", card,
-			"m_PrefabGlowQuest", glow, "m_PrefabGlowIntrigue", glow, "m_PrefabGlowBuilding", glow, "m_PrefabGlowLord", glow);
+			"m_PrefabGlowQuest", glow, "m_PrefabGlowIntrigue", glow, "m_PrefabGlowBuilding", glow, "m_PrefabGlowLord", glow,
+			"m_PrefabDampenOverlay", Prefab("DampenOverlay", typeof(Image)));
 		return cards;
 	}
 
