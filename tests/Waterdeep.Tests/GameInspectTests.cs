@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using UnityEngine;
@@ -28,7 +27,7 @@ public class GameInspectTests : GameTest
 		return ids.Take(count).OrderBy(id => id).ToArray();
 	}
 
-	static int[] Shown(Transform list)
+	static int[] Ids(Transform list)
 	{
 		return list.GetComponentsInChildren<WaterdeepCard>(true).Select(card => card.GetCardInstanceID()).OrderBy(id => id).ToArray();
 	}
@@ -37,14 +36,14 @@ public class GameInspectTests : GameTest
 	public void AMagnifiedCardStepsToItsNeighboursByTheSlotsLinksOrItsListsOrderAndGoesBack()
 	{
 		StartGame(16);
-		string[] offered = Enumerable.Range(0, 4).Select(i => Child(k_Board + "/OfferedQuests/Quest" + i, 0)).ToArray();
-		Do("click " + offered[1], "wait 1");
-		Assert.Equal(offered[1].Substring(offered[1].LastIndexOf('/') + 1), Magnified());
+		string[] offered = Enumerable.Range(0, 4).Select(i => Object(k_Board + "/OfferedQuests/Quest" + i).transform.GetChild(0).name).ToArray();
+		Do("click \"" + k_Board + "/OfferedQuests/Quest1/" + offered[1] + "\"", "wait 1");
+		Assert.Equal(offered[1], Magnified());
 		Assert.True(Shown(k_Magnify + "/LeftButton") && Shown(k_Magnify + "/RightButton"));
 		Do("click " + k_Magnify + "/RightButton", "wait 1", "click " + k_Magnify + "/RightButton", "wait 1");
-		Assert.Equal(offered[3].Substring(offered[3].LastIndexOf('/') + 1), Magnified());
+		Assert.Equal(offered[3], Magnified());
 		Assert.False(Shown(k_Magnify + "/RightButton"));
-		Assert.NotNull(Object(offered[1]));
+		Assert.NotNull(Object(k_Board + "/OfferedQuests/Quest1/" + offered[1]));
 
 		// In a list, the neighbours are the card's siblings.
 		Do("click \"" + k_Local + "/IntrigueCards/Card: Recall Orders\"", "wait 1");
@@ -55,7 +54,7 @@ public class GameInspectTests : GameTest
 		Do("click " + k_Magnify + "/UnmagnifyButton", "wait 1");
 		Assert.Null(Magnified());
 		Assert.Equal("Card: Recall Orders", Object(k_Local + "/IntrigueCards").transform.GetChild(0).name);
-		Assert.NotNull(Object(offered[3]));
+		Assert.NotNull(Object(k_Board + "/OfferedQuests/Quest3/" + offered[3]));
 		Assert.DoesNotContain("Error:", Log);
 	}
 
@@ -99,8 +98,8 @@ public class GameInspectTests : GameTest
 			if (opponent == 1) Do("click \"" + panel + "/Root/TextVictoryPoints\"");
 			int player = Get<PlayerData>(panel).GetPlayerIndex();
 			Assert.Equal(Text(panel + "/Root/TextPlayerName"), Text(k_Chosen + "/TextPlayerName"));
-			Assert.Equal(CardList(8, player), Shown(Object(k_Chosen + "/IntrigueCards").transform));
-			Assert.Equal(CardList(9, player), Shown(Object(k_Chosen + "/ActiveQuests").transform));
+			Assert.Equal(CardList(8, player), Ids(Object(k_Chosen + "/IntrigueCards").transform));
+			Assert.Equal(CardList(9, player), Ids(Object(k_Chosen + "/ActiveQuests").transform));
 		}
 		Assert.DoesNotContain("Error:", Log);
 	}
