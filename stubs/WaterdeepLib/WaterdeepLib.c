@@ -206,7 +206,11 @@ void ResendGameOptionsList(void)
 static void select_option(int index, uint32_t data)
 {
 	int inTurn = g_Game.dec_player == g_Game.turn_player;
-	if (!s_ListValid || !human_decision() || !apply_option(&g_Game, index, data)) {
+	if (!s_ListValid || !human_decision()) {
+		return;
+	}
+	if (!apply_option(&g_Game, index, data)) {
+		s_OptionsDirty = 1;     /* the client dropped its copy of the list when it selected: it gets it again */
 		return;
 	}
 	s_ListValid = 0;

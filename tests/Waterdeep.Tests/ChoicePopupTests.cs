@@ -163,6 +163,23 @@ public class ChoicePopupTests : GameTest
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	/// <summary>Seed 1: a selection the engine refuses (adventurers with no counts) gives the same choice back.</summary>
+	[Fact]
+	public void ARefusedSelectionOffersTheChoiceAgain()
+	{
+		StartGame(1);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Call for Adventurers");
+		GameOptions.SelectOption(0);
+		Do("frames 2");
+		Assert.Equal(SelectionHint.SELECT_ADVENTURERS, GameOptions.GetSelectionHintForOptionIndex(0));
+		Pick("PanelTopContent/ResourceFighterPile");
+		Pick("PanelTopContent/ResourceFighterPile");
+		Confirm();
+		Assert.Equal("2", Text(k_Local + "/TextResourceFighter"));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
 	/// <summary>
 	/// Seed 19: "Open Recruitment" lets every player choose an adventurer in turn; the popup shows each player's choice
 	/// (event 12) and closes once all have chosen.

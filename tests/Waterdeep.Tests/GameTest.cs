@@ -86,6 +86,14 @@ public abstract class GameTest : HostTest
 			if (Shown(k_Buttons + "/Commit")) Do("click " + k_Buttons + "/Commit");
 			else if (Shown(k_Buttons + "/EndTurn")) Do("click " + k_Buttons + "/EndTurn");
 			else if (Shown(k_Buttons + "/NoAction")) Do("click " + k_Buttons + "/NoAction");
+			else if (GameOptions.m_OptionCount > 0 && GameOptions.GetSelectionHintForOptionIndex(0) == SelectionHint.SELECT_ADVENTURERS && Shown(k_Choice))
+			{
+				// Adventurers are picked from the popup's piles until it can be confirmed.
+				Transform piles = Object(k_Choice + "/PanelTopContent").transform;
+				for (int click = 0; click < 12 && !Shown(k_Choice + "/Confirm"); click++)
+					UnityEngine.EventSystems.PointerInput.Click(piles.GetChild(click % piles.childCount).gameObject);
+				Do("click " + k_Choice + "/Confirm");
+			}
 			else
 			{
 				if (GameOptions.m_OptionCount > 0) GameOptions.SelectOption(0);
