@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -232,27 +231,13 @@ public class ChoicePopupTests : GameTest
 		Assert.DoesNotContain("Error:", Log);
 	}
 
-	static int Corruption()
-	{
-		byte[] buffer = new byte[512];
-		GCHandle pinned = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-		WaterdeepLib.GetGamePlayerState(1, pinned.AddrOfPinnedObject(), buffer.Length);
-		int corruption = Marshal.PtrToStructure<GamePlayerState>(pinned.AddrOfPinnedObject()).resourceCountCorruption;
-		pinned.Free();
-		return corruption;
-	}
-
-	/// <summary>
-	/// The scene has no corruption track yet (the expansions' part of the board), so the corruption tokens find no
-	/// track node to fly from or to (locators 24 and 25); any other error counts.
-	/// </summary>
 	/// <summary>Ann's first turn with the corruption of game type 8: the tavern's rogues complete "Bury the Bodies" (2 corruption).</summary>
 	static void BuryTheBodies(uint seed)
 	{
 		StartGame(seed, 8);
 		PlaceAgent("The Grinning Lion Tavern");
 		Do("drag \"" + k_Local + "/ActiveQuests/Card: Bury the Bodies\" " + k_Banners + "/CompleteQuest", "wait 1");
-		Assert.Equal(2, Corruption());
+		Assert.Equal(2, State(1).resourceCountCorruption);
 		EndTurn();
 	}
 
@@ -275,7 +260,7 @@ public class ChoicePopupTests : GameTest
 		Assert.Equal(new[] { "ReturnCorruption(Clone)", "ResourceNone(Clone)" }, Tokens("PanelBottomContent"));
 		Pick("PanelBottomContent/ReturnCorruption");
 		Confirm();
-		Assert.Equal(1, Corruption());
+		Assert.Equal(1, State(1).resourceCountCorruption);
 		Assert.DoesNotContain("Error:", Log);
 	}
 
@@ -290,7 +275,7 @@ public class ChoicePopupTests : GameTest
 		Do("click " + k_Choice + "/PanelBottomContent/ResourceNone(Clone)");
 		Pick("PanelBottomContent/ReturnCorruption");
 		Confirm();
-		Assert.Equal(1, Corruption());
+		Assert.Equal(1, State(1).resourceCountCorruption);
 		Assert.DoesNotContain("Error:", Log);
 	}
 }

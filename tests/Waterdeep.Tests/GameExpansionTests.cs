@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -11,16 +10,6 @@ using Xunit;
 public class GameExpansionTests : GameTest
 {
 	const string k_Track = "/WaterdeepGame/Board/CorruptionTrack";
-
-	static T State<T>(System.Func<int, System.IntPtr, int, int> get, int playerIndex)
-	{
-		byte[] buffer = new byte[512];
-		GCHandle pinned = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-		get(playerIndex, pinned.AddrOfPinnedObject(), buffer.Length);
-		T state = Marshal.PtrToStructure<T>(pinned.AddrOfPinnedObject());
-		pinned.Free();
-		return state;
-	}
 
 	static int TrackShows()
 	{
@@ -65,7 +54,7 @@ public class GameExpansionTests : GameTest
 		Do("click " + k_EndGame + "/SkipButton", "click " + k_EndGame + "/GameOverButton");
 		for (int player = 1; player <= 2; player++)
 		{
-			GamePlayerState state = State<GamePlayerState>(WaterdeepLib.GetGamePlayerState, player);
+			GamePlayerState state = State(player);
 			string column = k_EndGame + "/breakdownBase/Faction" + state.playerFaction;
 			Assert.True(Shown(column + "/corruptionBase"));
 			Assert.Equal(state.resourceCountCorruption.ToString(), Text(column + "/corruption"));

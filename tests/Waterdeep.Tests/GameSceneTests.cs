@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,16 +21,6 @@ public class GameSceneTests : GameTest
 	const string k_Opponent = "/WaterdeepGame/Hud/Opponents/Faction1/Root";
 
 	static string Glow(string building) { return k_Board + "/Buildings/" + building + "/WorkerSpaceGlow"; }
-
-	static GamePlayerState State(int playerIndex)
-	{
-		byte[] buffer = new byte[512];
-		GCHandle pinned = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-		WaterdeepLib.GetGamePlayerState(playerIndex, pinned.AddrOfPinnedObject(), buffer.Length);
-		GamePlayerState state = Marshal.PtrToStructure<GamePlayerState>(pinned.AddrOfPinnedObject());
-		pinned.Free();
-		return state;
-	}
 
 	/// <summary>Seed 16's first turn: the tavern's rogues complete Ann's quest, whose two adventurers she picks.</summary>
 	static void CompleteThayanVessel()

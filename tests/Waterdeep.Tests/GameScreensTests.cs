@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -29,16 +28,6 @@ public class GameScreensTests : GameTest
 			else Do("click " + screen + "/Opponents/HumanButton", "type " + screen + "/AvatarSelect/NameField " + seat, "click " + screen + "/AvatarSelect/ConfirmButton");
 		}
 		Do("click " + screen + "/StartButton");
-	}
-
-	static GamePlayerState State(int playerIndex)
-	{
-		byte[] buffer = new byte[512];
-		GCHandle pinned = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-		WaterdeepLib.GetGamePlayerState(playerIndex, pinned.AddrOfPinnedObject(), buffer.Length);
-		GamePlayerState state = Marshal.PtrToStructure<GamePlayerState>(pinned.AddrOfPinnedObject());
-		pinned.Free();
-		return state;
 	}
 
 	static Transform[] Entries()

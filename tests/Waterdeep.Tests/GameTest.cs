@@ -63,6 +63,19 @@ public abstract class GameTest : HostTest
 		return seat;
 	}
 
+	/// <summary>A player's state (or score, AI, ... state through its getter) as the engine reports it.</summary>
+	protected static T State<T>(Func<int, IntPtr, int, int> get, int playerIndex)
+	{
+		byte[] buffer = new byte[512];
+		GCHandle pinned = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+		get(playerIndex, pinned.AddrOfPinnedObject(), buffer.Length);
+		T state = Marshal.PtrToStructure<T>(pinned.AddrOfPinnedObject());
+		pinned.Free();
+		return state;
+	}
+
+	protected static GamePlayerState State(int playerIndex) { return State<GamePlayerState>(WaterdeepLib.GetGamePlayerState, playerIndex); }
+
 	/// <summary>Runs frames until the condition holds (true) or the game time runs out (false).</summary>
 	protected static bool RunUntil(Func<bool> condition, float seconds)
 	{
