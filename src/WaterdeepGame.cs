@@ -1568,6 +1568,7 @@ public partial class WaterdeepGame : MonoBehaviour
 	{
 		GameEvent.TurnNumber event_data = (GameEvent.TurnNumber)Marshal.PtrToStructure(event_buffer,typeof(GameEvent.TurnNumber));
 		m_RoundNumber = event_data.roundNumber;
+		m_ambiance.SetRoundNumber(event_data.roundNumber);
 		AnnouncePopup_Round popup = m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND) as AnnouncePopup_Round;
 		if (popup != null) {
 			popup.SetData(event_data.roundNumber,event_data.playerName,event_data.playerFaction);

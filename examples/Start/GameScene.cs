@@ -106,7 +106,10 @@ public static partial class GameScene
 		ambiance.m_audioSource = ambiance.GetComponent<AudioSource>();
 		ambiance.m_minWaitTime = 2f;
 		ambiance.m_maxWaitTime = 6f;
-		ambiance.m_sounds = new[] { new AmbianceController.AmbientSound { path = Assets.k_AmbienceHarbor, minimumRound = 1, maximumRound = 8 } };
+		ambiance.m_sounds = new[] {
+			new AmbianceController.AmbientSound { path = Assets.k_AmbienceHarbor, minimumRound = 1, maximumRound = 8 },
+			new AmbianceController.AmbientSound { path = Assets.k_AmbienceMarket, minimumRound = 1, maximumRound = 4 },
+			new AmbianceController.AmbientSound { path = Assets.k_AmbienceTemple, minimumRound = 5, maximumRound = 8 } };
 		SceneKit.Set(s_Game, "m_ambiance", ambiance);
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);

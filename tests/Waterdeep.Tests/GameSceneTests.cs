@@ -283,6 +283,18 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
+	public void TheAmbiencePlaysTheClipsOfTheCurrentRound()
+	{
+		StartGame(16);
+		Assert.True(PlayUntil(() => Shown(k_Round) && Text(k_Round + "/roundTitleText") == "Round 5", 200));
+		int from = Log.Length;
+		PlayerLoop.RunFor(50f);
+		Assert.Contains("Ambiance plays " + Assets.k_AmbienceTemple, Log.Substring(from));
+		Assert.DoesNotContain("Ambiance plays " + Assets.k_AmbienceMarket, Log.Substring(from));
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	[Fact]
 	public void AchievementsCountOnEndTurnAndCommitButNotAfterUndoOrExit()
 	{
 		const string key = "Achievement_Score125Points";
