@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class OfflineCreateGameTests : HostTest
+public class OfflineCreateGameTests : GameTest
 {
 	const string k_Screen = "/FrontEnd/OfflineGames";
 
@@ -209,14 +209,17 @@ public class OfflineCreateGameTests : HostTest
 	public void CreateGameSetsTheSaveFilesAndHandsTheSeatsToTheEngine()
 	{
 		Open();
-		Do("click " + k_Screen + "/Opponents/EasyButton");
+		Do("click " + k_Screen + "/Opponents/HardButton");
 		AddHuman("Alice");
+		AddHuman("Bob");
 		Do("click " + k_Screen + "/StartButton", "frames 3");
 		Assert.Equal(UIC_OfflineGameList.GetShortFileName(0), ScreenManager.s_shortFilename);
 		Assert.Equal(UIC_OfflineGameList.GetFullFileName(0), ScreenManager.s_fullFilename);
-		// The native stand-in has no StartGame yet: the call is reached (the engine reports the missing entry).
-		// Once it has, the game scene is loaded.
-		Assert.True(Log.Contains("entry point named 'StartGame'") || SceneManager.GetActiveScene().buildIndex == 2);
+		// The engine's players: the seats' names, the seat index as faction, the AI's level; two humans play hotseat.
+		Assert.Equal(new[] { "AI Player 1/0/3", "Alice/1/0", "Bob/2/0" }, Enumerable.Range(1, 3).Select(player =>
+			State(player).displayName + "/" + State(player).playerFaction + "/" + State<GamePlayerAIState>(WaterdeepLib.GetGamePlayerAIState, player).isAIPlayer));
+		Assert.True(WaterdeepLib.GetIsHotseatGame());
+		Assert.True(RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2, 5));
 	}
 
 	[Fact]
