@@ -52,15 +52,21 @@ static void commit(void)
 	s_Moves = 0;
 }
 
-static void begin_game(void)
+/* Nothing held, saved or requested is pending, and the current decision's list is still to be sent. */
+static void clear_pending(void)
 {
-	commit();
 	g_HoldForCommit = 0;
 	g_SavePending = 0;
 	g_CommitRequest = 0;
 	s_OptionsDirty = 1;
 	s_ListValid = 0;
 	s_SentEmpty = 0;
+}
+
+static void begin_game(void)
+{
+	commit();
+	clear_pending();
 	s_Params.gameType = g_Game.game_type;
 }
 
@@ -263,12 +269,7 @@ void RevertTemporaryMoveBuffer(void)
 	g_Game = s_Snapshot;
 	s_Moves = 0;
 	ev_clear();
-	g_HoldForCommit = 0;
-	g_SavePending = 0;
-	g_CommitRequest = 0;
-	s_OptionsDirty = 1;
-	s_ListValid = 0;
-	s_SentEmpty = 0;
+	clear_pending();
 }
 
 /* ---- Identity ---- */
