@@ -200,6 +200,11 @@ public class MagnifyManager : MonoBehaviour
 		animateObject.RemoveOnEndAnimationCallback(OnMagnifiedCardEndAnimation);
 		if (card == m_ReturningCard) {
 			m_ReturningCard = null;
+			// A building of the board (one at no locator) shows its card only while it is magnified.
+			CardInPlay building = (destinationLocator != null) ? destinationLocator.GetComponent<CardInPlay>() : null;
+			if (building != null && building.GetSourceCard() == card && building.transform.parent.GetComponent<AnimationLocator>() == null) {
+				card.gameObject.SetActive(false);
+			}
 		}
 		if (card == m_MagnifiedCard) {
 			// Placed somewhere else (the board was rebuilt): nothing to go back to.

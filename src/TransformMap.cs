@@ -1,15 +1,27 @@
 using UnityEngine;
 
 /// <summary>
-/// The root of the board map. Its zoom is its scale relative to the scale it started with.
+/// The root of the board map, seen through the map camera (which PinchZoomMap zooms). Its zoom is how much larger the
+/// camera shows the map than at the start.
 /// </summary>
 public class TransformMap : MonoBehaviour
 {
-	private float m_StartScale = 1f;
+	[SerializeField] private Camera m_MapCamera = null;
+
+	private float m_StartViewSize = 1f;
 
 	void Awake()
 	{
-		m_StartScale = transform.localScale.x;
+		m_StartViewSize = GetViewSize();
+	}
+
+	// The height the camera sees: its orthographic size, or the tangent of half its field of view.
+	private float GetViewSize()
+	{
+		if (m_MapCamera == null) {
+			return 1f;
+		}
+		return m_MapCamera.orthographic ? m_MapCamera.orthographicSize : Mathf.Tan(m_MapCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
 	}
 
 	/// <summary>
@@ -17,6 +29,7 @@ public class TransformMap : MonoBehaviour
 	/// </summary>
 	public float GetMapZoomPercent()
 	{
-		return (m_StartScale != 0f) ? transform.localScale.x / m_StartScale : 1f;
+		float viewSize = GetViewSize();
+		return (viewSize > 0f) ? m_StartViewSize / viewSize : 1f;
 	}
 }

@@ -63,7 +63,12 @@ public static partial class GameScene
 		SceneKit.Set(cards, "m_AnimationManager", animation);
 		SceneKit.Set(cards, "m_MagnifyManager", magnify);
 
+		// The map camera zooms by wheel and pinch; the board's zoom follows it.
+		Camera map = new GameObject("Map Camera", typeof(Camera), typeof(PinchZoomMap)).GetComponent<Camera>();
+		map.orthographic = true;
+		map.orthographicSize = 3f;
 		GameObject board = SceneKit.UI("Board", root, typeof(TransformMap));
+		SceneKit.Set(board.GetComponent<TransformMap>(), "m_MapCamera", map);
 		WaterdeepBuildingManager buildings = BuildBuildings(board, animation, drag, cards);
 		WaterdeepWorkerManager workers = Add<WaterdeepWorkerManager>("Workers", board);
 		Set(workers, "m_AnimationManager", animation, "m_DragManager", drag, "m_BuildingManager", buildings,
@@ -125,6 +130,7 @@ public static partial class GameScene
 		WaterdeepCardManager cards = new GameObject("Waterdeep Card Manager", typeof(WaterdeepCardManager)).GetComponent<WaterdeepCardManager>();
 		GameObject card = CardPrefab("Card");
 		GameObject glow = Prefab("Glow", typeof(Image), typeof(GlowColorAdjust));
+		SceneKit.Set(glow.GetComponent<GlowColorAdjust>(), "m_GlowImageList", new[] { glow.GetComponent<Image>() });
 		Set(cards, "m_DragManager", drag, "m_CardLimbo", Limbo(cards.gameObject),
 			"m_PrefabCardQuest", card, "m_PrefabCardMandatoryQuest", card, "m_PrefabCardIntrigue", card, "m_PrefabCardBuilding", card, "m_PrefabCardLord", card,
 			"m_PrefabGlowQuest", glow, "m_PrefabGlowIntrigue", glow, "m_PrefabGlowBuilding", glow, "m_PrefabGlowLord", glow,
@@ -150,6 +156,9 @@ public static partial class GameScene
 			"m_MagnifiedCardButtonLeft", SceneKit.Button("LeftButton", magnify.gameObject, magnify.OnMagnifiedCardButtonLeftPressed).gameObject,
 			"m_MagnifiedCardButtonRight", SceneKit.Button("RightButton", magnify.gameObject, magnify.OnMagnifiedCardButtonRightPressed).gameObject);
 		SceneKit.Button("UnmagnifyButton", magnify.gameObject, magnify.OnUnmagnifyButtonPressed);
+		// Shown by the magnified card's neighbours.
+		magnify.transform.Find("LeftButton").gameObject.SetActive(false);
+		magnify.transform.Find("RightButton").gameObject.SetActive(false);
 		return magnify;
 	}
 
@@ -177,13 +186,14 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// A building: its locator takes the workers and its card; the glow shows that an agent may go there. A building
+	/// A building: its locator takes the workers and its card (face up); the glow shows that an agent may go there. A building
 	/// placed at another locator (a Builder's Hall slot, the owned buildings) takes that locator's drag type for its card.
 	/// </summary>
 	static WaterdeepBuilding Building(string name, GameObject parent)
 	{
 		WaterdeepBuilding building = Add<WaterdeepBuilding>(name, parent);
 		SceneKit.Set(building.GetComponent<WaterdeepAnimationLocator>(), "m_CardDragType", ECardDragType.Selectable);
+		SceneKit.Set(building.GetComponent<WaterdeepAnimationLocator>(), "m_HiddenStatus", ELocatorHiddenStatus.VISIBLE);
 		Fill(building, building.gameObject, "m_WorkerSpaceGlow");
 		building.transform.Find("WorkerSpaceGlow").gameObject.SetActive(false);
 		return building;

@@ -26,7 +26,7 @@ public static partial class GameScene
 
 		WaterdeepWorkerTray tray = Add<WaterdeepWorkerTray>("WorkerTray", hud);
 		Set(tray, "m_WorkerManager", workers, "m_AnimationManager", animation, "m_DragManager", drag,
-			"m_ActiveWorkerLocator", Locator("ActiveWorker", tray.gameObject, ELocatorHiddenStatus.VISIBLE, ECardDragType.Selectable),
+			"m_ActiveWorkerLocator", Locator("ActiveWorker", tray.gameObject, ELocatorHiddenStatus.VISIBLE, ECardDragType.Always),
 			"m_ActiveResourceLocator", Locator("ActiveResource", tray.gameObject, ELocatorHiddenStatus.VISIBLE, ECardDragType.Always));
 		foreach (string token in new[] { "Coin", "Cleric", "Fighter", "Rogue", "Wizard", "Skull" })
 			SceneKit.Set(tray, "m_PrefabResource" + token, s_Token);

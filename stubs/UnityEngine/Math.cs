@@ -80,6 +80,8 @@ namespace UnityEngine
 
 	public struct Mathf
 	{
+		public const float Deg2Rad = (float)(System.Math.PI / 180.0);
+		public static float Tan(float f) { return (float)System.Math.Tan(f); }
 		public static float Abs(float f) { return System.Math.Abs(f); }
 		public static int Abs(int i) { return System.Math.Abs(i); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }

@@ -127,6 +127,22 @@ public class BoardMovesTests : GameTest
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	/// <summary>Seed 2: "Demolition Order" discards The Thrown Gauntlet; Guild Archive, which comes in, is bought next turn.</summary>
+	[Fact]
+	public void ABuildingThatCameIntoTheBuildersHallIsBought()
+	{
+		StartGame(2);
+		PlaceAgent("Waterdeep Harbor 1");
+		PlayIntrigue("Demolition Order");
+		Drag(k_Board + "/BuildersHall/Slot0/[Building] The Thrown Gauntlet/Card: The Thrown Gauntlet", "DiscardBuilding");
+		Do("click " + k_Buttons + "/Commit");
+		EndTurn();
+		PlaceAgent("Builder's Hall");
+		Drag(k_Board + "/BuildersHall/Slot0/[Building] Guild Archive/Card: Guild Archive", "SelectBuilding");
+		Assert.NotNull(Object(k_Board + "/OwnedBuildings/[Building] Guild Archive"));
+		Assert.Equal("2", Text(k_Local + "/TextResourceGold"));
+	}
+
 	/// <summary>
 	/// Seed 20: Ann buys Guild Archive, plays "Arcane Mishap" at the harbour, discards "Goodwill Gift" at the archive;
 	/// at the round's end her harbour agent glows and is dragged to the shop.

@@ -59,6 +59,20 @@ public class GameInspectTests : GameTest
 	}
 
 	[Fact]
+	public void ABoardBuildingsCardIsMagnifiedAgainOnceItIsBack()
+	{
+		StartGame(16);
+		Assert.False(Shown(k_Magnify + "/LeftButton") || Shown(k_Magnify + "/RightButton"));
+		for (int time = 0; time < 2; time++)
+		{
+			Do("click " + k_Board + "/Buildings/Blackstaff Tower", "wait 1");
+			Assert.Equal("Card: Blackstaff Tower", Magnified());
+			Do("click " + k_Magnify + "/UnmagnifyButton", "wait 1");
+			Assert.Null(Magnified());
+		}
+	}
+
+	[Fact]
 	public void TheLordButtonShowsAnnsLordEachTimeTheChosenOpponentsTheMaskedLordAndTheBreakdownsTheirOwn()
 	{
 		StartGame(16);

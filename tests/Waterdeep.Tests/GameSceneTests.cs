@@ -107,6 +107,28 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
+	public void AfterADropOnATakenBuildingTheAgentIsDraggedOntoAFreeOne()
+	{
+		StartGame(16);
+		PlaceAgent("The Grinning Lion Tavern");
+		EndTurn();
+		PlaceAgent("The Grinning Lion Tavern");
+		Assert.Equal("3", Text(k_Local + "/TextWorkerCount"));
+		PlaceAgent("The Plinth");
+		Assert.NotNull(Object(k_Board + "/Buildings/The Plinth/Worker: Ann"));
+		Assert.Equal("2", Text(k_Local + "/TextWorkerCount"));
+	}
+
+	[Fact]
+	public void TheMapZoomsByPinchAndTheAnimationsFollowItsZoom()
+	{
+		StartGame(16);
+		Do("pinch 150", "frames 1");
+		Assert.Equal(1.5f, Get<Camera>("/Map Camera").orthographicSize, 3);
+		Assert.Equal(2f, SceneKit.Get<float>(Get<AnimationManager>("/Waterdeep Animation Manager"), "m_AnimationSpeedScale"), 3);
+	}
+
+	[Fact]
 	public void AQuestIsCompletedOnTheCompleteTrayAndTakenAtCliffwatchInn()
 	{
 		StartGame(16);
