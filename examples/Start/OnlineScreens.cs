@@ -17,17 +17,24 @@ public static class OnlineScreens
 		BuildQuickMatch(frontEnd, avatars);
 	}
 
-	/// <summary>The online-status dots (online, offline, away, unknown) and the forfeit mark, as a prefab.</summary>
+	/// <summary>The online-status dots (online, offline, away, unknown) and the forfeit mark, as a prefab; each is hidden until set.</summary>
 	public static GameObject IndicatorPrefab()
 	{
 		UIP_OnlineIndicator indicator = SceneKit.UI("OnlineIndicator", null, typeof(UIP_OnlineIndicator)).GetComponent<UIP_OnlineIndicator>();
-		indicator.m_IndicatorOnline = SceneKit.Image("Online", indicator.gameObject, Color.green).gameObject;
-		indicator.m_IndicatorOffline = SceneKit.Image("Offline", indicator.gameObject, Color.white).gameObject;
-		indicator.m_IndicatorAway = SceneKit.Image("Away", indicator.gameObject, Color.white).gameObject;
-		indicator.m_IndicatorUnknown = SceneKit.Image("Unknown", indicator.gameObject, Color.white).gameObject;
-		indicator.m_IndicatorForfeit = SceneKit.Image("Forfeit", indicator.gameObject, Color.red).gameObject;
+		indicator.m_IndicatorOnline = Dot("Online", indicator.gameObject, Color.green);
+		indicator.m_IndicatorOffline = Dot("Offline", indicator.gameObject, Color.white);
+		indicator.m_IndicatorAway = Dot("Away", indicator.gameObject, Color.white);
+		indicator.m_IndicatorUnknown = Dot("Unknown", indicator.gameObject, Color.white);
+		indicator.m_IndicatorForfeit = Dot("Forfeit", indicator.gameObject, Color.red);
 		PlayerLoop.MakePrefab(indicator.gameObject);
 		return indicator.gameObject;
+	}
+
+	static GameObject Dot(string name, GameObject indicator, Color color)
+	{
+		GameObject dot = SceneKit.Image(name, indicator, color).gameObject;
+		dot.SetActive(false);
+		return dot;
 	}
 
 	static void BuildLogin(GameObject frontEnd)
@@ -127,7 +134,9 @@ public static class OnlineScreens
 		slot.m_emptyPlayerNode = SceneKit.UI("Empty", slot.gameObject);
 		slot.m_emptyPlayerTextNode = SceneKit.Label("Text", slot.m_emptyPlayerNode, "");
 		slot.m_closedAvatarNode = SceneKit.Image("Closed", slot.gameObject, Color.white).gameObject;
+		// The status dots show once the player's online status is known.
 		slot.m_onlineIndicatorLocator = SceneKit.UI("Status", slot.gameObject);
+		slot.m_onlineIndicatorLocator.SetActive(false);
 		return slot;
 	}
 

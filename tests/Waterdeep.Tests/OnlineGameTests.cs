@@ -55,6 +55,8 @@ public class OnlineGameTests : GameTest
 
 		Assert.Matches(k_Clock, Text(k_Local + "/NodeOnlineTimer/TextOnlineTimer"));
 		Assert.Matches(k_Clock, Text(k_Hud + "/Opponents/Faction0/Root/NodeOnlineTimer/TextOnlineTimer"));
+		// The panels poll the online status once a second.
+		Do("wait 1");
 		Assert.True(Shown(k_Hud + "/Opponents/Faction0/Root/NodeOnlineIndicatorBase/OnlineIndicator(Clone)/Online"));
 		Assert.True(Shown(k_Local + "/NodeOnlineIndicatorBase/OnlineIndicator(Clone)/Online"));
 
