@@ -90,6 +90,11 @@ public static class Program
 				PlayerLoop.RunFrame();
 				foreach (KeyCode key in keys) Input.ReleaseKey(key);
 				return;
+			case "background":
+				// The app goes to the background and comes back: no frame runs in between.
+				PlayerLoop.SendApplicationPause(true);
+				PlayerLoop.SendApplicationPause(false);
+				break;
 			case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(path)); break;
 			case "pinch":
 				// Two fingers 1000 pixels apart move PIXELS further apart (a negative value brings them together).
@@ -147,6 +152,7 @@ public static class Program
 		GameObject go = PlayerLoop.Find(path, true);
 		if (go == null) { Console.WriteLine(path + ": no object"); return; }
 		StringBuilder s = new StringBuilder(path + ": " + (go.activeInHierarchy ? "active" : "inactive"));
+		if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject == go) s.Append(" selected");
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			if (c is Text text) s.Append(" text=\"" + text.text + "\"" + (text.enabled ? "" : " (hidden)"));

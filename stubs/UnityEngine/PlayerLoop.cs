@@ -170,11 +170,17 @@ namespace UnityEngine
 			}
 		}
 
+		// A part NAME[N] (for the host; no object is named so) is the Nth, counted from 0, of the siblings named NAME.
 		internal static Transform FindPath(IEnumerable<Transform> candidates, string[] parts, int i, bool activeOnly)
 		{
+			string name = parts[i];
+			int open = name.EndsWith("]") ? name.LastIndexOf('[') : -1, nth;
+			if (open > 0 && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out nth)) name = name.Substring(0, open);
+			else nth = -1;
 			foreach (Transform t in candidates)
 			{
-				if (t.m_Destroyed || t.m_GameObject.m_Name != parts[i]) continue;
+				if (t.m_Destroyed || t.m_GameObject.m_Name != name) continue;
+				if (nth >= 0 && t.Siblings().FindAll(s => !s.m_Destroyed && s.m_GameObject.m_Name == name).IndexOf(t) != nth) continue;
 				if (i == parts.Length - 1) { if (!activeOnly || t.m_GameObject.m_InHierarchy) return t; continue; }
 				Transform found = FindPath(t.m_Children, parts, i + 1, activeOnly);
 				if (found != null) return found;
