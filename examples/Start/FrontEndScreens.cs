@@ -76,10 +76,6 @@ public static class FrontEndScreens
 		SceneKit.Button("StoreButton", panel, () => ScreenManager.instance.PushScene("In-App Purchase"));
 		SceneKit.Button("OnlineButton", panel, () => ScreenManager.instance.PushScene("Login"));
 
-		GoToLevel play = SceneKit.Button("PlayButton", panel).gameObject.AddComponent<GoToLevel>();
-		play.levelToLoad = 2;
-		play.GetComponent<Button>().onClick.AddListener(play.LoadLevel);
-
 		// The extras panel: shown over the buttons by MenuManager and MenuTransition (hidden until then, deactivated
 		// 0.75 s after it is closed); entering it selects the website button, leaving it shows the buttons again.
 		Menu extras = Panel("Extras", main, true);

@@ -44,12 +44,15 @@ public class FrontEndTests : HostTest
 	}
 
 	[Fact]
-	public void PlayLoadsTheGameSceneByBuildIndexAndKeepsTheStartupObjects()
+	public void GoToLevelLoadsTheGameSceneByBuildIndexAndKeepsTheStartupObjects()
 	{
 		StartUp();
 		GameObject kept = Object("/ResourceManager - Startup");
 		GameObject menus = Object("/FrontEnd");
-		Do("click /FrontEnd/MainMenu/Buttons/PlayButton");
+		GoToLevel level = new GameObject("Level").AddComponent<GoToLevel>();
+		level.levelToLoad = 2;
+		level.LoadLevel();
+		PlayerLoop.RunFrame();
 		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 		Assert.NotNull(GameObject.Find("/WaterdeepGame"));
 		Assert.True(menus == null);

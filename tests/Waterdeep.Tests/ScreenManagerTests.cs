@@ -83,7 +83,7 @@ public class ScreenManagerTests : HostTest
 	public void LeavingAGameOpensTheStartScreenOrTheFirstWhenNoneHasThatName(string startScreen, string opened)
 	{
 		StartUp();
-		Do("click /FrontEnd/MainMenu/Buttons/PlayButton");
+		Load(2);
 		ScreenManager.s_onStartScreen = startScreen;
 		ScreenManager.instance.GoToFrontEndScreens(false);
 		Do("frames 2");
