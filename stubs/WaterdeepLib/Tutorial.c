@@ -400,5 +400,6 @@ void tutorial_replay(WDGame *g, int count, const WDTutorialAIStep *setup)
 	ev_clear();
 	ev_load(0.5f);
 	ev_load(1.0f);
+	ev_round(g);
 	ev_load(2.0f);
 }

@@ -89,6 +89,8 @@ static void start(const void *params, int numPlayers, const WDAppPlayerData *pla
 	ev_clear();
 	ev_load(0.5f);
 	ev_load(1.0f);
+	/* a loaded game knows its round before the load ends (here, and on a tutorial's or a saved game's load) */
+	ev_round(&g_Game);
 	ev_load(2.0f);
 	rules_advance(&g_Game);
 	if (tutorial) {
@@ -119,6 +121,7 @@ void ResumeGame(const void *data, int size, int worldDataVersion)
 	if (data != 0 && size == (int)sizeof(WDGame) && worldDataVersion == WD_WORLD_DATA_VERSION &&
 		saved->magic == MODEL_MAGIC && saved->version == WD_WORLD_DATA_VERSION && saved->size == (int32_t)sizeof(WDGame)) {
 		memcpy(&g_Game, data, sizeof g_Game);
+		ev_round(&g_Game);
 	}
 	ev_load(0.5f);
 	ev_load(2.0f);

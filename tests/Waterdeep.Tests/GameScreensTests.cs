@@ -191,7 +191,7 @@ public class GameScreensTests : GameTest
 	{
 		Offline("Ann", "Bob");
 		Assert.True(RunUntil(() => Shown(k_Hotseat), 30));
-		Assert.Equal("Ann", Text(k_Hotseat + "/PlayerNameText"));
+		Assert.Equal(new[] { "Ann", "Round 1" }, new[] { "PlayerNameText", "RoundText" }.Select(t => Text(k_Hotseat + "/" + t)));
 		Do("click " + k_Hotseat + "/Continue");
 		Assert.False(Shown(k_Hotseat));
 		Assert.True(RunUntil(() => Object(k_Worker) != null && !Shown(k_Round), 30));
