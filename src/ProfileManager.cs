@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -37,7 +38,8 @@ public class ProfileManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The profile with that name, made when there is none yet; null for an empty name.
+	/// The profile with that name, made when there is none yet (with the avatar of the current game's player of that
+	/// name, the seat it is made for); null for an empty name.
 	/// </summary>
 	public OfflineProfileEntry GetProfile(string name)
 	{
@@ -50,9 +52,27 @@ public class ProfileManager : MonoBehaviour
 		{
 			InitializeNewEntry(ref profile);
 			profile.name = name;
+			SetPlayerAvatar(profile);
 			m_profiles.Add(profile);
 		}
 		return profile;
+	}
+
+	private static void SetPlayerAvatar(OfflineProfileEntry profile)
+	{
+		int size = Marshal.SizeOf(typeof(GamePlayerState));
+		IntPtr buffer = Marshal.AllocHGlobal(size);
+		for (int i = 1; i <= 6; i++)
+		{
+			WaterdeepLib.GetGamePlayerState(i, buffer, size);
+			GamePlayerState state = (GamePlayerState)Marshal.PtrToStructure(buffer, typeof(GamePlayerState));
+			if (state.displayName == profile.name)
+			{
+				profile.avatarIndex = (byte)state.playerAvatar;
+				break;
+			}
+		}
+		Marshal.FreeHGlobal(buffer);
 	}
 
 	/// <summary>

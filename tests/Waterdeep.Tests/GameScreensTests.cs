@@ -154,9 +154,12 @@ public class GameScreensTests : GameTest
 	}
 
 	[Fact]
-	public void AForfeitFromThePauseCountsInTheProfileDeletesTheSavesAndOpensOfflineGames()
+	public void AForfeitFromThePauseCountsInTheProfileWithTheSeatsAvatarDeletesTheSavesAndOpensOfflineGames()
 	{
-		Offline("Ann", "AI");
+		StartUp();
+		const string screen = "/FrontEnd/OfflineGames";
+		Do("click /FrontEnd/MainMenu/Buttons/OfflineGamesButton", "click " + screen + "/Opponents/HumanButton", "type " + screen + "/AvatarSelect/NameField Ann",
+			"toggle " + screen + "/AvatarSelect/Avatar6", "click " + screen + "/AvatarSelect/ConfirmButton", "click " + screen + "/Opponents/EasyButton", "click " + screen + "/StartButton");
 		Assert.True(RunUntil(() => Object(k_Worker) != null && !Shown(k_Round), 30));
 		PlaceOnAFreeSpace();
 		EndTurn();
@@ -165,6 +168,9 @@ public class GameScreensTests : GameTest
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 		Assert.True(Shown("/FrontEnd/OfflineGames"));
 		Assert.Equal(1u, Profile("Ann").forfeits);
+		// The new profile has the seat's avatar, so its row is the seated Ann's, greyed.
+		Assert.Equal(6, Profile("Ann").avatarIndex);
+		Assert.False(Get<Button>(screen + "/Opponents/ProfileList/Content/ProfileRow(Clone)").interactable);
 		Assert.False(File.Exists(UIC_OfflineGameList.GetShortFileName(0)) || File.Exists(UIC_OfflineGameList.GetFullFileName(0)));
 		Assert.DoesNotContain("Error:", Log);
 	}
