@@ -90,12 +90,17 @@ public class UIC_OnlineGameList : MonoBehaviour
 		int count = getGames(buffer, k_maxGames);
 		for (int i = 0; i < count; i++)
 		{
-			ShortSaveStruct data = (ShortSaveStruct)Marshal.PtrToStructure(buffer + i * size, typeof(ShortSaveStruct));
-			UIP_GameSlot slot = Instantiate(m_gameSlotPrefab, m_content != null ? m_content : transform);
-			slot.name = "Game" + data.gameID;
-			slot.SetData(this, data, kind);
-			m_slots.Add(slot);
+			AddSlot((ShortSaveStruct)Marshal.PtrToStructure(buffer + i * size, typeof(ShortSaveStruct)), kind);
 		}
 		Marshal.FreeHGlobal(buffer);
+	}
+
+	// A row named after the record's game id.
+	protected void AddSlot(ShortSaveStruct data, UIP_GameSlot.SlotKind kind)
+	{
+		UIP_GameSlot slot = Instantiate(m_gameSlotPrefab, m_content != null ? m_content : transform);
+		slot.name = "Game" + data.gameID;
+		slot.SetData(this, data, kind);
+		m_slots.Add(slot);
 	}
 }

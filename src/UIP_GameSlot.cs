@@ -21,14 +21,16 @@ public class UIP_GameSlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Which list the record came from.
+	/// Which list the record came from; Offline: a saved offline game (UIC_OfflineGameList), resumed or deleted as
+	/// a completed game is.
 	/// </summary>
 	public enum SlotKind
 	{
 		Active,
 		Matchmaking,
 		Completed,
-		Available
+		Available,
+		Offline
 	}
 
 	// Seat states of an online game record (playerNState; WD_NET_SEAT_* in WaterdeepLib.h).
@@ -95,7 +97,7 @@ public class UIP_GameSlot : MonoBehaviour
 	public void OnSlotPressed()
 	{
 		ClickEventType evt = ClickEventType.Evt_Click_NetworkViewGame;
-		if (m_kind == SlotKind.Completed)
+		if (m_kind == SlotKind.Completed || m_kind == SlotKind.Offline)
 		{
 			evt = ClickEventType.Evt_Click_NetworkResumeGame;
 		}
@@ -124,7 +126,7 @@ public class UIP_GameSlot : MonoBehaviour
 		{
 			evt = ClickEventType.Evt_Click_NetworkDeleteMatchmakingGame;
 		}
-		else if (m_kind == SlotKind.Completed)
+		else if (m_kind == SlotKind.Completed || m_kind == SlotKind.Offline)
 		{
 			evt = ClickEventType.Evt_Click_NetworkDeleteGame;
 		}

@@ -184,6 +184,8 @@ public static class FrontEndScreens
 		offline.m_longGameLockObj = SceneKit.Image("LongGameLock", screen, Color.white).gameObject;
 
 		offline.m_startButton = SceneKit.Button("StartButton", screen, offline.CreateGame).gameObject;
+		// The saved games: a row's OpenButton resumes its game, its DeleteButton deletes it.
+		OnlineScreens.GameList(SceneKit.UI("GameList", screen, typeof(UIC_OfflineGameList)).GetComponent<UIC_OfflineGameList>());
 		Back(screen);
 	}
 

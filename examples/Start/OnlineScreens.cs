@@ -66,15 +66,7 @@ public static class OnlineScreens
 
 		// The list; each row's buttons open or delete its game.
 		UIC_OnlineGameList list = lobby.m_onlineGameList = SceneKit.UI("GameList", screen, typeof(UIC_OnlineGameList)).GetComponent<UIC_OnlineGameList>();
-		list.m_content = SceneKit.UI("Content", list.gameObject).transform;
-		UIP_GameSlot row = SceneKit.UI("GameSlot", null, typeof(UIP_GameSlot)).GetComponent<UIP_GameSlot>();
-		row.m_playersText = SceneKit.Label("Players", row.gameObject, "");
-		row.m_statusText = SceneKit.Label("Status", row.gameObject, "");
-		row.m_deleteModeObj = SceneKit.Image("DeleteMode", row.gameObject, Color.red).gameObject;
-		SceneKit.Button("OpenButton", row.gameObject, row.OnSlotPressed);
-		SceneKit.Button("DeleteButton", row.gameObject, row.OnDeletePressed);
-		PlayerLoop.MakePrefab(row.gameObject);
-		list.m_gameSlotPrefab = row;
+		GameList(list);
 
 		lobby.m_confirmPopup = SceneKit.UI("ConfirmPopup", screen);
 		lobby.m_confirmPopupText = SceneKit.Label("Text", lobby.m_confirmPopup, "");
@@ -92,6 +84,20 @@ public static class OnlineScreens
 		lobby.m_BottomButtonsToTurnOn = new[] { quickMatch };
 		lobby.m_BottomButtonsToTurnOff = new GameObject[0];
 		FrontEndScreens.Back(screen);
+	}
+
+	/// <summary>A list's content and its row prefab (also the offline list's): players, status, OpenButton and DeleteButton.</summary>
+	internal static void GameList(UIC_OnlineGameList list)
+	{
+		list.m_content = SceneKit.UI("Content", list.gameObject).transform;
+		UIP_GameSlot row = SceneKit.UI("GameSlot", null, typeof(UIP_GameSlot)).GetComponent<UIP_GameSlot>();
+		row.m_playersText = SceneKit.Label("Players", row.gameObject, "");
+		row.m_statusText = SceneKit.Label("Status", row.gameObject, "");
+		row.m_deleteModeObj = SceneKit.Image("DeleteMode", row.gameObject, Color.red).gameObject;
+		SceneKit.Button("OpenButton", row.gameObject, row.OnSlotPressed);
+		SceneKit.Button("DeleteButton", row.gameObject, row.OnDeletePressed);
+		PlayerLoop.MakePrefab(row.gameObject);
+		list.m_gameSlotPrefab = row;
 	}
 
 	/// <summary>Toggles of which one is on: turning one on turns the others off; the last one on stays on.</summary>

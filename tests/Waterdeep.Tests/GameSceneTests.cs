@@ -209,18 +209,34 @@ public class GameSceneTests : GameTest
 		Assert.False(File.Exists(UIC_OfflineGameList.GetFullFileName(0)));
 	}
 
+	// The board as a player sees it: both players' objects and read-outs, and the free spaces.
+	static string[] Board()
+	{
+		return new[] { k_Local, k_Opponent }.SelectMany(p => Object(p).GetComponentsInChildren<Transform>().Select(t => t.name + "=" + (t.GetComponent<Text>() != null ? t.GetComponent<Text>().text : "")))
+			.Concat(GameScene.k_Buildings.Where(b => Shown(Glow(b)))).OrderBy(e => e).ToArray();
+	}
+
 	[Fact]
-	public void ExitFromThePauseScreenOpensOfflineGamesAndKeepsTheSaves()
+	public void ExitFromThePauseScreenKeepsTheSavesWhoseRowOnOfflineGamesResumesTheGameAsItWasLeft()
 	{
 		StartGame(16);
 		PlaceAgent("The Grinning Lion Tavern");
 		EndTurn();
+		string[] board = Board();
 		Do("click " + k_Buttons + "/PauseButton", "wait 1");
 		Assert.True(Shown("/WaterdeepGame/Pause/Main"));
 		Do("click /WaterdeepGame/Pause/Main/ExitButton", "wait 2");
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 		Assert.True(Shown("/FrontEnd/OfflineGames"));
 		Assert.True(File.Exists(UIC_OfflineGameList.GetShortFileName(0)) && File.Exists(UIC_OfflineGameList.GetFullFileName(0)));
+
+		const string row = "/FrontEnd/OfflineGames/GameList/Content/Game0";
+		Assert.Equal(new[] { "Ann, AI Player 2", "Round 1" }, new[] { Text(row + "/Players"), Text(row + "/Status") });
+		ScreenManager.s_shortFilename = ScreenManager.s_fullFilename = string.Empty; // as a tutorial leaves them
+		Do("click " + row + "/OpenButton");
+		Assert.True(RunUntil(() => Object(k_Worker) != null, 10));
+		Assert.Equal(board, Board());
+		Assert.Equal(new[] { UIC_OfflineGameList.GetShortFileName(0), UIC_OfflineGameList.GetFullFileName(0) }, new[] { ScreenManager.s_shortFilename, ScreenManager.s_fullFilename });
 		Assert.DoesNotContain("Error:", Log);
 	}
 

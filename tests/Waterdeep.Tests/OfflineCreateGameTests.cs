@@ -1,10 +1,13 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+
+#pragma warning disable SYSLIB0011 // the short save file is BinaryFormatter output
 
 public class OfflineCreateGameTests : GameTest
 {
@@ -241,14 +244,26 @@ public class OfflineCreateGameTests : GameTest
 	}
 
 	[Fact]
-	public void CreateGameDoesNothingWhenEverySaveSlotIsInUse()
+	public void CreateGameDoesNothingWhenEverySaveSlotIsInUseUntilASaveIsDeletedFromTheList()
 	{
-		for (int slot = 0; UIC_OfflineGameList.GetEmptySlot() >= 0; slot++) File.WriteAllText(UIC_OfflineGameList.GetShortFileName(slot), "");
+		for (int slot = 0; UIC_OfflineGameList.GetEmptySlot() >= 0; slot++)
+		{
+			using (FileStream file = File.Create(UIC_OfflineGameList.GetShortFileName(slot)))
+				new BinaryFormatter().Serialize(file, new ShortSaveStruct { roundNumber = 2 });
+			File.WriteAllText(UIC_OfflineGameList.GetFullFileName(slot), "");
+		}
 		Open();
 		Do("click " + k_Screen + "/Opponents/EasyButton");
 		AddHuman("Alice");
 		Do("click " + k_Screen + "/StartButton");
 		Assert.Equal("", ScreenManager.s_shortFilename);
 		Assert.DoesNotContain("StartGame", Log);
+
+		Assert.Equal(10, Object(k_Screen + "/GameList/Content").transform.childCount);
+		Do("click " + k_Screen + "/GameList/Content/Game3/DeleteButton");
+		Assert.Null(Object(k_Screen + "/GameList/Content/Game3"));
+		Assert.False(File.Exists(UIC_OfflineGameList.GetShortFileName(3)) || File.Exists(UIC_OfflineGameList.GetFullFileName(3)));
+		Do("click " + k_Screen + "/StartButton");
+		Assert.Equal(UIC_OfflineGameList.GetShortFileName(3), ScreenManager.s_shortFilename);
 	}
 }
