@@ -64,10 +64,13 @@ public class ChatTextLine_Waterdeep : ChatTextLine
                 previousTimestamp = previousTimestamp.Replace(":", string.Empty);
                 newTimestamp = newTimestamp.Replace(":", string.Empty);
 
-                // Colons are stripped so HH:MM becomes a number. For example, 14:03 and 14:07 give
-                // 1403 and 1407, which differ by 4, so the header is hidden.
+                // Colons are stripped so HH:MM becomes a number, then minutes of the day. For
+                // example, 13:58 and 14:02 give 1358 and 1402, 838 and 842 minutes, which differ by
+                // 4, so the header is hidden.
                 int previous = int.Parse(previousTimestamp);
                 int next = int.Parse(newTimestamp);
+                previous = previous / 100 * 60 + previous % 100;
+                next = next / 100 * 60 + next % 100;
                 if(Mathf.Abs(next - previous) <= 5)
                 {
                     m_header.SetActive(false);

@@ -12,9 +12,9 @@ public class MenuManager : MonoBehaviour {
     }
 
     public void ShowMenu(Menu menu) {
-        // CurrentMenu may be unset at Start, so only a non-null previous menu is closed.
+        // CurrentMenu may be unset at Start, so only a non-null menu is closed or opened.
         if (CurrentMenu != null) CurrentMenu.IsOpen = false;
         CurrentMenu = menu;
-        CurrentMenu.IsOpen = true;
+        if (CurrentMenu != null) CurrentMenu.IsOpen = true;
     }
 }

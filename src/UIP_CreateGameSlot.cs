@@ -151,7 +151,8 @@ public class UIP_CreateGameSlot : MonoBehaviour
 
 	public void ClearSlot()
 	{
-		SetData(false, m_profile, 0);
+		// A slot last filled online holds no profile, so an empty one stands in.
+		SetData(false, m_profile ?? new ProfileManager.OfflineProfileEntry(), 0);
 	}
 
 	public void ClearSlotOnline(string closedMessage = "Add A Player")

@@ -127,6 +127,11 @@ public class UI_CardGallery : MonoBehaviour
 	/// </summary>
 	public void MoveLeft()
 	{
+		// With no card loaded there is nothing to move to (GetIndex would never finish).
+		if (m_currentIndex < 0 || (Object)m_cards[m_currentIndex].card == (Object)null)
+		{
+			return;
+		}
 		for (int i = 0; i < 7; i++)
 		{
 			m_nodes[i].MoveLeft();
@@ -150,6 +155,11 @@ public class UI_CardGallery : MonoBehaviour
 
 	public void MoveRight()
 	{
+		// With no card loaded there is nothing to move to (GetIndex would never finish).
+		if (m_currentIndex < 0 || (Object)m_cards[m_currentIndex].card == (Object)null)
+		{
+			return;
+		}
 		for (int i = 0; i < 7; i++)
 		{
 			m_nodes[i].MoveRight();

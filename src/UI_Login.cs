@@ -18,6 +18,9 @@ public class UI_Login : MonoBehaviour
 
 	private EventSystem m_system;
 
+	// A remembered password is kept for this run only: it is never written to the player preferences.
+	private static string s_rememberedPassword = string.Empty;
+
 	private void Start()
 	{
 		m_system = EventSystem.current;
@@ -33,7 +36,7 @@ public class UI_Login : MonoBehaviour
 
 	private void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Tab))
+		if (Input.GetKeyDown(KeyCode.Tab) && m_system.currentSelectedGameObject != null)
 		{
 			Selectable selectable = ((!Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift)) ? m_system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown() : m_system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnUp());
 			if (selectable != null)
@@ -95,13 +98,14 @@ public class UI_Login : MonoBehaviour
 		bool flag = PlayerPrefs.GetInt("Login_RememberPassword", 0) != 0;
 		m_rememberPasswordCheckBox.isOn = flag;
 		m_emailPrompt.text = PlayerPrefs.GetString("Login_LastUsername", string.Empty);
-		m_passwordPrompt.text = ((!flag) ? string.Empty : PlayerPrefs.GetString("Login_LastPassword", string.Empty));
+		m_passwordPrompt.text = ((!flag) ? string.Empty : s_rememberedPassword);
 	}
 
 	private void StoreSettings()
 	{
 		PlayerPrefs.SetString("Login_LastUsername", m_emailPrompt.text);
-		PlayerPrefs.SetString("Login_LastPassword", (!m_rememberPasswordCheckBox.isOn) ? string.Empty : m_passwordPrompt.text);
+		s_rememberedPassword = (!m_rememberPasswordCheckBox.isOn) ? string.Empty : m_passwordPrompt.text;
+		PlayerPrefs.DeleteKey("Login_LastPassword");
 		PlayerPrefs.SetInt("Login_RememberPassword", m_rememberPasswordCheckBox.isOn ? 1 : 0);
 	}
 

@@ -77,7 +77,6 @@ public class UI_QuickMatch : UI_NetworkBase
 		// Settings load first so the expansion toggles are set before the long-game rule and
 		// sixth-slot visibility read them.
 		RetreiveSettings ();
-        OnGameTypeChanged();
         CheckSixthPlayerSlot();
         UpdateRankingLabel();
         UpdateTimerLabel();
@@ -104,6 +103,8 @@ public class UI_QuickMatch : UI_NetworkBase
         }
 
         m_factionSlots[0].SetDataOnline(true, m_defaultDraggable, "Add A Player");
+        // Run once the seats are reset, so seats filled on an earlier visit do not force the long game on.
+        OnGameTypeChanged();
     }
 
     public void OnExitMenu(bool bUnderPopup)

@@ -105,8 +105,9 @@ public class WaterdeepPause : MonoBehaviour
         // Create our data buffer for communication between the local APIs
         m_dataBuffer = new byte[k_maxDataSize];
         // The buffer is pinned so its address stays fixed while native calls write into it; it
-        // stays pinned until OnExitMenu frees the handle, so each enter must be matched by one
-        // exit.
+        // stays pinned until OnExitMenu frees the handle, or until an enter that comes again
+        // without an exit (back from the gallery or rulebook) frees it here.
+        if (m_hDataBuffer.IsAllocated) m_hDataBuffer.Free();
         m_hDataBuffer = GCHandle.Alloc(m_dataBuffer, GCHandleType.Pinned);
         m_bufPtr = m_hDataBuffer.AddrOfPinnedObject();
 
@@ -199,7 +200,8 @@ public class WaterdeepPause : MonoBehaviour
 
     void Update()
     {
-        if(m_bIsOnlineGame)
+        // Not while the gallery or rulebook is shown: TurnOffPause has freed the buffer then.
+        if(m_bIsOnlineGame && m_hDataBuffer.IsAllocated)
         {
             for (int i = 0; i < m_PlayerSlots.Length; ++i )
             {
@@ -251,8 +253,8 @@ public class WaterdeepPause : MonoBehaviour
     // Called from ScreenManager when leaving the menu
     public void OnExitMenu()
     {
-        // Dispose of our data buffer
-        m_hDataBuffer.Free();
+        // Dispose of our data buffer, unless an earlier exit (TurnOffPause) already did
+        if (m_hDataBuffer.IsAllocated) m_hDataBuffer.Free();
 
         m_audioSettingsHandler.StoreAudioSliderSettings(m_musicVolumeSlider, m_effectsVolumeSlider);
 
@@ -449,8 +451,8 @@ public class WaterdeepPause : MonoBehaviour
             Network.AddFriendFromUsername(m_PlayerSlots[m_currentPlayerIndex].name.text);
         }
 
-        // Refreshes the button and popup text; bIsFriend is only recomputed in OnEnterMenu, so the
-        // label keeps its earlier state until the menu is entered again.
+        // The player is now (or no longer) a friend; this refreshes the button and popup text.
+        m_PlayerSlots[m_currentPlayerIndex].bIsFriend = !m_PlayerSlots[m_currentPlayerIndex].bIsFriend;
         OnPlayerPressed(m_currentPlayerIndex);
     }
 
@@ -684,8 +686,8 @@ public class WaterdeepPause : MonoBehaviour
     IEnumerator TurnOffPause()
     {
         yield return new WaitForSeconds(m_waitTimeToDisable);
-        // OnExitMenu runs here and OnEnterMenu runs in TurnOnPause, which keeps buffer pinning and
-        // freeing paired across screen switches.
+        // OnExitMenu runs here and OnEnterMenu runs in TurnOnPause; either one may also come from
+        // the menu's own enter or exit, and each frees a buffer that is still pinned.
         OnExitMenu();
         if(m_pauseScreenAnimator != null)
         {

@@ -56,11 +56,14 @@ public class GalleryAndStoreTests : HostTest
 	}
 
 	[Fact]
-	public void LeavingTheGalleryUnloadsItsCards()
+	public void LeavingTheGalleryUnloadsItsCardsAndEnteredAgainWithTwoTypesChosenItLoadsNoneAndDoesNotTurn()
 	{
 		OpenGallery();
 		Assert.Equal(1, Object(k_Gallery + "/Ring/Node3").transform.childCount);
-		Do("click " + k_Gallery + "/BackButton", "wait 0.8");
+		Do("toggle " + k_Gallery + "/QuestToggle", "click " + k_Gallery + "/BackButton", "wait 0.8");
+		for (int i = 0; i < 7; i++) Assert.Equal(0, Object(k_Gallery + "/Ring/Node" + i).transform.childCount);
+
+		Do("click /FrontEnd/MainMenu/Buttons/CardGalleryButton", "frames 10", "click " + k_Gallery + "/LeftButton", "click " + k_Gallery + "/RightButton");
 		for (int i = 0; i < 7; i++) Assert.Equal(0, Object(k_Gallery + "/Ring/Node" + i).transform.childCount);
 	}
 

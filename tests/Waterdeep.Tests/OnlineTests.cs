@@ -65,7 +65,7 @@ public class OnlineTests : HostTest
 	[Theory]
 	[InlineData(true, "secret")]
 	[InlineData(false, "")]
-	public void RememberPasswordKeepsThePasswordForTheNextLogIn(bool remember, string kept)
+	public void RememberPasswordKeepsThePasswordForTheNextLogInButNeverInThePlayerPreferences(bool remember, string kept)
 	{
 		StartUp();
 		Do("click /FrontEnd/MainMenu/Buttons/OnlineButton", "wait 1", "type " + k_Login + "/EmailField tester@example.com",
@@ -73,7 +73,8 @@ public class OnlineTests : HostTest
 		if (remember) Do("toggle " + k_Login + "/RememberPasswordToggle");
 		Do("click " + k_Login + "/LoginButton", "wait 1");
 		Assert.Equal(remember ? 1 : 0, PlayerPrefs.GetInt("Login_RememberPassword"));
-		Assert.Equal(kept, PlayerPrefs.GetString("Login_LastPassword"));
+		Assert.False(PlayerPrefs.HasKey("Login_LastPassword"));
+		Assert.DoesNotContain("secret", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
 
 		Do("click " + k_Lobby + "/BackButton", "wait 1");
 		Assert.Equal("tester@example.com", Get<InputField>(k_Login + "/EmailField").text);
