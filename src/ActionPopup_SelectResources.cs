@@ -530,9 +530,10 @@ public class ActionPopup_SelectResources : PopupBase
                 int option_index = m_SelectedResource.GetGameOptionIndex();
                 if (option_index >= 0)
                 {
-                    // The hint is read before SelectOption, since selecting may change the option
-                    // set.
+                    // The hint and id are read before SelectOption, since selecting may change the
+                    // option set.
                     UInt16 SelectHint = GameOptions.GetSelectionHintForOptionIndex(option_index);
+                    UInt16 SelectID = GameOptions.GetSelectionIDForOptionIndex(option_index);
 
                     GameOptions.SelectOption(option_index);
                     
@@ -541,9 +542,10 @@ public class ActionPopup_SelectResources : PopupBase
                     // closing.
                     if (m_PlayerChoiceCount != 0)
                     {
-                        // After Pay2A1X the temporary move buffer is left uncommitted. Every other
-                        // choice commits it before the player-choice status is rebuilt.
-                        if (SelectHint != k_playerChoiceHintPay2A1X)
+                        // After Pay2A1X (a selection id under hint 0xa016) the temporary move buffer
+                        // is left uncommitted. Every other choice commits it before the player-choice
+                        // status is rebuilt.
+                        if (SelectHint != 0xa016 || SelectID != k_playerChoiceHintPay2A1X)
                         {
                             WaterdeepLib.CommitTemporaryMoveBuffer();
                         }

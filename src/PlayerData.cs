@@ -437,7 +437,7 @@ public class PlayerData : MonoBehaviour, IPointerClickHandler
         {
             if (m_InterfaceStatic != null && m_PlayerIndex != 0)
                 m_InterfaceStatic.UpdatePlayerOnlineStatus((uint)m_PlayerIndex);
-            if (m_InterfaceActivated != null && m_PlayerIndex != 0)
+            if (m_bActivated && m_InterfaceActivated != null && m_PlayerIndex != 0)
                 m_InterfaceActivated.UpdatePlayerOnlineStatus((uint)m_PlayerIndex);
             // Polls once a second rather than every frame; the loop ends only when the object is
             // disabled or destroyed.

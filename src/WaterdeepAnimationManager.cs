@@ -648,14 +648,14 @@ public class WaterdeepAnimationManager : AnimationManager
 			
 			GameObject resource_node = null ;
 			// A pending resource reuses an object already on screen instead of creating a new
-			// token. Its value beyond 1 is taken off the remaining count so the total sent still
-			// matches the event.
+			// token. Its value beyond 1 is taken off the remaining count, down to zero, so the
+			// total sent still matches the event and the loop ends.
 			if ( m_PendingResourceAnimation != null )
 			{
 				resource_node = m_PendingResourceAnimation.gameObject ;
 				if ( ( m_PendingResourceAnimation.GetResourceType() == resource_type ) && ( m_PendingResourceAnimation.GetResourceValue() > 1 ) )
 				{
-					resource_count -= m_PendingResourceAnimation.GetResourceValue() - 1 ;
+					resource_count = Mathf.Max( 0, resource_count - ( m_PendingResourceAnimation.GetResourceValue() - 1 ) ) ;
 				}
 			}
 			else
@@ -1022,13 +1022,13 @@ public class WaterdeepAnimationManager : AnimationManager
 	}
 	
 	public static Color[] m_CardEffectColor = new Color[ 8 ] {
-			new Color( 255, 255, 255, 255 )		// k_cardEffectNone
-		,	new Color( 255, 255, 255, 255 )		// k_cardEffectComplete
-		,	new Color( 255, 255, 255, 255 )		// k_cardEffectPlay
-		,	new Color(   0,   0, 255, 255 )		// k_cardEffectUseAbility
-		,	new Color(	 0, 255,   0, 255 )		// k_cardEffectDraw
-		,	new Color( 255,   0,   0, 255 )		// k_cardEffectDraft
-		,	new Color(   0,   0, 255, 255 )		// k_cardEffectDiscard
-		,	new Color( 160, 73, 204, 255 )		// k_cardEffectPass
+			new Color32( 255, 255, 255, 255 )		// k_cardEffectNone
+		,	new Color32( 255, 255, 255, 255 )		// k_cardEffectComplete
+		,	new Color32( 255, 255, 255, 255 )		// k_cardEffectPlay
+		,	new Color32(   0,   0, 255, 255 )		// k_cardEffectUseAbility
+		,	new Color32(	 0, 255,   0, 255 )		// k_cardEffectDraw
+		,	new Color32( 255,   0,   0, 255 )		// k_cardEffectDraft
+		,	new Color32(   0,   0, 255, 255 )		// k_cardEffectDiscard
+		,	new Color32( 160, 73, 204, 255 )		// k_cardEffectPass
 	} ;
 }

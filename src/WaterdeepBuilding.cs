@@ -77,10 +77,7 @@ public class WaterdeepBuilding : CardInPlay, IPointerClickHandler
             if (m_AccumulateResourceText == null) {
                 m_AccumulateResourceText = wdCard.GetBuildingAccumulateResourceText();
             }
-            // The harbor nodes are always cleared, so after any source card is set,
-            // SetWaterdeepHarbor has nothing to toggle.
-            m_NodeHarborOpen = null;
-            m_NodeHarborClosed = null;
+            // The card has no harbor nodes, so the building's own stay for SetWaterdeepHarbor.
             if (m_NodeResourceIcon == null) {
                 m_NodeResourceIcon = wdCard.GetBuildingNodeResourceIcon();
             }

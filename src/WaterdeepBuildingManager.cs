@@ -419,7 +419,7 @@ public class WaterdeepBuildingManager : MonoBehaviour
             old_building.SetSourceCard(null);
             old_building_list.Remove(old_building);
 
-            m_MasterBuildingList.Remove(old_building);
+            m_MasterBuildingList.Remove(old_building.GetBuildingInstanceID());
             UnityEngine.Object.DestroyImmediate(old_building.gameObject);
         }
     }
@@ -551,7 +551,7 @@ public class WaterdeepBuildingManager : MonoBehaviour
                 building.gameObject.SetActive(true);
             }
             m_BuildersHall[ndx] = building;
-            if (!m_ActiveBuildingList.Contains(building))
+            if (building != null && !m_ActiveBuildingList.Contains(building))
             {
                 m_ActiveBuildingList.Add(building);
             }
@@ -633,7 +633,7 @@ public class WaterdeepBuildingManager : MonoBehaviour
                 building.SetAuxiliaryResourceCounts(building_info.auxiliary_resources);
                 building.gameObject.SetActive(true);
             }
-            if (!m_ActiveBuildingList.Contains(building))
+            if (building != null && !m_ActiveBuildingList.Contains(building))
             {
                 m_ActiveBuildingList.Add(building);
             }

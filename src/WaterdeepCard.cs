@@ -250,6 +250,7 @@ public class WaterdeepCard : CardObject, IPointerClickHandler, IPointerDownHandl
 			}
 			// The half back goes last so it draws over the fronts.
 			cardBackHalf.transform.SetAsLastSibling(); 
+			cardBackHalf.transform.localScale = Vector3.one;
 			cardBackHalf.SetActive( false);
 			m_CardBackHalfCard = cardBackHalf;
 		}
@@ -619,10 +620,7 @@ public class WaterdeepCard : CardObject, IPointerClickHandler, IPointerDownHandl
 	}
 
     public void SetDragType( ECardDragType dragType) {
-        // Does nothing for the same type, so draggability is not re-evaluated in that case.
-        if (m_DragType == dragType) {
-            return;
-        }
+        // Draggability is re-evaluated even for the same type, since a flip face-up leaves it off.
         m_DragType = dragType;
 
         DragObject dragObject = this.GetComponent<DragObject>();

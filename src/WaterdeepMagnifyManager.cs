@@ -445,8 +445,8 @@ public class WaterdeepMagnifyManager : MagnifyManager
                         break;
                     }
 
-                    // Hints with no display text get no button. If more than one mapping entry
-                    // matches a hint, each one takes a button. The order here must match
+                    // Hints with no display text get no button. A hint takes one button, with the
+                    // text of its first mapping entry that has one. The order here must match
                     // OnMagnifiedCardActionButtonPressed so that each button index maps to the
                     // same hint.
                     for (int i = 0; i < InterfaceSelectionHints.m_DragSelectionHintMapping.Length; ++i)
@@ -466,6 +466,7 @@ public class WaterdeepMagnifyManager : MagnifyManager
                                     buttonText.text = InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_OptionTextDisplay;
                                 }
                             }
+                            break;
                         }
                     }
                 }
@@ -628,12 +629,10 @@ public class WaterdeepMagnifyManager : MagnifyManager
             bool bHasText = false;
             for (int i = 0; i < InterfaceSelectionHints.m_DragSelectionHintMapping.Length; ++i)
             {
-                if (InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_SelectionHint == hint)
+                if (InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_SelectionHint == hint &&
+                    InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_OptionTextDisplay != string.Empty)
                 {
-                    if (InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_OptionTextDisplay != string.Empty)
-                    {
-                        bHasText = true;
-                    }
+                    bHasText = true;
                     break;
                 }
             }

@@ -120,7 +120,7 @@ public class WaterdeepMapMarkers : MonoBehaviour
 		{
 			m_ActiveMarkers[m_dupList[j]].gameObject.transform.localScale = m_mapOffsets[scaleIndex].scale;
 			m_ActiveMarkers[m_dupList[j]].gameObject.transform.localPosition = m_mapOffsets[scaleIndex].offsets[j];
-			m_ActiveMarkers[m_dupList[j]].gameObject.transform.localRotation = new Quaternion();
+			m_ActiveMarkers[m_dupList[j]].gameObject.transform.localRotation = Quaternion.identity;
 		}
 		
 	}

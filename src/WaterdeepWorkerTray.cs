@@ -284,7 +284,7 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 		}
 		
 		// A token is offered only when none is already out, so repeated refreshes do not stack
-		// copies.
+		// copies; of several selectable kinds, the first one listed is offered.
 		if (m_CurrentResource == null) {
 			if (GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_GOLD)) {
 				m_CurrentResource = CreatePlaceResource(m_PrefabResourceCoin, (int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_GOLD);
@@ -301,7 +301,7 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 					}
 				}
 			}
-			if (GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_CLERIC)) {
+			if (m_CurrentResource == null && GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_CLERIC)) {
 				m_CurrentResource = CreatePlaceResource(m_PrefabResourceCleric, (int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_CLERIC);
 				if (m_CurrentResource != null) {
 					m_CurrentResource.SetResourceValue((int)WaterdeepLib.RESOURCE_TYPE.CLERIC, 1);
@@ -313,7 +313,7 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 					}
 				}
 			}
-			if (GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_FIGHTER)) {
+			if (m_CurrentResource == null && GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_FIGHTER)) {
 				m_CurrentResource = CreatePlaceResource(m_PrefabResourceFighter, (int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_FIGHTER);
 				if (m_CurrentResource != null) {
 					m_CurrentResource.SetResourceValue((int)WaterdeepLib.RESOURCE_TYPE.FIGHTER, 1);
@@ -325,7 +325,7 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 					}
 				}
 			}
-			if (GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_ROGUE)) {
+			if (m_CurrentResource == null && GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_ROGUE)) {
 				m_CurrentResource = CreatePlaceResource(m_PrefabResourceRogue, (int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_ROGUE);
 				if (m_CurrentResource != null) {
 					m_CurrentResource.SetResourceValue((int)WaterdeepLib.RESOURCE_TYPE.ROGUE, 1);
@@ -337,7 +337,7 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 					}
 				}
 			}
-			if (GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_WIZARD)) {
+			if (m_CurrentResource == null && GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_WIZARD)) {
 				m_CurrentResource = CreatePlaceResource(m_PrefabResourceWizard, (int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_WIZARD);
 				if (m_CurrentResource != null) {
 					m_CurrentResource.SetResourceValue((int)WaterdeepLib.RESOURCE_TYPE.WIZARD, 1);
@@ -349,7 +349,7 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 					}
 				}
 			}
-			if (GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_SKULL)) {
+			if (m_CurrentResource == null && GameOptions.IsSelectableHint((int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_SKULL)) {
 				m_CurrentResource = CreatePlaceResource(m_PrefabResourceSkull, (int)WaterdeepLib.GAME_OPTION_ID.PLAY_RESOURCE_SKULL);
 				if (m_CurrentResource != null) {
 					m_CurrentResource.SetResourceValue((int)WaterdeepLib.RESOURCE_TYPE.SKULL, 1);

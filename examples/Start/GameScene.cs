@@ -170,6 +170,8 @@ public static partial class GameScene
 		{
 			defaults[i] = Building(k_Buildings[i], manager.gameObject);
 			SceneKit.Set(defaults[i], "m_BuildingName", k_Buildings[i]);
+			if (k_Buildings[i].StartsWith("Waterdeep Harbor"))
+				Fill(defaults[i], defaults[i].gameObject, "m_NodeHarborOpen", "m_NodeHarborClosed");
 		}
 		WaterdeepAnimationLocator[] hall = new WaterdeepAnimationLocator[3];
 		GameObject hallRow = SceneKit.UI("BuildersHall", board);

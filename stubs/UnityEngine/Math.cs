@@ -86,6 +86,7 @@ namespace UnityEngine
 		public static int Abs(int i) { return System.Math.Abs(i); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{

@@ -154,7 +154,10 @@ public class BoardMovesTests : GameTest
 		PlaceAgent("Builder's Hall");
 		Drag(k_Board + "/BuildersHall/Slot2/[Building] Guild Archive/Card: Guild Archive", "SelectBuilding");
 		EndTurn();
-		PlaceAgent("Waterdeep Harbor 1");
+		// By the harbour's magnified card, which becomes the building's source card: its harbour nodes stay.
+		Do("click " + k_Board + "/Buildings/Waterdeep Harbor 1", "wait 1", "click /WaterdeepGame/Magnify/ActionButtons/Action0", "wait 1");
+		Assert.True(Shown(k_Board + "/Buildings/Waterdeep Harbor 1/NodeHarborClosed"));
+		Assert.False(Shown(k_Board + "/Buildings/Waterdeep Harbor 1/NodeHarborOpen"));
 		PlayIntrigue("Arcane Mishap");
 		Assert.Equal("1", Text(k_Local + "/TextResourceWizard"));
 		Assert.NotNull(Object(k_Local + "/IntrigueCards/Card: Open Recruitment"));
@@ -178,6 +181,7 @@ public class BoardMovesTests : GameTest
 		Do("drag \"" + agent + "\" " + k_Board + "/Buildings/Aurora's Realms Shop", "wait 2");
 		Assert.NotNull(Object(k_Board + "/Buildings/Aurora's Realms Shop/Worker: Ann"));
 		Assert.Null(Object(agent));
+		Assert.True(Shown(k_Board + "/Buildings/Waterdeep Harbor 1/NodeHarborOpen"));
 		Assert.Equal("4", Text(k_Local + "/TextResourceGold"));
 		Assert.DoesNotContain("Error:", Log);
 	}

@@ -70,6 +70,29 @@ public class OnlineGameTests : GameTest
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	/// <summary>
+	/// A quick match seats Alda (online), Bram (online) and Cora (away); every opponent's panel polls its own status,
+	/// and the chosen opponent's panel shows the chosen one's alone.
+	/// </summary>
+	[Fact]
+	public void TheChosenOpponentsPanelShowsThatOpponentsOnlineStatus()
+	{
+		const string quick = "/FrontEnd/QuickMatch", chosen = k_Hud + "/ActiveOpponent/Root";
+		OnlineTests.LogIn();
+		Do("click " + k_Lobby + "/QuickMatchButton", "wait 1", "click " + quick + "/Seats/Seat1", "click " + quick + "/Seats/Seat2",
+			"click " + quick + "/CreateButton", "click " + quick + "/FactionSelect/Faction2", "wait 3");
+		Open(5009);
+		Do("wait 1");
+		Assert.Equal("Alda", Text(chosen + "/TextPlayerName"));
+		Assert.True(Shown(chosen + "/NodeOnlineIndicatorBase/OnlineIndicator(Clone)/Online"));
+		Assert.False(Shown(chosen + "/NodeOnlineIndicatorBase/OnlineIndicator(Clone)/Away"));
+
+		int cora = Enumerable.Range(0, 6).First(f => Text(k_Hud + "/Opponents/Faction" + f + "/Root/TextPlayerName") == "Cora");
+		Do("click " + k_Hud + "/Opponents/Faction" + cora, "wait 1");
+		Assert.True(Shown(chosen + "/NodeOnlineIndicatorBase/OnlineIndicator(Clone)/Away"));
+		Assert.False(Shown(chosen + "/NodeOnlineIndicatorBase/OnlineIndicator(Clone)/Online"));
+	}
+
 	[Fact]
 	public void FriendsAreAddedByNameAndRemovedFromThePause()
 	{
