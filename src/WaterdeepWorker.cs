@@ -450,7 +450,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 							AnimationManager animation_manager = animate_object.GetAnimationManager();
 							if( animation_manager != null )
 							{						
-								if( animation_manager.StartAnimation( animate_object, (int)EA.TemporaryWorkerDrag, m_OwnerInstanceID, (int)GameData.eInstanceType.Building, dragObjectSelectionID, 0, 0.0f, 0.0f ) == true )
+								if( animation_manager.StartAnimation( animate_object, (int)eLocatorIDGlobal.TemporaryWorkerDrag, m_OwnerInstanceID, (int)GameData.eInstanceType.Building, dragObjectSelectionID, 0, 0.0f, 0.0f ) == true )
 								{
 									WaterdeepAnimationManager waterdeepAnimationManager = animation_manager as WaterdeepAnimationManager;
 									if( waterdeepAnimationManager != null )

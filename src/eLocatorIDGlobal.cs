@@ -1,5 +1,6 @@
 /// <summary>
-/// Animation locator ids of a player's panel, keyed by the player instance id (WD_LOC_* in WaterdeepLib.h).
+/// Animation locator ids keyed by the player instance id (WD_LOC_* in WaterdeepLib.h): the parts of a player's panel,
+/// and TemporaryWorkerDrag, where the player's temporary worker leaves from when it is dropped.
 /// </summary>
 public enum eLocatorIDGlobal
 {
@@ -9,4 +10,5 @@ public enum eLocatorIDGlobal
 	Player_ActiveQuest = 8,
 	Player_Worker = 11,
 	Player_WorkerReturn = 16,
+	TemporaryWorkerDrag = 31,
 }
