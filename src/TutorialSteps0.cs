@@ -53,70 +53,70 @@ public class TutorialSteps0
 	/// </summary>
 	public static TutorialStep[] m_TutorialSteps =
 	{
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Blackstaff Tower",                 "Place Agent on Blackstaff Tower",                 string.Empty,      0, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      0, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Blackstaff Tower",                 "Place Agent on Blackstaff Tower",                 string.Empty,      0, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      0, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Field of Triumph",                 "Place Agent on Field of Triumph",                 string.Empty,      0, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      0, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Field of Triumph",                 "Place Agent on Field of Triumph",                 string.Empty,      0, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      0, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "The Grinning Lion Tavern",         "Place Agent on The Grinning Lion Tavern",         string.Empty,      0, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40965, 0, 0, 6, "Safeguard Eltorchul Mage",         "Complete Safeguard Eltorchul Mage",               string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "The Grinning Lion Tavern",         "Place Agent on The Grinning Lion Tavern",         string.Empty,      0, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.COMPLETE_QUEST, 0, 0, 6, "Safeguard Eltorchul Mage",         "Complete Safeguard Eltorchul Mage",               string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      0, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      0, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Cliffwatch Inn A",                 "Place Agent on Cliffwatch Inn A",                 "Assign an Agent", 1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40964, 0, 0, 6, "Domesticate Owlbears",             "Take Domesticate Owlbears",                       string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn A",                 "Place Agent on Cliffwatch Inn A",                 "Assign an Agent", 1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_OFFEREDQUEST, 0, 0, 6, "Domesticate Owlbears",             "Take Domesticate Owlbears",                       string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "The Plinth",                       "Place Agent on Cliffwatch Inn A",                 string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40965, 0, 0, 6, "Domesticate Owlbears",             "Complete Domesticate Owlbears",                   string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "The Plinth",                       "Place Agent on Cliffwatch Inn A",                 string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.COMPLETE_QUEST, 0, 0, 6, "Domesticate Owlbears",             "Complete Domesticate Owlbears",                   string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Cliffwatch Inn B",                 "Place Agent on Cliffwatch Inn B",                 string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40964, 0, 0, 6, "Study the Illusk Arch",            "Take Study The Illusk Arch",                      string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn B",                 "Place Agent on Cliffwatch Inn B",                 string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_OFFEREDQUEST, 0, 0, 6, "Study the Illusk Arch",            "Take Study The Illusk Arch",                      string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Aurora's Realms Shop",             "Place Agent on Aurora\'s Realms Shop",            "Assign an Agent", 1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Aurora's Realms Shop",             "Place Agent on Aurora\'s Realms Shop",            "Assign an Agent", 1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Builder's Hall",                   "Place Agent on Builder's Hall",                   string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40966, 0, 0, 2, "Fetlock Court",                    "Purchase Fetlock Court",                          string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Builder's Hall",                   "Place Agent on Builder's Hall",                   string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_BUILDING_TOBUILD, 0, 0, 2, "Fetlock Court",                    "Purchase Fetlock Court",                          string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Waterdeep Harbor 1",               "Place Agent on Waterdeep Harbor",                 "Assign an Agent", 1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40968, 0, 0, 6, "Call for Adventurers",             "Play Call for Adventurers",                       string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Waterdeep Harbor 1",               "Place Agent on Waterdeep Harbor",                 "Assign an Agent", 1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLAY_INTRIGUE, 0, 0, 6, "Call for Adventurers",             "Play Call for Adventurers",                       string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40979, 8223, 4097, 0, string.Empty,                 "Select Adventurers",                              string.Empty,      3, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_ADVENTURERS, 8223, 4097, 0, string.Empty,                 "Select Adventurers",                              string.Empty,      3, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Fetlock Court",                    "Place Agent on Fetlock Court.",                   "Assign an Agent", 1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40965, 0, 0, 6, "Study the Illusk Arch",            "Complete Study the Illusk Arch",                  string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Fetlock Court",                    "Place Agent on Fetlock Court.",                   "Assign an Agent", 1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.COMPLETE_QUEST, 0, 0, 6, "Study the Illusk Arch",            "Complete Study the Illusk Arch",                  string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Cliffwatch Inn B",                 "Place Agent on Cliffwatch Inn B",                 string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40964, 0, 0, 6, "Recruit for Blackstaff Academy",   "Take Recruit for Blackstaff Academy",             string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn B",                 "Place Agent on Cliffwatch Inn B",                 string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_OFFEREDQUEST, 0, 0, 6, "Recruit for Blackstaff Academy",   "Take Recruit for Blackstaff Academy",             string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Waterdeep Harbor 1",               "Place Agent on Waterdeep Harbor 1",               string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40968, 0, 0, 6, "Repel Drow Invaders",              "Play Repel Drow Invaders",                        string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40970, 0, 0, 1, "AI Player 2",                      "Select AI Player 2",                              string.Empty,      3, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Waterdeep Harbor 1",               "Place Agent on Waterdeep Harbor 1",               string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLAY_INTRIGUE, 0, 0, 6, "Repel Drow Invaders",              "Play Repel Drow Invaders",                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_TARGETOPPONENT, 0, 0, 1, "AI Player 2",                      "Select AI Player 2",                              string.Empty,      3, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Cliffwatch Inn C",                 "Place Agent on Cliffwatch Inn C",                 string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40964, 0, 0, 6, "Investigate Aberrant Infestation", "Take Investigate Aberrant Infestation",           string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn C",                 "Place Agent on Cliffwatch Inn C",                 string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_OFFEREDQUEST, 0, 0, 6, "Investigate Aberrant Infestation", "Take Investigate Aberrant Infestation",           string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40962, 0, 0, 2, "Castle Waterdeep",                 "Place Agent on Castle Waterdeep",                 string.Empty,      1, 0, null),
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40960, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Castle Waterdeep",                 "Place Agent on Castle Waterdeep",                 string.Empty,      1, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME,                   "End Turn",                                        string.Empty,      1, 0, null),
 
-		new TutorialStep(TutorialStepType.SetupAction, 0, 40979, 4117, 1, 0, string.Empty,                    "Select Adventurers",                              string.Empty,      3, 0, null),
+		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_ADVENTURERS, 4117, 1, 0, string.Empty,                    "Select Adventurers",                              string.Empty,      3, 0, null),
 
 		new TutorialStep(TutorialStepType.Wait, 0x00008000, 0, 0, 0, 0, string.Empty, string.Empty, string.Empty, 0, 0, null),
 
