@@ -118,7 +118,7 @@ public class TutorialSteps0
 
 		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_ADVENTURERS, 4117, 1, 0, string.Empty,                    "Select Adventurers",                              string.Empty,      3, 0, null),
 
-		new TutorialStep(TutorialStepType.Wait, 0x00008000, 0, 0, 0, 0, string.Empty, string.Empty, string.Empty, 0, 0, null),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, string.Empty, string.Empty, string.Empty, 0, 0, null),
 
 		new TutorialStep(TutorialStepType.TextPopup, 0x00000000, 0, 0, 0, 0, string.Empty, "This tutorial will introduce you to the game's interface through the use of text boxes and interaction from you with highlighted objects.\n\nLet's start with the Pause menu.", TEXT_ClickToContinue, 1, 0, null),
 		new TutorialStep(TutorialStepType.TextPopup, 0x00000000, 0, 0, 0, 0, string.Empty, "The Pause menu can be accessed by tapping the animated gear in the upper right corner of the screen.\n\nFrom this menu, you can access the Rule Book,\nCard Gallery, Settings, exit or resume the game.", TEXT_ClickToContinue, 1, 0, new TutorialCallout[] { new TutorialCallout(15, 2, 0, string.Empty, 0, string.Empty) }),

@@ -69,37 +69,37 @@ public class TutorialSteps2
         new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "End Turn"), // End turn $BOT
 
         // =======================     Round 3 "BARKEEP RETURNED" BOT Set up  ============================
-        new TutorialStep(TutorialStepType.Wait, 32768),
+        new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		// Round 3, Step 1     Cliffwatch Inn, 1st Action Space 
 		new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn A", TEXTBEGIN_BUILDINGCARD+"Cliffwatch Inn"+TEXTEND_BUILDINGCARD+" has 3 action spaces instead of the usual one. Each space allows you to take 1 Quest card. However, each action space has a different effect;\n\nThe 1st gives you 2 Gold, the 2nd a random Intrigue card, and the 3rd replaces all the Quests with new Quests then you choose one. Assign an Agent to the 1st Space.", "Assign an Agent", 12, 0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2, 2, "Cliffwatch Inn A") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),                    
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),                    
 
 		new TutorialStep(TutorialStepType.TextPopup, 4194305, 0, 0, 0, 6, "Khelben Arunsun, The Blackstaff", "Each Quest has a Quest Type listed above its picture.\nMost Lords give bonus Victory Points at the end of the game for each Quest completed of a certain type.\n\nBefore choosing a Quest, let's examine our Lord\nto find out what gives us bonus Victory Points.","Tap your Avatar",3,0, new TutorialCallout[] { new TutorialCallout(6, 1, 0) }),
 
         new TutorialStep(TutorialStepType.TextPopup, 2155872257 ,0,0,0,6, "Khelben Arunsun, The Blackstaff", "You are Lord Khelben Arunsun, The Blackstaff! At the end of the game Khelben grants bonus Victory Points for each completed Arcana and Warfare Quest.\n\nActive Quests of these types will display the icon of a Masked Lord while in the Active Quest tray.", TEXT_ClickTheCardToContinue,6, 0),
 
         new TutorialStep(TutorialStepType.UserAction, 0,SelectionHint.SELECT_OFFEREDQUEST, 0, 0 ,6 , "Domesticate Owlbears", "Since your Lord receives a bonus for completing Arcana Quests, take " + TEXTBEGIN_QUESTCARD + "Domesticate Owlbears" + TEXTEND_QUESTCARD + " from the available Quests. Drag and drop " + TEXTBEGIN_QUESTCARD + "Domesticate Owlbears" + TEXTEND_QUESTCARD + " into the Acquire Quest Tray.", "Take a Quest",9,0),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
         new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "Click the End Turn button to confirm your\nchoices and complete your current turn.", TEXT_ClickEndTurn,8),
-        new TutorialStep(TutorialStepType.Wait, 32768),  
+        new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),  
 
 		new TutorialStep(TutorialStepType.UserAction, 0,SelectionHint.ASSIGN_WORKER, 0, 0 ,2 , "The Plinth", "Assign an Agent to "+TEXTBEGIN_BUILDINGCARD+"The Plinth"+TEXTEND_BUILDINGCARD+" to recruit a "+TEXTBEGIN_CLERIC+"Cleric"+TEXTEND_CLERIC+" so you can complete "+TEXTBEGIN_QUESTCARD+"Domesticate Owlbears"+TEXTEND_QUESTCARD+".", "Assign an Agent",4,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2, 2, "The Plinth") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		new TutorialStep(TutorialStepType.UserAction, 0,SelectionHint.COMPLETE_QUEST, 0, 0 ,6 , "Domesticate Owlbears", "You can now complete the Quest "+TEXTBEGIN_QUESTCARD+"Domesticate Owlbears"+TEXTEND_QUESTCARD+". Drag and drop "+TEXTBEGIN_QUESTCARD+"Domesticate Owlbears"+TEXTEND_QUESTCARD+"\nonto the Complete Quest tray to complete it.", "Complete a Quest",9,0),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
         new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "Click the End Turn button to confirm your\nchoices and complete your current turn.", TEXT_ClickEndTurn,8),
-        new TutorialStep(TutorialStepType.Wait, 32768),  
+        new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),  
 
         // Round 4, Step 2    Cliffwatch Inn, 2nd Action Space 
 		new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn B", "Assign an Agent to the 2nd space at "+TEXTBEGIN_BUILDINGCARD+"Cliffwatch Inn\n"+TEXTEND_BUILDINGCARD+"and take the Arcana Quest "+TEXTBEGIN_QUESTCARD+"Study The Illusk Arch"+TEXTEND_QUESTCARD+".", "Assign an Agent",9,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2, 2, "Cliffwatch Inn B") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		new TutorialStep(TutorialStepType.UserAction, 0,SelectionHint.SELECT_OFFEREDQUEST, 0, 0 ,6 , "Study the Illusk Arch", "Assign an Agent to the 2nd space at "+TEXTBEGIN_BUILDINGCARD+"Cliffwatch Inn\n"+TEXTEND_BUILDINGCARD+"and take the Arcana Quest "+TEXTBEGIN_QUESTCARD+"Study The Illusk Arch"+TEXTEND_QUESTCARD+".","Take a Quest",9,0),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 		
         new TutorialStep(TutorialStepType.UserAction, 268435456,SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "By placing an Agent in the 2nd Action space at "+TEXTBEGIN_BUILDINGCARD+"Cliffwatch Inn"+TEXTEND_BUILDINGCARD+", you've also\nreceived the Intrigue card\n"+TEXTBEGIN_INTRIGUECARD+"Call for Adventurers"+TEXTEND_INTRIGUECARD+".\n\nIntrigue cards can be played by assigning an Agent to "+TEXTBEGIN_BUILDINGCARD+"Waterdeep Harbor"+TEXTEND_BUILDINGCARD+". We'll cover that and more in the next tutorial.", TEXT_ClickEndTurn,6,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2, 6, "Call for Adventurers") }),
 

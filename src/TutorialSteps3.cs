@@ -76,12 +76,12 @@ public class TutorialSteps3
 		new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "End Turn", "", 1),
 		
 		// Wait until the player presses "Tap to Continue" on the intro screen that details this tutorial's goal.
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.ASSIGN_WORKER,0,0,2, "Aurora's Realms Shop", "Let's purchase a building. All buildings cost a certain amount of Gold that we must spend from our Tavern.\n\nAssign an Agent to "+TEXTBEGIN_BUILDINGCARD+"Aurora's Realms Shop"+TEXTEND_BUILDINGCARD+" to collect 4 Gold.","Assign an Agent",4,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2, 2, "Aurora's Realms Shop") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),                    
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),                    
 		new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "Click the End Turn button to confirm your\nchoices and complete your current turn.", TEXT_ClickEndTurn,8),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		new TutorialStep(TutorialStepType.TextPopup,0,0,0,0,0, "","Assigning an Agent to the "+TEXTBEGIN_BUILDINGCARD+"Builder's Hall"+TEXTEND_BUILDINGCARD+" allows players to purchase new Buildings, which adds a new action to the game.\n\nAt the start of each round, 1 Victory Point is added to each available Building that is awarded to the player who purchases them.\n\nLet's examine the available Buildings.",TEXT_ClickToContinue,1,0, new TutorialCallout[]{ 
 			new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 1, 2, "Fetlock Court", 1),
@@ -94,23 +94,23 @@ public class TutorialSteps3
 
 		// Round 2, Step 1   Build new Building "Fetlock Court"
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.ASSIGN_WORKER,0,0, 2,"Builder's Hall", "Assign an Agent to the "+TEXTBEGIN_BUILDINGCARD+"Builder's Hall"+TEXTEND_BUILDINGCARD+" and purchase "+TEXTBEGIN_BUILDINGCARD+"Fetlock Court"+TEXTEND_BUILDINGCARD+". \n\nYou will gain 3 Victory Points.", "Assign an Agent",10,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2,2, "Builder's Hall") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.SELECT_BUILDING_TOBUILD,0,0, 2,"Fetlock Court", "Assign an Agent to the "+TEXTBEGIN_BUILDINGCARD+"Builder's Hall"+TEXTEND_BUILDINGCARD+" and purchase "+TEXTBEGIN_BUILDINGCARD+"Fetlock Court"+TEXTEND_BUILDINGCARD+". \n\nYou will gain 3 Victory Points.","Purchase a Building",10,0),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 		new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "Click the End Turn button to confirm your\nchoices and complete your current turn.", TEXT_ClickEndTurn,8),
-		new TutorialStep(TutorialStepType.Wait, 32768),                    
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),                    
 
 		// Round 3, Step 1   Play Intrigue Call for Adventures and select 1 Clergy and 1 Wizard
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Waterdeep Harbor 1", TEXTBEGIN_BUILDINGCARD+"Waterdeep Harbor"+TEXTEND_BUILDINGCARD+" has three Action Spaces. By assigning an Agent to "+TEXTBEGIN_BUILDINGCARD+"Waterdeep Harbor"+TEXTEND_BUILDINGCARD+", you are required to play an Intrigue card.\n\nIf you don't have an Intrigue card, you'll be unable to assign an Agent there.", "Assign an Agent",2,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2,2, "Waterdeep Harbor 1") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.PLAY_INTRIGUE, 0, 0, 6, "Call for Adventurers", "Play the Intrigue card\n"+TEXTBEGIN_INTRIGUECARD+"Call for Adventurers"+TEXTEND_INTRIGUECARD+".\n\nDrag and drop "+TEXTBEGIN_INTRIGUECARD+"Call for Adventurers"+TEXTEND_INTRIGUECARD+" onto the Play Intrigue Tray.", "Play an Intrigue Card",13,0),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 		
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.SELECT_ADVENTURERS, 8223, 4097,0, "", TEXTBEGIN_INTRIGUECARD+"Call for Adventurers"+TEXTEND_INTRIGUECARD+" allows you to recruit any 2 Adventurers, while your opponents get to select any 1 Adventurer. You only need 1 "+TEXTBEGIN_CLERIC+"Cleric"+TEXTEND_CLERIC+" and 2 "+TEXTBEGIN_WIZARD+"Wizards"+TEXTEND_WIZARD+" to complete the Quest "+TEXTBEGIN_QUESTCARD+"Study the Illusk Arch"+TEXTEND_QUESTCARD+". Take a "+TEXTBEGIN_CLERIC+"Cleric"+TEXTEND_CLERIC+" and a "+TEXTBEGIN_WIZARD+"Wizard"+TEXTEND_WIZARD+" by dragging and dropping them upon the cubes with the \"?\" symbol.", "Select Adventures",11,0),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.END_TURN, 0, 0, 1, LOCALPLAYER_NAME, "Click the End Turn button to confirm your\nchoices and complete your current turn.", TEXT_ClickEndTurn,8),
-		new TutorialStep(TutorialStepType.Wait, 32768),                    
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),                    
 
 		new TutorialStep(TutorialStepType.TextPopup,0,0,0,0,0, "","After all Agents have been assigned in the round, each player with an Agent in "+TEXTBEGIN_BUILDINGCARD+"Waterdeep Harbor"+TEXTEND_BUILDINGCARD+" must reassign their Agents to another Action Space.\n\n" 
 			+ "The player whose Agent occupies the Action Space labeled \"1\" reassigns first, followed by the Agent in \"2\" then \"3.\" You cannot reassign an Agent back into "+TEXTBEGIN_BUILDINGCARD+"Waterdeep Harbor"+TEXTEND_BUILDINGCARD+"."
@@ -118,7 +118,7 @@ public class TutorialSteps3
 
 		// Round 4, Step 1   Move the Agent to a different Action Space and gain the additional adventurers needed to complete the Quest "Study the Illusk Arch"
 		new TutorialStep(TutorialStepType.UserAction,0,SelectionHint.ASSIGN_WORKER,0,0, 2,"Fetlock Court", "You'll need an additional "+TEXTBEGIN_WIZARD+"Wizard"+TEXTEND_WIZARD+" to complete one of your Quests. However, "+TEXTBEGIN_BUILDINGCARD+"Blackstaff Tower"+TEXTEND_BUILDINGCARD+" is already occupied by another player's Agent. Lucky for you, the Building you purchased earlier went unnoticed and is unoccupied.\n\nReassign your Agent to "+TEXTBEGIN_BUILDINGCARD+"Fetlock Court"+TEXTEND_BUILDINGCARD+".","Assign an Agent",14,0, new TutorialCallout[] { new TutorialCallout((int)ECalloutType.eCT_Requirement_Highlight, 2, 2, "Fetlock Court") }),
-		new TutorialStep(TutorialStepType.Wait, 32768),
+		new TutorialStep(TutorialStepType.Wait, (uint)TutorialStepFlags.HideAllPopups),
 
 		// Let the user know why we did that.
 		new TutorialStep(TutorialStepType.TextPopup,16777216,0,0,0,0, "","You now have the required Adventurers to complete the Arcana Quest\n"+TEXTBEGIN_QUESTCARD+"Study the Illusk Arch"+TEXTEND_QUESTCARD+".\n\nThis Quest is of a special type called a Plot Quest. Let's take a look at what makes a Plot Quest special."

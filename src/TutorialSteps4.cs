@@ -104,12 +104,12 @@ public class TutorialSteps4
         new TutorialStep(TutorialStepType.SetupAction,    0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Fetlock Court", "Place Agent on Fetlock Court.", "Assign an Agent", 1,0, null),
         new TutorialStep(TutorialStepType.SetupAction,    0, SelectionHint.COMPLETE_QUEST, 0, 0, 6, "Study the Illusk Arch", "Complete Study the Illusk Arch", "", 1,0, null),
         new TutorialStep(TutorialStepType.SetupAction,    0, SelectionHint.END_TURN, 0, 0, 1, "Player", "End Turn", "", 1,0, null),
-        new TutorialStep(TutorialStepType.Wait,    32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,    (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn B", "Assign an Agent to the 2nd Action Space\nat <color=#ff9191ff><b>Cliffwatch Inn</b></color> and take the Quest\n<color=#21ffc3ff><b>Recruit for Blackstaff Academy</b></color>.", "Assign an Agent", 9, 0, new TutorialCallout[] {
             new TutorialCallout(0, 2, 2, "Cliffwatch Inn B", 0, "") }),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.SELECT_OFFEREDQUEST, 0, 0, 6, "Recruit for Blackstaff Academy", "Assign an Agent to the 2nd Action Space\nat <color=#ff9191ff><b>Cliffwatch Inn</b></color> and take the Quest\n<color=#21ffc3ff><b>Recruit for Blackstaff Academy</b></color>.", "Take a Quest", 9, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 2425356289, 0, 0, 0, 6, "Repel Drow Invaders",
             @"You received the Intrigue card" + "\n" + "<color=#ffc311ff><b>Repel Drow Invaders</b></color> which is a Mandatory Quest. " +
             "When you play an Intrigue card that is a Mandatory Quest, choose an opponent and give that Quest to that player." + "\n" + "\n" +
@@ -117,40 +117,40 @@ public class TutorialSteps4
             "Tap the Card to Continue", 6, 0, null),
         new TutorialStep(TutorialStepType.Wait,  536903680, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.END_TURN, 0, 0, 1, "Player", "Click the End Turn button to confirm your\nchoices and complete your current turn.", "Tap the End Turn Button", 8, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Waterdeep Harbor 1", "Assign your Agent to <color=#ff9191ff><b>Waterdeep Harbor</b></color> and play the Intrigue card <color=#ffc311ff><b>Repel Drow Invaders</b></color>. " +
             "You can then give this Mandatory Quest to AI Player 2 by selecting their Faction, the " +
             "Silverstars, in the Supply Tray and confirm your choice.", "Assign an Agent", 2, 0, new TutorialCallout[] {
             new TutorialCallout(0, 2, 2, "Waterdeep Harbor 1", 0, "") }),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.PLAY_INTRIGUE, 0, 0, 6, "Repel Drow Invaders", "Assign your Agent to <color=#ff9191ff><b>Waterdeep Harbor</b></color> and "+
             "play the Intrigue card <color=#ffc311ff><b>Repel Drow Invaders</b></color>. " +
             "You will then give this Mandatory Quest to AI Player 2, the Silverstars next.", "Play an Intrigue Card", 13, 0, null),
         new TutorialStep(TutorialStepType.Wait,  536903680, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.SELECT_TARGETOPPONENT, 0, 0, 1, "AI Player 2", "Now you can give this Mandatory Quest to AI Player 2 by selecting their Faction, the Silverstars, in the Supply Tray above and confirm your choice.", "Select Opponent", 9, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.END_TURN, 0, 0, 1, "Player", "Click the End Turn button to confirm your\nchoices and complete your current turn.", "Tap the End Turn Button", 8, 0, null),
         new TutorialStep(TutorialStepType.Wait,    4096, SelectionHint.COMPLETE_QUEST, 0, 0, 6, "Ally With House Thann", "", "",0,0, null),
         new TutorialStep(TutorialStepType.TextPopup,    0, 0, 0, 0, 0, "",
             @"Some Quest cards are worth more Victory Points than others, " +
             "so don't ever count your opponents out!", "Tap to Continue", 8, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Cliffwatch Inn C", "If there isn't a Quest at <color=#ff9191ff><b>Cliffwatch Inn</b></color> that you want, you can reset all of the available Quests. " +
             "You must then select 1 of the newly drawn Quests.\n\n" +
             "Assign an Agent to the 3rd Action Space in\n" +
             "<color=#ff9191ff><b>Cliffwatch Inn</b></color>.", "Assign an Agent", 12, 0, new TutorialCallout[] {
             new TutorialCallout(0, 2, 2, "Cliffwatch Inn C", 0, "") }),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.SELECT_OFFEREDQUEST, 0, 0, 6, "Investigate Aberrant Infestation", "Remember, your Plot Quest gives you an immediate benefit for " +
             "completing Arcana Quests. Select the Arcana Quest <color=#21ffc3ff><b>Investigate Aberrant Infestation</b></color>.", "Take a Quest", 9, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.END_TURN, 0, 0, 1, "Player", "Click the End Turn button to confirm your\nchoices and complete your current turn.", "Tap the End Turn Button", 8, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Castle Waterdeep", "Reassign your Agent to <color=#ff9191ff><b>Castle Waterdeep</b></color> to take back the First Player marker and receive an Intrigue card.", "Reassign an Agent", 2, 0, new TutorialCallout[] {
             new TutorialCallout(0, 2, 2, "Castle Waterdeep", 0, "") }),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.END_TURN, 0, 0, 1, "Player", "Click the End Turn button to confirm your\nchoices and complete your current turn.", "Tap the End Turn Button", 8, 0, null),
-        new TutorialStep(TutorialStepType.Wait,   32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,   (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.UserAction,    0, SelectionHint.SELECT_ADVENTURERS, 4117, 1, 0, "",
             "The Silverstars have assigned an Agent to your Building, activating the Owners Benefit, "+
             "which allows you to take either a <color=#ffb240ff><b>Fighter</b></color> or a <color=#e08bffff><b>Wizard</b></color>.", "Select Wizard", 8, 0, null),

@@ -74,7 +74,7 @@ public class TutorialSteps5
         new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.ASSIGN_WORKER, 0, 0, 2, "Castle Waterdeep", "Place Agent on Castle Waterdeep", "", 1,0, null),
         new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.END_TURN, 0, 0, 1, "Player", "End Turn", "", 1,0, null),
         new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.SELECT_ADVENTURERS, 4117, 1, 0, "", "Select Adventurers", "", 3,0, null),
-        new TutorialStep(TutorialStepType.Wait,    32768, 0, 0, 0, 0, "", "", "", 0, 0, null),
+        new TutorialStep(TutorialStepType.Wait,    (uint)TutorialStepFlags.HideAllPopups, 0, 0, 0, 0, "", "", "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 0, "", "At the start of Round 5, each player receives an\nadditional Agent which is available to them\nfor the rest of the game.", TEXT_ClickToContinue, 1, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 0, "", "You've learned the basics of Lords of Waterdeep.\n" +
             "Now, try completing the game on your own.\n\nRemember your Lord will give you bonuses at " +
