@@ -104,8 +104,8 @@ public class WaterdeepLib
 	/// </summary>
 	public delegate void SaveWorldDataDelegate(System.IntPtr pSaveData, int size, System.IntPtr pShortSave);
 	static SaveWorldDataDelegate s_SaveDataFunc;
-	[DllImport(DLL_NAME, EntryPoint = "SetSaveDataFunc")]	static extern void SetSaveDataFuncNative(SaveWorldDataDelegate pOutputMessageFunc);
-	public static void SetSaveDataFunc(SaveWorldDataDelegate pOutputMessageFunc) { s_SaveDataFunc = pOutputMessageFunc; SetSaveDataFuncNative(pOutputMessageFunc); }
+	[DllImport(DLL_NAME, EntryPoint = "SetSaveDataFunc")]	static extern void SetSaveDataFuncNative(SaveWorldDataDelegate pSaveDataFunc);
+	public static void SetSaveDataFunc(SaveWorldDataDelegate pSaveDataFunc) { s_SaveDataFunc = pSaveDataFunc; SetSaveDataFuncNative(pSaveDataFunc); }
 
 	// Ending the current game
 	[DllImport (WaterdeepLib.DLL_NAME)]	public static extern void ExitCurrentGame ();
@@ -193,8 +193,8 @@ public class WaterdeepLib
 	/// memory. Copy the text out before the next call that could change it.
 	/// </summary>
 	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern System.IntPtr NetworkGetLocalName ();
-	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern void NetworkRemotePlayerProfile (int userID, System.IntPtr c);
-	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern void NetworkLocalPlayerProfile (System.IntPtr c);
+	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern void NetworkRemotePlayerProfile (int userID, System.IntPtr pProfile);
+	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern void NetworkLocalPlayerProfile (System.IntPtr pProfile);
 	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern void NetworkRequestPlayerProfile (uint userID);
 
 	[DllImport(WaterdeepLib.DLL_NAME)]	public static extern int NetworkGetGameFriends (System.IntPtr pFriendsBuffer, int maxFriends);
