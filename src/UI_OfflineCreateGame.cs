@@ -69,8 +69,8 @@ public class UI_OfflineCreateGame : MonoBehaviour
 		}
 		if (m_offlineProfileManager == null)
 		{
-			GameObject gameObject2 = GameObject.FindGameObjectWithTag("Screen Manager");
-			m_offlineProfileManager = gameObject2.GetComponent<ProfileManager>();
+			GameObject screenManager = GameObject.FindGameObjectWithTag("Screen Manager");
+			m_offlineProfileManager = screenManager.GetComponent<ProfileManager>();
 		}
 		if (m_createdDraggables == null)
 		{
@@ -274,19 +274,18 @@ public class UI_OfflineCreateGame : MonoBehaviour
 		}
 		else
 		{
-			uint num = m_factionSlots[index].m_aiLevel + 1;
-			if (num == 1)
+			uint nextAiLevel = m_factionSlots[index].m_aiLevel + 1;
+			if (nextAiLevel == 1)
 			{
 				m_factionSlots[index].ClearSlot();
 			}
-			else if (num > 3)
+			else if (nextAiLevel > 3)
 			{
 				m_factionSlots[index].SetData(true, m_defaultDraggables[3].m_profile, 0u);
 			}
 			else
 			{
-				uint num2 = num - 1;
-				m_factionSlots[index].SetData(true, m_defaultDraggables[num2].m_profile, num);
+				m_factionSlots[index].SetData(true, m_defaultDraggables[nextAiLevel - 1].m_profile, nextAiLevel);
 			}
 		}
 		CheckCanCreateGame();
@@ -296,10 +295,10 @@ public class UI_OfflineCreateGame : MonoBehaviour
 	{
 		if (!dragger.m_bDragHandled)
 		{
-			UIP_CreateGameSlot component = dragger.gameObject.GetComponent<UIP_CreateGameSlot>();
-			if (component != null)
+			UIP_CreateGameSlot slot = dragger.gameObject.GetComponent<UIP_CreateGameSlot>();
+			if (slot != null)
 			{
-				component.ClearSlot();
+				slot.ClearSlot();
 				CheckCanCreateGame();
 			}
 		}
@@ -314,9 +313,9 @@ public class UI_OfflineCreateGame : MonoBehaviour
 			{
 				return;
 			}
-			bool flag = false;
-			UIP_CreateGameDraggable component = src.gameObject.GetComponent<UIP_CreateGameDraggable>();
-			if (component != null)
+			bool bHandled = false;
+			UIP_CreateGameDraggable draggable = src.gameObject.GetComponent<UIP_CreateGameDraggable>();
+			if (draggable != null)
 			{
 				UIP_CreateGameSlot targetSlot = target.gameObject.GetComponent<UIP_CreateGameSlot>();
 				if (targetSlot == null)
@@ -325,22 +324,22 @@ public class UI_OfflineCreateGame : MonoBehaviour
 				}
 				if (targetSlot != null)
 				{
-					if (component.m_profile == m_defaultDraggables[3].m_profile)
+					if (draggable.m_profile == m_defaultDraggables[3].m_profile)
 					{
 						m_bTurnOnAvatarSelectOnUpdate = true;
 						m_genericHumanSlotIndex = (int)targetSlot.index;
 					}
 					else
 					{
-						targetSlot.SetData(true, component.m_profile, component.m_aiLevel);
+						targetSlot.SetData(true, draggable.m_profile, draggable.m_aiLevel);
 					}
-					flag = true;
+					bHandled = true;
 				}
 			}
-			if (!flag)
+			if (!bHandled)
 			{
-				UIP_Profile component2 = src.gameObject.GetComponent<UIP_Profile>();
-				if (component2 != null)
+				UIP_Profile profile = src.gameObject.GetComponent<UIP_Profile>();
+				if (profile != null)
 				{
 					UIP_CreateGameSlot profileTargetSlot = target.gameObject.GetComponent<UIP_CreateGameSlot>();
 					if (profileTargetSlot == null)
@@ -349,15 +348,15 @@ public class UI_OfflineCreateGame : MonoBehaviour
 					}
 					if (profileTargetSlot != null)
 					{
-						profileTargetSlot.SetData(true, component2.GetOfflineProfile(), 0u);
-						flag = true;
+						profileTargetSlot.SetData(true, profile.GetOfflineProfile(), 0u);
+						bHandled = true;
 					}
 				}
 			}
-			if (!flag)
+			if (!bHandled)
 			{
-				UIP_CreateGameSlot component3 = src.gameObject.GetComponent<UIP_CreateGameSlot>();
-				if (component3 != null)
+				UIP_CreateGameSlot sourceSlot = src.gameObject.GetComponent<UIP_CreateGameSlot>();
+				if (sourceSlot != null)
 				{
 					UIP_CreateGameSlot swapTargetSlot = target.gameObject.GetComponent<UIP_CreateGameSlot>();
 					if (swapTargetSlot == null)
@@ -366,17 +365,17 @@ public class UI_OfflineCreateGame : MonoBehaviour
 					}
 					if (swapTargetSlot != null)
 					{
-						bool m_bActive = swapTargetSlot.m_bActive;
-						ProfileManager.OfflineProfileEntry m_profile = swapTargetSlot.m_profile;
-						uint m_aiLevel = swapTargetSlot.m_aiLevel;
-						swapTargetSlot.SetData(component3.m_bActive, component3.m_profile, component3.m_aiLevel);
-						component3.SetData(m_bActive, m_profile, m_aiLevel);
+						bool bTargetActive = swapTargetSlot.m_bActive;
+						ProfileManager.OfflineProfileEntry targetProfile = swapTargetSlot.m_profile;
+						uint targetAiLevel = swapTargetSlot.m_aiLevel;
+						swapTargetSlot.SetData(sourceSlot.m_bActive, sourceSlot.m_profile, sourceSlot.m_aiLevel);
+						sourceSlot.SetData(bTargetActive, targetProfile, targetAiLevel);
 					}
 					else
 					{
-						component3.ClearSlot();
+						sourceSlot.ClearSlot();
 					}
-					flag = true;
+					bHandled = true;
 				}
 			}
 		}
@@ -385,32 +384,32 @@ public class UI_OfflineCreateGame : MonoBehaviour
 
 	private void CheckCanCreateGame()
 	{
-		int num = 0;
-		int num2 = 0;
+		int playerCount = 0;
+		int humanCount = 0;
 		m_profileList.SetAllInteractable();
 		for (int i = 0; i < 6; i++)
 		{
 			m_renameButtons[i].interactable = false;
 			if (m_factionSlots[i].m_bActive)
 			{
-				num++;
+				playerCount++;
 				if (m_factionSlots[i].m_aiLevel == 0)
 				{
-					num2++;
+					humanCount++;
 					m_renameButtons[i].interactable = true;
-					UIP_Profile friendSlotByNameAndAvatar = m_profileList.GetFriendSlotByNameAndAvatar(m_factionSlots[i].m_profile.name, m_factionSlots[i].m_profile.avatarIndex);
-					if (friendSlotByNameAndAvatar != null)
+					UIP_Profile profileSlot = m_profileList.GetFriendSlotByNameAndAvatar(m_factionSlots[i].m_profile.name, m_factionSlots[i].m_profile.avatarIndex);
+					if (profileSlot != null)
 					{
-						friendSlotByNameAndAvatar.SetInteractable(false);
+						profileSlot.SetInteractable(false);
 					}
 				}
 			}
 		}
-		if (num == 6)
+		if (playerCount == 6)
 		{
 			m_longGameToggle.isOn = true;
 		}
-		m_startButton.SetActive(num >= 2 && num2 >= 1);
+		m_startButton.SetActive(playerCount >= 2 && humanCount >= 1);
 	}
 
 	public void CreateGame()
@@ -434,61 +433,61 @@ public class UI_OfflineCreateGame : MonoBehaviour
 				return;
 			}
 		}
-		AppPlayerData[] array = new AppPlayerData[6];
-		int num2 = 0;
-		bool flag2 = false;
+		AppPlayerData[] players = new AppPlayerData[6];
+		int playerCount = 0;
+		bool bFirstHumanSeated = false;
 		for (int i = 0; i < 6; i++)
 		{
 			if (!m_factionSlots[i].gameObject.activeSelf || !m_factionSlots[i].m_bActive)
 			{
 				continue;
 			}
-			array[num2].name = m_factionSlots[i].m_profile.name;
-			array[num2].id = 100 + num2;
-			array[num2].userAvatar = 1;
-			array[num2].userRating = 0;
-			array[num2].playerParameters = default(PlayerParameters);
-			array[num2].playerParameters.avatar = m_factionSlots[i].m_profile.avatarIndex;
-			array[num2].playerParameters.avatarColorIndex = (byte)i;
+			players[playerCount].name = m_factionSlots[i].m_profile.name;
+			players[playerCount].id = 100 + playerCount;
+			players[playerCount].userAvatar = 1;
+			players[playerCount].userRating = 0;
+			players[playerCount].playerParameters = default(PlayerParameters);
+			players[playerCount].playerParameters.avatar = m_factionSlots[i].m_profile.avatarIndex;
+			players[playerCount].playerParameters.avatarColorIndex = (byte)i;
 			if (m_factionSlots[i].m_aiLevel == 0)
 			{
-				if (flag2)
+				if (bFirstHumanSeated)
 				{
-					array[num2].playerType = 1;
+					players[playerCount].playerType = 1;
 				}
 				else
 				{
-					array[num2].playerType = 0;
-					flag2 = true;
+					players[playerCount].playerType = 0;
+					bFirstHumanSeated = true;
 				}
-				array[num2].aiDifficultyLevel = 0;
+				players[playerCount].aiDifficultyLevel = 0;
 			}
 			else if (m_factionSlots[i].m_aiLevel == 1)
 			{
-				array[num2].playerType = 2;
-				array[num2].aiDifficultyLevel = 0;
+				players[playerCount].playerType = 2;
+				players[playerCount].aiDifficultyLevel = 0;
 			}
 			else if (m_factionSlots[i].m_aiLevel == 2)
 			{
-				array[num2].playerType = 2;
-				array[num2].aiDifficultyLevel = 1;
+				players[playerCount].playerType = 2;
+				players[playerCount].aiDifficultyLevel = 1;
 			}
 			else
 			{
-				array[num2].playerType = 2;
-				array[num2].aiDifficultyLevel = 2;
+				players[playerCount].playerType = 2;
+				players[playerCount].aiDifficultyLevel = 2;
 			}
-			array[num2].networkPlayerState = 0;
-			array[num2].networkPlayerTimer = 0u;
-			num2++;
+			players[playerCount].networkPlayerState = 0;
+			players[playerCount].networkPlayerTimer = 0u;
+			playerCount++;
 		}
 		System.Random random = new System.Random();
 		ScreenManager.s_shortFilename = UIC_OfflineGameList.GetShortFileName(emptySlot);
 		ScreenManager.s_fullFilename = UIC_OfflineGameList.GetFullFileName(emptySlot);
 		uint mapRandomSeed = (uint)random.Next();
-		GCHandle gCHandle = GCHandle.Alloc(gameParameters, GCHandleType.Pinned);
-		WaterdeepLib.StartGame(gCHandle.AddrOfPinnedObject(), num2, array, mapRandomSeed);
-		gCHandle.Free();
+		GCHandle hGameParameters = GCHandle.Alloc(gameParameters, GCHandleType.Pinned);
+		WaterdeepLib.StartGame(hGameParameters.AddrOfPinnedObject(), playerCount, players, mapRandomSeed);
+		hGameParameters.Free();
 		StoreSettings();
 		ScreenManager.instance.LoadIntoGameScreen(1);
 	}
@@ -558,8 +557,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 				uint aiLevel = (uint)PlayerPrefs.GetInt("OfflineCreateGame_Slot" + i + "_AI", 0);
 				if (aiLevel != 0)
 				{
-					uint num = aiLevel - 1;
-					m_factionSlots[i].SetData(true, m_defaultDraggables[num].m_profile, aiLevel);
+					m_factionSlots[i].SetData(true, m_defaultDraggables[aiLevel - 1].m_profile, aiLevel);
 					continue;
 				}
 				ProfileManager.OfflineProfileEntry profileData = new ProfileManager.OfflineProfileEntry();
