@@ -99,11 +99,11 @@ public class UI_OfflineCreateGame : MonoBehaviour
 				break;
 			case 3:
 				m_defaultDraggables[j].m_profile.name = "Human Player";
-				m_defaultDraggables[j].m_aiLevel = 0u;
+				m_defaultDraggables[j].m_aiLevel = 0;
 				break;
 			default:
 				m_defaultDraggables[j].m_profile.name = "Player";
-				m_defaultDraggables[j].m_aiLevel = 0u;
+				m_defaultDraggables[j].m_aiLevel = 0;
 				break;
 			}
 			m_defaultDraggables[j].m_profile.avatarIndex = 1;
@@ -165,7 +165,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 			}
 			if (!m_factionSlots[i].m_bActive)
 			{
-				m_factionSlots[i].SetData(true, slot.GetOfflineProfile(), 0u);
+				m_factionSlots[i].SetData(true, slot.GetOfflineProfile(), 0);
 				break;
 			}
 		}
@@ -223,7 +223,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 		ProfileManager.OfflineProfileEntry profileData = new ProfileManager.OfflineProfileEntry();
 		profileData.name = m_nameField.text;
 		profileData.avatarIndex = (byte)avatarIndex;
-		m_factionSlots[m_genericHumanSlotIndex].SetData(true, profileData, 0u);
+		m_factionSlots[m_genericHumanSlotIndex].SetData(true, profileData, 0);
 		m_oppList.SetActive(true);
 		m_avatarSelect.SetActive(false);
 		m_avatarSelectBlockerL.SetActive(false);
@@ -270,7 +270,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 	{
 		if (!m_factionSlots[index].m_bActive)
 		{
-			m_factionSlots[index].SetData(true, m_defaultDraggables[0].m_profile, 1u);
+			m_factionSlots[index].SetData(true, m_defaultDraggables[0].m_profile, 1);
 		}
 		else
 		{
@@ -281,7 +281,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 			}
 			else if (nextAiLevel > 3)
 			{
-				m_factionSlots[index].SetData(true, m_defaultDraggables[3].m_profile, 0u);
+				m_factionSlots[index].SetData(true, m_defaultDraggables[3].m_profile, 0);
 			}
 			else
 			{
@@ -348,7 +348,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 					}
 					if (profileTargetSlot != null)
 					{
-						profileTargetSlot.SetData(true, profile.GetOfflineProfile(), 0u);
+						profileTargetSlot.SetData(true, profile.GetOfflineProfile(), 0);
 						bHandled = true;
 					}
 				}
@@ -478,7 +478,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 				players[playerCount].aiDifficultyLevel = 2;
 			}
 			players[playerCount].networkPlayerState = 0;
-			players[playerCount].networkPlayerTimer = 0u;
+			players[playerCount].networkPlayerTimer = 0;
 			playerCount++;
 		}
 		System.Random random = new System.Random();
@@ -563,7 +563,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 				ProfileManager.OfflineProfileEntry profileData = new ProfileManager.OfflineProfileEntry();
 				profileData.name = PlayerPrefs.GetString("OfflineCreateGame_Slot" + i + "_Name", "Human Player");
 				profileData.avatarIndex = (byte)PlayerPrefs.GetInt("OfflineCreateGame_Slot" + i + "_Avatar", 1);
-				m_factionSlots[i].SetData(true, profileData, 0u);
+				m_factionSlots[i].SetData(true, profileData, 0);
 			}
 			else
 			{
