@@ -87,9 +87,9 @@ public class UI_Tutorials : MonoBehaviour
 		ScreenManager.s_fullFilename = string.Empty;
 		GameParameters gameParameters = default(GameParameters);
 		gameParameters.gameType = k_GameTypes[index];
-		GCHandle gCHandle = GCHandle.Alloc(gameParameters, GCHandleType.Pinned);
-		WaterdeepLib.StartTutorial(gCHandle.AddrOfPinnedObject(), players.Length, players, index, (uint)new System.Random().Next(), setup.Count, setup.ToArray(), 0, null, 0, null, 0, null);
-		gCHandle.Free();
+		GCHandle hGameParameters = GCHandle.Alloc(gameParameters, GCHandleType.Pinned);
+		WaterdeepLib.StartTutorial(hGameParameters.AddrOfPinnedObject(), players.Length, players, index, (uint)new System.Random().Next(), setup.Count, setup.ToArray(), 0, null, 0, null, 0, null);
+		hGameParameters.Free();
 	}
 
 	private static AppPlayerData NewPlayer(string name, int faction, int playerType)
