@@ -41,10 +41,10 @@ public class UI_Login : MonoBehaviour
 			Selectable selectable = ((!Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift)) ? m_system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown() : m_system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnUp());
 			if (selectable != null)
 			{
-				InputField component = selectable.GetComponent<InputField>();
-				if (component != null)
+				InputField inputField = selectable.GetComponent<InputField>();
+				if (inputField != null)
 				{
-					component.OnPointerClick(new PointerEventData(m_system));
+					inputField.OnPointerClick(new PointerEventData(m_system));
 				}
 			}
 		}
@@ -88,17 +88,17 @@ public class UI_Login : MonoBehaviour
 
 	public void OnClickForgotPasswordButton()
 	{
-		string str = "http://accounts.example/reset_password.php?lang=";
-		string url = str + "en";
+		string baseUrl = "http://accounts.example/reset_password.php?lang=";
+		string url = baseUrl + "en";
 		Application.OpenURL(url);
 	}
 
 	private void RetreiveSettings()
 	{
-		bool flag = PlayerPrefs.GetInt("Login_RememberPassword", 0) != 0;
-		m_rememberPasswordCheckBox.isOn = flag;
+		bool bRememberPassword = PlayerPrefs.GetInt("Login_RememberPassword", 0) != 0;
+		m_rememberPasswordCheckBox.isOn = bRememberPassword;
 		m_emailPrompt.text = PlayerPrefs.GetString("Login_LastUsername", string.Empty);
-		m_passwordPrompt.text = ((!flag) ? string.Empty : s_rememberedPassword);
+		m_passwordPrompt.text = ((!bRememberPassword) ? string.Empty : s_rememberedPassword);
 	}
 
 	private void StoreSettings()
