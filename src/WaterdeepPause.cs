@@ -390,14 +390,14 @@ public class WaterdeepPause : MonoBehaviour
                 System.IntPtr bufPtr = hDataBuffer.AddrOfPinnedObject();
 
                 WaterdeepLib.GetGamePlayerAIState(playerID, bufPtr, k_maxDataSize);
-                GamePlayerAIState retSize = (GamePlayerAIState)Marshal.PtrToStructure(bufPtr, typeof(GamePlayerAIState));
+                GamePlayerAIState retAIState = (GamePlayerAIState)Marshal.PtrToStructure(bufPtr, typeof(GamePlayerAIState));
 
-                m_PlayerSlots[faction].aiBase.SetActive(retSize.isAIPlayer != 0);
+                m_PlayerSlots[faction].aiBase.SetActive(retAIState.isAIPlayer != 0);
                 // AI level values 1 and 4 both show the easy marker, 2 shows medium and 3 shows
                 // hard; zero hides the AI marker.
-                m_PlayerSlots[faction].aiEasy.SetActive((retSize.isAIPlayer == 1 || retSize.isAIPlayer == 4));
-                m_PlayerSlots[faction].aiMedium.SetActive(retSize.isAIPlayer == 2);
-                m_PlayerSlots[faction].aiHard.SetActive(retSize.isAIPlayer == 3);
+                m_PlayerSlots[faction].aiEasy.SetActive((retAIState.isAIPlayer == 1 || retAIState.isAIPlayer == 4));
+                m_PlayerSlots[faction].aiMedium.SetActive(retAIState.isAIPlayer == 2);
+                m_PlayerSlots[faction].aiHard.SetActive(retAIState.isAIPlayer == 3);
 
                 hDataBuffer.Free();
             }
