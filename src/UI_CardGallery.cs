@@ -102,7 +102,7 @@ public class UI_CardGallery : MonoBehaviour
 	{
 		// With the debug toggle present, both debug references are nulled here, so the "_HH"
 		// suffix is never applied afterwards.
-		if ((Object)m_debugHalfHeightToggle != (Object)null)
+		if (m_debugHalfHeightToggle != null)
 		{
 			Object.Destroy(m_debugHalfHeightObject);
 			m_debugHalfHeightObject = null;
@@ -128,7 +128,7 @@ public class UI_CardGallery : MonoBehaviour
 	public void MoveLeft()
 	{
 		// With no card loaded there is nothing to move to (GetIndex would never finish).
-		if (m_currentIndex < 0 || (Object)m_cards[m_currentIndex].card == (Object)null)
+		if (m_currentIndex < 0 || m_cards[m_currentIndex].card == null)
 		{
 			return;
 		}
@@ -156,7 +156,7 @@ public class UI_CardGallery : MonoBehaviour
 	public void MoveRight()
 	{
 		// With no card loaded there is nothing to move to (GetIndex would never finish).
-		if (m_currentIndex < 0 || (Object)m_cards[m_currentIndex].card == (Object)null)
+		if (m_currentIndex < 0 || m_cards[m_currentIndex].card == null)
 		{
 			return;
 		}
@@ -333,7 +333,7 @@ public class UI_CardGallery : MonoBehaviour
 			if (((uint)card.cardType & (uint)typeFlags) != 0)
 			{
 				string finalPath = path + m_cards[i].cardFileName;
-				if ((Object)m_debugHalfHeightToggle != (Object)null && m_debugHalfHeightToggle.isOn)
+				if (m_debugHalfHeightToggle != null && m_debugHalfHeightToggle.isOn)
 				{
 					finalPath += "_HH";
 				}
@@ -341,21 +341,21 @@ public class UI_CardGallery : MonoBehaviour
 				// Cards load one at a time, each waiting for its request.
 				yield return resourceRequest;
 				m_cards[i].card = (GameObject)resourceRequest.asset;
-				if ((Object)m_cards[i].card == (Object)null)
+				if (m_cards[i].card == null)
 				{
 					Debug.LogWarning("CardGallery: Unable to get card: " + finalPath);
 					continue;
 				}
-				if ((Object)m_cards[i].card.GetComponent<UnityEngine.EventSystems.EventTrigger>() != (Object)null)
+				if (m_cards[i].card.GetComponent<UnityEngine.EventSystems.EventTrigger>() != null)
 				{
 					Object.Destroy(m_cards[i].card.GetComponent<UnityEngine.EventSystems.EventTrigger>());
 				}
-				if ((Object)m_cards[i].card.GetComponent<AudioSource>() != (Object)null)
+				if (m_cards[i].card.GetComponent<AudioSource>() != null)
 				{
 					Object.Destroy(m_cards[i].card.GetComponent<AudioSource>());
 				}
 				// The first card that loads becomes the centre card.
-				if (m_currentIndex == -1 && (Object)m_cards[i].card != (Object)null)
+				if (m_currentIndex == -1 && m_cards[i].card != null)
 				{
 					m_currentIndex = i;
 				}
@@ -399,7 +399,7 @@ public class UI_CardGallery : MonoBehaviour
 			{
 				index = 0;
 			}
-			if ((Object)m_cards[index].card != (Object)null)
+			if (m_cards[index].card != null)
 			{
 				steps += ((steps > 0) ? (-1) : 1);
 			}
@@ -414,7 +414,7 @@ public class UI_CardGallery : MonoBehaviour
 		ResetNodes();
 		for (int i = 0; i < m_cards.GetLength(0); i++)
 		{
-			if ((Object)m_cards[i].card != (Object)null)
+			if (m_cards[i].card != null)
 			{
 				m_cards[i].card = null;
 			}
