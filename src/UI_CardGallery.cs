@@ -185,11 +185,11 @@ public class UI_CardGallery : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(m_cards[m_currentIndex].desc))
 		{
-			m_infoBox.SetActive(value: false);
+			m_infoBox.SetActive(false);
 		}
 		else
 		{
-			m_infoBox.SetActive(value: true);
+			m_infoBox.SetActive(true);
 			m_infoBoxText.text = m_cards[m_currentIndex].desc;
 		}
 		// Only Faction cards change the background; other types keep the last one. The first
@@ -284,8 +284,8 @@ public class UI_CardGallery : MonoBehaviour
 		{
 			yield break;
 		}
-		m_loadingScreen.SetActive(value: true);
-		m_infoBox.SetActive(value: false);
+		m_loadingScreen.SetActive(true);
+		m_infoBox.SetActive(false);
 		ClearCardLists();
 		// Lets the loading screen render before loading begins.
 		yield return new WaitForEndOfFrame();
@@ -364,7 +364,7 @@ public class UI_CardGallery : MonoBehaviour
 		// With nothing loaded, the nodes stay cleared.
 		if (m_currentIndex == -1)
 		{
-			m_loadingScreen.SetActive(value: false);
+			m_loadingScreen.SetActive(false);
 			yield break;
 		}
 		// Nodes 0..6 get offsets -3..3 from the current card. With fewer than seven loaded cards,
@@ -377,7 +377,7 @@ public class UI_CardGallery : MonoBehaviour
 		SetInfoBox();
 		Debug.Log("m_currentNodeIndex = " + m_currentNodeIndex + ", card = " + m_cards[m_currentIndex].cardFileName);
 		yield return new WaitForEndOfFrame();
-		m_loadingScreen.SetActive(value: false);
+		m_loadingScreen.SetActive(false);
 	}
 
 	/// <summary>
