@@ -125,37 +125,37 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 				case 0:
 					tempFriend[0].displayName = m_gameData.player1Name;
 					tempFriend[0].userAvatar = (ushort)m_gameData.player1Avatar;
-					tempFriend[0].userID = (uint)m_gameData.player1ID;
+					tempFriend[0].userID = m_gameData.player1ID;
 					tempFriend[0].userRating = m_gameData.player1Rating;
 					break;
 				case 1:
 					tempFriend[0].displayName = m_gameData.player2Name;
 					tempFriend[0].userAvatar = (ushort)m_gameData.player2Avatar;
-					tempFriend[0].userID = (uint)m_gameData.player2ID;
+					tempFriend[0].userID = m_gameData.player2ID;
 					tempFriend[0].userRating = m_gameData.player2Rating;
 					break;
 				case 2:
 					tempFriend[0].displayName = m_gameData.player3Name;
 					tempFriend[0].userAvatar = (ushort)m_gameData.player3Avatar;
-					tempFriend[0].userID = (uint)m_gameData.player3ID;
+					tempFriend[0].userID = m_gameData.player3ID;
 					tempFriend[0].userRating = m_gameData.player3Rating;
 					break;
 				case 3:
 					tempFriend[0].displayName = m_gameData.player4Name;
 					tempFriend[0].userAvatar = (ushort)m_gameData.player4Avatar;
-					tempFriend[0].userID = (uint)m_gameData.player4ID;
+					tempFriend[0].userID = m_gameData.player4ID;
 					tempFriend[0].userRating = m_gameData.player4Rating;
 					break;
 				case 4:
 					tempFriend[0].displayName = m_gameData.player5Name;
 					tempFriend[0].userAvatar = (ushort)m_gameData.player5Avatar;
-					tempFriend[0].userID = (uint)m_gameData.player5ID;
+					tempFriend[0].userID = m_gameData.player5ID;
 					tempFriend[0].userRating = m_gameData.player5Rating;
 					break;
 				case 5:
 					tempFriend[0].displayName = m_gameData.player6Name;
 					tempFriend[0].userAvatar = (ushort)m_gameData.player6Avatar;
-					tempFriend[0].userID = (uint)m_gameData.player6ID;
+					tempFriend[0].userID = m_gameData.player6ID;
 					tempFriend[0].userRating = m_gameData.player6Rating;
 					break;
 				}
@@ -302,7 +302,7 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 	{	
 		m_gameData = data;
 		// The creator always sits in seat 1, so matching player1ID makes the local user the owner.
-		m_bIsPlayerOwner = data.player1ID == (long)m_localPlayerProfile.userID;
+		m_bIsPlayerOwner = data.player1ID == m_localPlayerProfile.userID;
 		m_bIsPlayerInvited = bIsPlayerInvited;
 		m_bIsGameReadyToStart = bIsGameReadyToStart;
 
@@ -313,11 +313,11 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 		if( m_bIsPlayerInvited )
 			m_bIsPlayerInGame = false;
 		else  
-		if( data.player2ID == (long)m_localPlayerProfile.userID ||
-			data.player3ID == (long)m_localPlayerProfile.userID ||
-			data.player4ID == (long)m_localPlayerProfile.userID ||
-			data.player5ID == (long)m_localPlayerProfile.userID ||
-			data.player6ID == (long)m_localPlayerProfile.userID )
+		if( data.player2ID == m_localPlayerProfile.userID ||
+			data.player3ID == m_localPlayerProfile.userID ||
+			data.player4ID == m_localPlayerProfile.userID ||
+			data.player5ID == m_localPlayerProfile.userID ||
+			data.player6ID == m_localPlayerProfile.userID )
 			m_bIsPlayerInGame = true;
 		else
 			m_bIsPlayerInGame = false;
