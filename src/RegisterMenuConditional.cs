@@ -31,7 +31,7 @@ using UnityEngine;
 
     if(!isBuiltInPopup)
     {
-      RectTransform rt = (gameObject.GetComponent<RectTransform>() as RectTransform);
+      RectTransform rt = gameObject.GetComponent<RectTransform>();
       // Zero offsets make the rect fill its anchors.
       rt.offsetMin = new Vector2(0.0f, 0.0f);
       rt.offsetMax = new Vector2(0.0f, 0.0f);
