@@ -102,7 +102,7 @@ public class UI_CardGallery : MonoBehaviour
 	{
 		// With the debug toggle present, both debug references are nulled here, so the "_HH"
 		// suffix is never applied afterwards.
-		if ((Object)m_debugHalfHeightToggle != (Object)null)
+		if (m_debugHalfHeightToggle != null)
 		{
 			Object.Destroy(m_debugHalfHeightObject);
 			m_debugHalfHeightObject = null;
@@ -128,7 +128,7 @@ public class UI_CardGallery : MonoBehaviour
 	public void MoveLeft()
 	{
 		// With no card loaded there is nothing to move to (GetIndex would never finish).
-		if (m_currentIndex < 0 || (Object)m_cards[m_currentIndex].card == (Object)null)
+		if (m_currentIndex < 0 || m_cards[m_currentIndex].card == null)
 		{
 			return;
 		}
@@ -156,7 +156,7 @@ public class UI_CardGallery : MonoBehaviour
 	public void MoveRight()
 	{
 		// With no card loaded there is nothing to move to (GetIndex would never finish).
-		if (m_currentIndex < 0 || (Object)m_cards[m_currentIndex].card == (Object)null)
+		if (m_currentIndex < 0 || m_cards[m_currentIndex].card == null)
 		{
 			return;
 		}
@@ -185,11 +185,11 @@ public class UI_CardGallery : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(m_cards[m_currentIndex].desc))
 		{
-			m_infoBox.SetActive(value: false);
+			m_infoBox.SetActive(false);
 		}
 		else
 		{
-			m_infoBox.SetActive(value: true);
+			m_infoBox.SetActive(true);
 			m_infoBoxText.text = m_cards[m_currentIndex].desc;
 		}
 		// Only Faction cards change the background; other types keep the last one. The first
@@ -284,8 +284,8 @@ public class UI_CardGallery : MonoBehaviour
 		{
 			yield break;
 		}
-		m_loadingScreen.SetActive(value: true);
-		m_infoBox.SetActive(value: false);
+		m_loadingScreen.SetActive(true);
+		m_infoBox.SetActive(false);
 		ClearCardLists();
 		// Lets the loading screen render before loading begins.
 		yield return new WaitForEndOfFrame();
@@ -333,7 +333,7 @@ public class UI_CardGallery : MonoBehaviour
 			if (((uint)card.cardType & (uint)typeFlags) != 0)
 			{
 				string finalPath = path + m_cards[i].cardFileName;
-				if ((Object)m_debugHalfHeightToggle != (Object)null && m_debugHalfHeightToggle.isOn)
+				if (m_debugHalfHeightToggle != null && m_debugHalfHeightToggle.isOn)
 				{
 					finalPath += "_HH";
 				}
@@ -341,21 +341,21 @@ public class UI_CardGallery : MonoBehaviour
 				// Cards load one at a time, each waiting for its request.
 				yield return resourceRequest;
 				m_cards[i].card = (GameObject)resourceRequest.asset;
-				if ((Object)m_cards[i].card == (Object)null)
+				if (m_cards[i].card == null)
 				{
 					Debug.LogWarning("CardGallery: Unable to get card: " + finalPath);
 					continue;
 				}
-				if ((Object)m_cards[i].card.GetComponent<UnityEngine.EventSystems.EventTrigger>() != (Object)null)
+				if (m_cards[i].card.GetComponent<UnityEngine.EventSystems.EventTrigger>() != null)
 				{
 					Object.Destroy(m_cards[i].card.GetComponent<UnityEngine.EventSystems.EventTrigger>());
 				}
-				if ((Object)m_cards[i].card.GetComponent<AudioSource>() != (Object)null)
+				if (m_cards[i].card.GetComponent<AudioSource>() != null)
 				{
 					Object.Destroy(m_cards[i].card.GetComponent<AudioSource>());
 				}
 				// The first card that loads becomes the centre card.
-				if (m_currentIndex == -1 && (Object)m_cards[i].card != (Object)null)
+				if (m_currentIndex == -1 && m_cards[i].card != null)
 				{
 					m_currentIndex = i;
 				}
@@ -364,7 +364,7 @@ public class UI_CardGallery : MonoBehaviour
 		// With nothing loaded, the nodes stay cleared.
 		if (m_currentIndex == -1)
 		{
-			m_loadingScreen.SetActive(value: false);
+			m_loadingScreen.SetActive(false);
 			yield break;
 		}
 		// Nodes 0..6 get offsets -3..3 from the current card. With fewer than seven loaded cards,
@@ -377,7 +377,7 @@ public class UI_CardGallery : MonoBehaviour
 		SetInfoBox();
 		Debug.Log("m_currentNodeIndex = " + m_currentNodeIndex + ", card = " + m_cards[m_currentIndex].cardFileName);
 		yield return new WaitForEndOfFrame();
-		m_loadingScreen.SetActive(value: false);
+		m_loadingScreen.SetActive(false);
 	}
 
 	/// <summary>
@@ -399,7 +399,7 @@ public class UI_CardGallery : MonoBehaviour
 			{
 				index = 0;
 			}
-			if ((Object)m_cards[index].card != (Object)null)
+			if (m_cards[index].card != null)
 			{
 				steps += ((steps > 0) ? (-1) : 1);
 			}
@@ -414,7 +414,7 @@ public class UI_CardGallery : MonoBehaviour
 		ResetNodes();
 		for (int i = 0; i < m_cards.GetLength(0); i++)
 		{
-			if ((Object)m_cards[i].card != (Object)null)
+			if (m_cards[i].card != null)
 			{
 				m_cards[i].card = null;
 			}
