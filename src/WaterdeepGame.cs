@@ -1663,80 +1663,80 @@ public partial class WaterdeepGame : MonoBehaviour
 		if (!m_PopupManager.HasActiveOrHiddenPopup() || m_PopupManager.GetActivePopup() == EPopups.SELECT_RESOURCES) {
 			// Each hint is checked in turn; if several are selectable at once, the last matching
 			// one in this order decides what the popup shows.
-			if (GameOptions.IsSelectableHint(40976)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_RESOURCEOPTION)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40976,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_RESOURCEOPTION,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40979)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_ADVENTURERS)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40979,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_ADVENTURERS,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40980)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_1ADVENTURER)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40980,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_1ADVENTURER,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40978)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_RESOURCETYPE)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40978,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_RESOURCETYPE,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40972)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.GIVE_RESOURCES)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40972,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.GIVE_RESOURCES,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40982)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.PAY_RESOURCES)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40982,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.PAY_RESOURCES,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40996)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40996,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40997)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40997,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40991)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.ACCEPT_USE_BUILDING)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40991,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.ACCEPT_USE_BUILDING,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40975)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_QUESTTYPE)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40975,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_QUESTTYPE,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40970)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_TARGETOPPONENT)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40970,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_TARGETOPPONENT,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
@@ -1746,7 +1746,7 @@ public partial class WaterdeepGame : MonoBehaviour
 		if (m_TavernAdventurers != null) {
 			// Adventurer tokens 0 to 3 are shown only for classes the local player holds at least
 			// one of; token i selects game option i + 1.
-			if (GameOptions.IsSelectableHint(40989)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.PLACE_TAVERN_ADVENTURER)) {
 				byte[] dataBuffer = new byte[k_maxDataSize];
 				GCHandle hDataBuffer = GCHandle.Alloc(dataBuffer, GCHandleType.Pinned);
 				IntPtr bufPtr = hDataBuffer.AddrOfPinnedObject();
@@ -1795,7 +1795,7 @@ public partial class WaterdeepGame : MonoBehaviour
 				}
 			}
 		}
-		if (GameOptions.IsSelectableHint(40992)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.PLACE_TAVERN_CORRUPTION)) {
 			if (m_TavernCorruption == null) {
 				// The corruption token uses option index 0.
 				m_TavernCorruption = CreatePlaceResource(m_PrefabTavernCorruption,m_LocatorTavernCorruption,0);
@@ -1810,17 +1810,17 @@ public partial class WaterdeepGame : MonoBehaviour
 
 		//	NO ACTION
 		if (m_Button_NoAction != null) {
-			m_Button_NoAction.SetActive(bHighlight && GameOptions.IsSelectableHint(40961) && !m_PopupManager.HasActiveOrHiddenPopup());
+			m_Button_NoAction.SetActive(bHighlight && GameOptions.IsSelectableHint(SelectionHint.NONE) && !m_PopupManager.HasActiveOrHiddenPopup());
 		}
 		//	END TURN
 		if (m_Button_EndTurn != null) {
 			// Because && binds tighter than ||, End Turn stays visible for the whole end-game
 			// sequence regardless of bHighlight or hints.
-			m_Button_EndTurn.SetActive(bHighlight && GameOptions.IsSelectableHint(40960) || m_Popup_EndGame.GetEndGameHasStarted());
+			m_Button_EndTurn.SetActive(bHighlight && GameOptions.IsSelectableHint(SelectionHint.END_TURN) || m_Popup_EndGame.GetEndGameHasStarted());
 		}
 
 		//	Sets local player UI active quests toggle, used to show that additional states can be activated with button presses
-		if (GameOptions.IsSelectableHint(40965)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.COMPLETE_QUEST)) {
 			if (m_LocalPlayerActiveQuestToggle != null && m_LocalPlayerData != null) {
 				WaterdeepAnimationLocator activeQuests = m_LocalPlayerData.GetListActiveQuests();
 				if (activeQuests != null) {
@@ -1830,7 +1830,7 @@ public partial class WaterdeepGame : MonoBehaviour
 						GameObject go = activeQuests.transform.GetChild(i).gameObject;
 						WaterdeepCard card = go.GetComponent<WaterdeepCard>();
 						if (card != null) {
-							if (GameOptions.IsSelectableInstanceIDWithHint((ushort)card.GetCardInstanceID(),(ushort)40965)) {
+							if (GameOptions.IsSelectableInstanceIDWithHint((ushort)card.GetCardInstanceID(),SelectionHint.COMPLETE_QUEST)) {
 								m_LocalPlayerActiveQuestToggle.isOn = true;
 								break;
 							}
@@ -1840,7 +1840,7 @@ public partial class WaterdeepGame : MonoBehaviour
 			}
 		}
 		//		Or if plot quest effect choices are open
-		if (GameOptions.IsSelectableHint(40973) || GameOptions.IsSelectableHint(40993)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.DISCARD_ACTIVEQUEST) || GameOptions.IsSelectableHint(SelectionHint.GIVE_MANDATORYQUEST)) {
 			if (m_LocalPlayerActiveQuestToggle != null) {
 				m_LocalPlayerActiveQuestToggle.isOn = true;
 			}
@@ -1849,7 +1849,7 @@ public partial class WaterdeepGame : MonoBehaviour
 		//	Sets local player UI intrigue cards toggle, used to show that additional states 
 		//		can be activated with button presses
 		//		Or if choosing who betrayed whom for deceive intrigue cards
-		if (GameOptions.IsSelectableHint(40968) || GameOptions.IsSelectableHint(40981)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.PLAY_INTRIGUE) || GameOptions.IsSelectableHint(SelectionHint.DISCARD_INTRIGUE)) {
 			if (m_LocalPlayerIntrigueCardToggle != null) {
 				m_LocalPlayerIntrigueCardToggle.isOn = true;
 			}
@@ -1967,8 +1967,8 @@ public partial class WaterdeepGame : MonoBehaviour
 
 		// Selecting "no action" sends hint 40961 to the engine, and the buttons are hidden first
 		// so they cannot be pressed twice.
-		if (GameOptions.IsSelectableHint(40961)) {
-			GameOptions.SelectOptionByHint(40961);
+		if (GameOptions.IsSelectableHint(SelectionHint.NONE)) {
+			GameOptions.SelectOptionByHint(SelectionHint.NONE);
 		}
 	}
 
@@ -2009,8 +2009,8 @@ public partial class WaterdeepGame : MonoBehaviour
 			if (m_OptionPromptText != null) {
 				m_OptionPromptText.text = string.Empty;
 			}
-			if (GameOptions.IsSelectableHint(40960)) {
-				GameOptions.SelectOptionByHint(40960);
+			if (GameOptions.IsSelectableHint(SelectionHint.END_TURN)) {
+				GameOptions.SelectOptionByHint(SelectionHint.END_TURN);
 				// The end-turn choice is committed at once, together with any queued achievements,
 				// with no separate Commit step.
 				WaterdeepLib.CommitTemporaryMoveBuffer();
