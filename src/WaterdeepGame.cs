@@ -702,7 +702,7 @@ public partial class WaterdeepGame : MonoBehaviour
 	{
 		if (m_Tutorial != null && !m_Tutorial.IsCompleted()) {
 			TutorialStep current_step = m_Tutorial.GetCurrentStep();
-			if (current_step.m_StepType == TutorialStepType.TextPopup && ((current_step.m_StepFlags & 4194304u) != 0)) {
+			if (current_step.m_StepType == TutorialStepType.TextPopup && ((current_step.m_StepFlags & (uint)TutorialStep.EStepFlags.StepFlag_SelectOption) != 0)) {
 				ushort card_ins_id = current_step.GetSelectionID();
 				// A selection ID of 0 lets any card satisfy this step; otherwise only the matching
 				// card does.
@@ -838,7 +838,7 @@ public partial class WaterdeepGame : MonoBehaviour
 			}
 		}
 		//		magnify card
-		if ((current_step.m_StepFlags & 1048576u) != 0) {
+		if ((current_step.m_StepFlags & (uint)TutorialStep.EStepFlags.StepFlag_AdvisorCheckMessage) != 0) {
 			// Magnifies the step's card, first unmagnifying any other card so only one is
 			// enlarged.
 			ushort card_ins_id = current_step.GetSelectionID();
@@ -931,7 +931,7 @@ public partial class WaterdeepGame : MonoBehaviour
 					}
 				}
 			}
-			else if ((current_step.m_StepFlags & 32768u) != 0) {
+			else if ((current_step.m_StepFlags & (uint)TutorialStepFlags.HideAllPopups) != 0) {
 				if (GameOptions.m_OptionCount > 0) {
 					AdvanceTutorial();
 					return;
