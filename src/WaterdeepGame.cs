@@ -598,10 +598,10 @@ public partial class WaterdeepGame : MonoBehaviour
 				}
 				GameObject go = null;
 				switch (callout.m_CalloutInstanceType) {
-				case 6:
+				case (int)GameList.Card:
 					go = m_CardManager.GetCardFromInstanceID(instance_id, false);
 					break;
-				case 2:
+				case (int)GameData.eInstanceType.Building:
 					WaterdeepBuilding building = m_BuildingManager.GetBuildingByInstanceID(instance_id, false);
 					if (building != null) {
 						// Building callout index 1 marks the VP token; 2, 3 and 4 mark parts of
@@ -1053,14 +1053,14 @@ public partial class WaterdeepGame : MonoBehaviour
 
 	public void OnBeginAnimationCallback(AnimateObject animateObject, int sourceLocatorIndex, int sourceLocatorInstanceID, int destinationLocatorIndex, int destinationLocatorInstanceID)
 	{
-		if (sourceLocatorIndex == 24) {
+		if (sourceLocatorIndex == (int)GameStruct.eResourceTokenLocation.LOCATION_CORRUPTION) {
 			UpdateCorruptionTrack();
 		}
 	}
 
 	public void OnEndAnimationCallback(AnimateObject animateObject, int sourceLocatorIndex, int sourceLocatorInstanceID, int destinationLocatorIndex, int destinationLocatorInstanceID)
 	{
-		if (destinationLocatorIndex == 25) {
+		if (destinationLocatorIndex == (int)GameStruct.eResourceTokenLocation.LOCATION_CORRUPTION_TRACK) {
 			UpdateCorruptionTrack();
 		}
 	}
@@ -1349,9 +1349,9 @@ public partial class WaterdeepGame : MonoBehaviour
 			m_AnimationManager.StartAnimationResource(
 				pendingResources.resource_type,
 				pendingResources.resource_count,
-				3,
+				(int)GameStruct.eResourceTokenLocation.LOCATION_CARD,
 				pendingResources.card_instance_id,
-				20,
+				(int)GameStruct.eResourceTokenLocation.LOCATION_PLAYER,
 				pendingResources.owner_instance_id,
 				0
 				);
@@ -1380,9 +1380,9 @@ public partial class WaterdeepGame : MonoBehaviour
 				float delay_time = m_AnimationManager.AdjustAnimationPauseTime(1.25f, 4f);
 				// The card animates from locator 3 to locator 5 for its owner; if this animation
 				// fails to start, nothing else happens and the update loop is not broken.
-				if (m_AnimationManager.StartAnimation(plot_quest_ao,3,
+				if (m_AnimationManager.StartAnimation(plot_quest_ao,(int)eLocatorIDGlobal.Player_CompletedQuest,
 					event_data.owner_instance_id,
-					5, event_data.owner_instance_id, 
+					(int)eLocatorIDGlobal.PlotQuestAnnounce, event_data.owner_instance_id, 
 					2147483648u, 0.0f, delay_time)) {
 					//	Make animation attractive
 					m_AnimationManager.SetAnimationRatesCard(plot_quest_ao);
@@ -1405,11 +1405,11 @@ public partial class WaterdeepGame : MonoBehaviour
 						// The callback removes itself when it fires, so each pending-resource
 						// record is consumed once.
 						plot_quest_ao.AddOnReachDestinationCallback(PlotQuestEffectReachedDestinationCallback);
-						m_AnimationManager.AddWaitForDestination(5);
+						m_AnimationManager.AddWaitForDestination((int)eLocatorIDGlobal.PlotQuestAnnounce);
 					}
 					// The card is queued to return from locator 5 to locator 3 after the showcase.
-					m_AnimationManager.QueueAnimation(plot_quest_ao, 5, event_data.owner_instance_id, 
-						3, event_data.owner_instance_id, 0, 0f, 0f);
+					m_AnimationManager.QueueAnimation(plot_quest_ao, (int)eLocatorIDGlobal.PlotQuestAnnounce, event_data.owner_instance_id, 
+						(int)eLocatorIDGlobal.Player_CompletedQuest, event_data.owner_instance_id, 0, 0f, 0f);
 
 					if (event_feedback != null) {
 						event_feedback.bBreakFromUpdateLoop = true;
