@@ -341,19 +341,19 @@ public partial class WaterdeepGame : MonoBehaviour
 		m_GameEventBuffer.SetUpdateDelegate(WaterdeepLib.UpdateGame);
 		// Event IDs are fixed by the native engine; each maps to exactly one handler here, and
 		// subsystems add their own in Start.
-		m_GameEventBuffer.RegisterEventHandler (1,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventPause);
-		m_GameEventBuffer.RegisterEventHandler (8,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleUpdateActiveQuestList);
-		m_GameEventBuffer.RegisterEventHandler (9,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventQuestCompleted);
-		m_GameEventBuffer.RegisterEventHandler (10,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventPlotQuestEffect);
-		m_GameEventBuffer.RegisterEventHandler (11,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventRevealedCardList);
-		m_GameEventBuffer.RegisterEventHandler (12,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventPlayerChoiceStatus);
-		m_GameEventBuffer.RegisterEventHandler (14,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventMagnifyLordCard);
-		m_GameEventBuffer.RegisterEventHandler (16,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventTutorialAISelectedOption);
-		m_GameEventBuffer.RegisterEventHandler (42,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventCommitPlayerDecision);
-		m_GameEventBuffer.RegisterEventHandler (41,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventLoadProgress);
-		m_GameEventBuffer.RegisterEventHandler (43,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventAchievementData);
-		m_GameEventBuffer.RegisterEventHandler (26,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventGameOver);
-		m_GameEventBuffer.RegisterEventHandler (19,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventRoundAnnounce);
+		m_GameEventBuffer.RegisterEventHandler (1,HandleEventPause);
+		m_GameEventBuffer.RegisterEventHandler (8,HandleUpdateActiveQuestList);
+		m_GameEventBuffer.RegisterEventHandler (9,HandleEventQuestCompleted);
+		m_GameEventBuffer.RegisterEventHandler (10,HandleEventPlotQuestEffect);
+		m_GameEventBuffer.RegisterEventHandler (11,HandleEventRevealedCardList);
+		m_GameEventBuffer.RegisterEventHandler (12,HandleEventPlayerChoiceStatus);
+		m_GameEventBuffer.RegisterEventHandler (14,HandleEventMagnifyLordCard);
+		m_GameEventBuffer.RegisterEventHandler (16,HandleEventTutorialAISelectedOption);
+		m_GameEventBuffer.RegisterEventHandler (42,HandleEventCommitPlayerDecision);
+		m_GameEventBuffer.RegisterEventHandler (41,HandleEventLoadProgress);
+		m_GameEventBuffer.RegisterEventHandler (43,HandleEventAchievementData);
+		m_GameEventBuffer.RegisterEventHandler (26,HandleEventGameOver);
+		m_GameEventBuffer.RegisterEventHandler (19,HandleEventRoundAnnounce);
 	}
 
 	void OnDestroy()
