@@ -521,9 +521,9 @@ public class ActionPopup_SelectResources : PopupBase
     {
         // These hints are single-pick lists. The choice is the one highlighted resource's option
         // index.
-        if (m_SelectHint == 0xa010 || m_SelectHint == 0xa014 || m_SelectHint == 0xa012	||
-            m_SelectHint == 0xa00c || m_SelectHint == 0xa016 || m_SelectHint == 0xa024 ||
-            m_SelectHint == 0xa025 || m_SelectHint == 0xa01f || m_SelectHint == 0xa00f)
+        if (m_SelectHint == SelectionHint.SELECT_RESOURCEOPTION || m_SelectHint == SelectionHint.SELECT_1ADVENTURER || m_SelectHint == SelectionHint.SELECT_RESOURCETYPE	||
+            m_SelectHint == SelectionHint.GIVE_RESOURCES || m_SelectHint == SelectionHint.PAY_RESOURCES || m_SelectHint == SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN ||
+            m_SelectHint == SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE || m_SelectHint == SelectionHint.ACCEPT_USE_BUILDING || m_SelectHint == SelectionHint.SELECT_QUESTTYPE)
         {
             if (m_SelectedResource != null)
             {
@@ -545,7 +545,7 @@ public class ActionPopup_SelectResources : PopupBase
                         // After Pay2A1X (a selection id under hint 0xa016) the temporary move buffer
                         // is left uncommitted. Every other choice commits it before the player-choice
                         // status is rebuilt.
-                        if (SelectHint != 0xa016 || SelectID != k_playerChoiceHintPay2A1X)
+                        if (SelectHint != SelectionHint.PAY_RESOURCES || SelectID != k_playerChoiceHintPay2A1X)
                         {
                             WaterdeepLib.CommitTemporaryMoveBuffer();
                         }
@@ -563,7 +563,7 @@ public class ActionPopup_SelectResources : PopupBase
                 }
             }
         }
-        else if (m_SelectHint == 0xa013)
+        else if (m_SelectHint == SelectionHint.SELECT_ADVENTURERS)
         {
             UInt32 data = 0;
 
@@ -576,7 +576,7 @@ public class ActionPopup_SelectResources : PopupBase
                 data += (UInt32)(m_SelectedResourceCount[resource_index] << (k_playerChoiceHintTake1C1X - (resource_index * 4)));
             }
 
-            GameOptions.SelectOptionByHintWithData(0xa013, data);
+            GameOptions.SelectOptionByHintWithData(SelectionHint.SELECT_ADVENTURERS, data);
             if (m_PlayerChoiceCount != 0)
             {
                 WaterdeepLib.CommitTemporaryMoveBuffer();
@@ -590,7 +590,7 @@ public class ActionPopup_SelectResources : PopupBase
                 m_PopupManager.SetPopup(EPopups.NONE);
             }
         }
-        else if (m_SelectHint == 0xa00a)
+        else if (m_SelectHint == SelectionHint.SELECT_TARGETOPPONENT)
         {
             if (m_SelectedResource != null)
             {
@@ -599,7 +599,7 @@ public class ActionPopup_SelectResources : PopupBase
                 {
                     // For player targeting the stored option index is a player instance id, so it
                     // is narrowed to 16 bits.
-                    GameOptions.SelectOptionByInstanceIDAndHint((UInt16)option_index, 0xa00a);
+                    GameOptions.SelectOptionByInstanceIDAndHint((UInt16)option_index, SelectionHint.SELECT_TARGETOPPONENT);
 
                     if (m_PlayerChoiceCount != 0)
                     {
@@ -694,7 +694,7 @@ public class ActionPopup_SelectResources : PopupBase
                             if (tutorial != null)
                             {
                                 TutorialStep step = tutorial.GetCurrentStep();
-                                if ((step != null) && (step.m_StepType == TutorialStepType.UserAction) && (step.m_SelectionHint == 0xa013))
+                                if ((step != null) && (step.m_StepType == TutorialStepType.UserAction) && (step.m_SelectionHint == SelectionHint.SELECT_ADVENTURERS))
                                 {
                                     UInt32 data = 0;
 
@@ -733,9 +733,9 @@ public class ActionPopup_SelectResources : PopupBase
             return;
         }
 
-        if (m_SelectHint == 0xa010 || m_SelectHint == 0xa014 || m_SelectHint == 0xa012 ||
-            m_SelectHint == 0xa00c || m_SelectHint == 0xa016 || m_SelectHint == 0xa024 ||
-            m_SelectHint == 0xa025 || m_SelectHint == 0xa01f || m_SelectHint == 0xa00f)
+        if (m_SelectHint == SelectionHint.SELECT_RESOURCEOPTION || m_SelectHint == SelectionHint.SELECT_1ADVENTURER || m_SelectHint == SelectionHint.SELECT_RESOURCETYPE ||
+            m_SelectHint == SelectionHint.GIVE_RESOURCES || m_SelectHint == SelectionHint.PAY_RESOURCES || m_SelectHint == SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN ||
+            m_SelectHint == SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE || m_SelectHint == SelectionHint.ACCEPT_USE_BUILDING || m_SelectHint == SelectionHint.SELECT_QUESTTYPE)
         {
             if (m_SelectedResource != null)
             {
@@ -757,7 +757,7 @@ public class ActionPopup_SelectResources : PopupBase
                 m_ActionButton_Confirm.SetActive(ContainsValidSelection);
             }
         }
-        else if (m_SelectHint == 0xa013)
+        else if (m_SelectHint == SelectionHint.SELECT_ADVENTURERS)
         {
             // Don't process click if the clicked resource is already used...
             for (int i = 0; i < m_AvailableResourceCount; i++)
@@ -797,7 +797,7 @@ public class ActionPopup_SelectResources : PopupBase
 
             UpdateSelectedResource(resource_index, new_resource_type);
         }
-        else if (m_SelectHint == 0xa00a)
+        else if (m_SelectHint == SelectionHint.SELECT_TARGETOPPONENT)
         {
             if (m_SelectedResource != null)
             {
@@ -1071,7 +1071,7 @@ public class ActionPopup_SelectResources : PopupBase
 
             int found_index;
 
-            if (m_SelectHint == 0xa010)
+            if (m_SelectHint == SelectionHint.SELECT_RESOURCEOPTION)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1100,7 +1100,7 @@ public class ActionPopup_SelectResources : PopupBase
                 // confirm paths.
                 m_AvailableResourceCount = 1;
 
-                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa010);
+                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.SELECT_RESOURCEOPTION);
                 foreach (UInt16 selection_id in selection_ids)
                 {
                     GameObject prefabResource = null;
@@ -1164,7 +1164,7 @@ public class ActionPopup_SelectResources : PopupBase
                     {
                         // A button is made only when the option is currently selectable. The index
                         // found is what confirm later passes back to GameOptions.
-                        found_index = GameOptions.GetSelectableIndex(selection_id, 0xa010);
+                        found_index = GameOptions.GetSelectableIndex(selection_id, SelectionHint.SELECT_RESOURCEOPTION);
                         if (found_index >= 0)
                         {
                             AddContentButton(m_PanelBottomContent, prefabResource, overrideSprite, found_index, false);
@@ -1179,7 +1179,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa014)
+            else if (m_SelectHint == SelectionHint.SELECT_1ADVENTURER)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1206,25 +1206,25 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 1;
 
-                found_index = GameOptions.GetSelectableIndex(1, 0xa014);
+                found_index = GameOptions.GetSelectableIndex(1, SelectionHint.SELECT_1ADVENTURER);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceCleric, null, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(2, 0xa014);
+                found_index = GameOptions.GetSelectableIndex(2, SelectionHint.SELECT_1ADVENTURER);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceFighter, null, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(3, 0xa014);
+                found_index = GameOptions.GetSelectableIndex(3, SelectionHint.SELECT_1ADVENTURER);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceRogue, null, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(4, 0xa014);
+                found_index = GameOptions.GetSelectableIndex(4, SelectionHint.SELECT_1ADVENTURER);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceWizard, null, found_index, false);
@@ -1237,7 +1237,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa012)
+            else if (m_SelectHint == SelectionHint.SELECT_RESOURCETYPE)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1264,25 +1264,25 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 1;
 
-                found_index = GameOptions.GetSelectableIndex(1, 0xa012);
+                found_index = GameOptions.GetSelectableIndex(1, SelectionHint.SELECT_RESOURCETYPE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceConvertCleric, m_SpriteCubeCleric, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(2, 0xa012);
+                found_index = GameOptions.GetSelectableIndex(2, SelectionHint.SELECT_RESOURCETYPE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceConvertCleric, m_SpriteCubeFighter, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(3, 0xa012);
+                found_index = GameOptions.GetSelectableIndex(3, SelectionHint.SELECT_RESOURCETYPE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceConvertCleric, m_SpriteCubeRogue, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(4, 0xa012);
+                found_index = GameOptions.GetSelectableIndex(4, SelectionHint.SELECT_RESOURCETYPE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceConvertCleric, m_SpriteCubeWizard, found_index, false);
@@ -1290,7 +1290,7 @@ public class ActionPopup_SelectResources : PopupBase
 
                 // The "none" button is looked up under hint 0xa001 with id 0, not under the
                 // current hint.
-                found_index = GameOptions.GetSelectableIndex(0, 0xa001);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.NONE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceNone, null, found_index, false);
@@ -1303,7 +1303,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa013)
+            else if (m_SelectHint == SelectionHint.SELECT_ADVENTURERS)
             {
                 ResetTopContent();
                 if (m_PanelTop != null)
@@ -1324,7 +1324,7 @@ public class ActionPopup_SelectResources : PopupBase
                 m_AvailableResourceCount = 0;
                 m_SelectedResource = null;
 
-                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa013);
+                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.SELECT_ADVENTURERS);
                 // Anything other than exactly one selection id leaves both panels empty and
                 // confirm hidden.
                 if (selection_ids.Count == 1)
@@ -1452,7 +1452,7 @@ public class ActionPopup_SelectResources : PopupBase
                     }
                 }
             }
-            else if (m_SelectHint == 0xa00c)
+            else if (m_SelectHint == SelectionHint.GIVE_RESOURCES)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1479,37 +1479,37 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 0;
 
-                found_index = GameOptions.GetSelectableIndex(0, 0xa00c);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.GIVE_RESOURCES);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceGiveGold, null, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(1, 0xa00c);
+                found_index = GameOptions.GetSelectableIndex(1, SelectionHint.GIVE_RESOURCES);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceGiveCleric, m_SpriteCubeCleric, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(2, 0xa00c);
+                found_index = GameOptions.GetSelectableIndex(2, SelectionHint.GIVE_RESOURCES);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceGiveFighter, m_SpriteCubeFighter, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(3, 0xa00c);
+                found_index = GameOptions.GetSelectableIndex(3, SelectionHint.GIVE_RESOURCES);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceGiveRogue, m_SpriteCubeRogue, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(4, 0xa00c);
+                found_index = GameOptions.GetSelectableIndex(4, SelectionHint.GIVE_RESOURCES);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceGiveWizard, m_SpriteCubeWizard, found_index, false);
                 }
 
-                found_index = GameOptions.GetSelectableIndex(0, 0xa001);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.NONE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceNone, null, found_index, false);
@@ -1522,7 +1522,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa016)
+            else if (m_SelectHint == SelectionHint.PAY_RESOURCES)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1549,7 +1549,7 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 0;
 
-                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa016, true);
+                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.PAY_RESOURCES, true);
                 foreach (UInt16 selection_id in selection_ids)
                 {
                     GameObject prefabResource = null;
@@ -1571,7 +1571,7 @@ public class ActionPopup_SelectResources : PopupBase
 
                     if (prefabResource != null)
                     {
-                        found_index = GameOptions.GetSelectableIndex(selection_id, 0xa016);
+                        found_index = GameOptions.GetSelectableIndex(selection_id, SelectionHint.PAY_RESOURCES);
                         if (found_index >= 0)
                         {
                             AddContentButton(m_PanelBottomContent, prefabResource, overrideSprite, found_index, false);
@@ -1579,7 +1579,7 @@ public class ActionPopup_SelectResources : PopupBase
                     }
                 }
 
-                found_index = GameOptions.GetSelectableIndex(0, 0xa001, true);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.NONE, true);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceNone, null, found_index, false);
@@ -1592,7 +1592,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa024)
+            else if (m_SelectHint == SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1619,10 +1619,10 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 0;
 
-                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa024, true);
+                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN, true);
                 foreach (UInt16 selection_id in selection_ids)
                 {
-                    found_index = GameOptions.GetSelectableIndex(selection_id, 0xa024, true);
+                    found_index = GameOptions.GetSelectableIndex(selection_id, SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN, true);
                     if (found_index >= 0)
                     {
                         WaterdeepResource resource = AddContentButton(m_PanelBottomContent, m_PrefabReturnCorruption, null, found_index, false);
@@ -1635,7 +1635,7 @@ public class ActionPopup_SelectResources : PopupBase
                     }
                 }
 
-                found_index = GameOptions.GetSelectableIndex(0, 0xa001, true);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.NONE, true);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceNone, null, found_index, false);
@@ -1649,7 +1649,7 @@ public class ActionPopup_SelectResources : PopupBase
                 }
             }
 
-            else if (m_SelectHint == 0xa025)
+            else if (m_SelectHint == SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1676,10 +1676,10 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 0;
 
-                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa025);
+                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE);
                 foreach (UInt16 selection_id in selection_ids)
                 {
-                    found_index = GameOptions.GetSelectableIndex(selection_id, 0xa025);
+                    found_index = GameOptions.GetSelectableIndex(selection_id, SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE);
                     if (found_index >= 0)
                     {
                         WaterdeepResource resource = AddContentButton(m_PanelBottomContent, m_PrefabReturnCorruption, null, found_index, false);
@@ -1690,7 +1690,7 @@ public class ActionPopup_SelectResources : PopupBase
                     }
                 }
 
-                found_index = GameOptions.GetSelectableIndex(0, 0xa001);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.NONE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceNone, null, found_index, false);
@@ -1704,7 +1704,7 @@ public class ActionPopup_SelectResources : PopupBase
                 }
             }
 
-            else if (m_SelectHint == 0xa01f)
+            else if (m_SelectHint == SelectionHint.ACCEPT_USE_BUILDING)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1731,17 +1731,17 @@ public class ActionPopup_SelectResources : PopupBase
                 }
                 m_AvailableResourceCount = 0;
 
-                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa01f);
+                List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.ACCEPT_USE_BUILDING);
                 foreach (UInt16 selection_id in selection_ids)
                 {
-                    found_index = GameOptions.GetSelectableIndex(selection_id, 0xa01f);
+                    found_index = GameOptions.GetSelectableIndex(selection_id, SelectionHint.ACCEPT_USE_BUILDING);
                     if (found_index >= 0)
                     {
                         AddContentButton(m_PanelBottomContent, m_PrefabAgent, null, found_index, false);
                     }
                 }
 
-                found_index = GameOptions.GetSelectableIndex(0, 0xa001);
+                found_index = GameOptions.GetSelectableIndex(0, SelectionHint.NONE);
                 if (found_index >= 0)
                 {
                     AddContentButton(m_PanelBottomContent, m_PrefabResourceNone, null, found_index, false);
@@ -1754,7 +1754,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa00f)
+            else if (m_SelectHint == SelectionHint.SELECT_QUESTTYPE)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1785,12 +1785,12 @@ public class ActionPopup_SelectResources : PopupBase
                 // Quest ids index the icon prefab array directly, so ids past its end are skipped.
                 if (m_PrefabQuestIcons != null)
                 {
-                    List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(0xa00f);
+                    List<UInt16> selection_ids = GameOptions.GetSelectionIDsForHint(SelectionHint.SELECT_QUESTTYPE);
                     foreach (UInt16 selection_id in selection_ids)
                     {
                         if ((selection_id >= 0) && (selection_id < m_PrefabQuestIcons.Length))
                         {
-                            found_index = GameOptions.GetSelectableIndex(selection_id, 0xa00f);
+                            found_index = GameOptions.GetSelectableIndex(selection_id, SelectionHint.SELECT_QUESTTYPE);
                             if (found_index >= 0)
                             {
                                 AddContentButton(m_PanelBottomContent, m_PrefabQuestIcons[selection_id], null, found_index, false);
@@ -1804,7 +1804,7 @@ public class ActionPopup_SelectResources : PopupBase
                     m_ActionButton_Confirm.SetActive(false);
                 }
             }
-            else if (m_SelectHint == 0xa00a)
+            else if (m_SelectHint == SelectionHint.SELECT_TARGETOPPONENT)
             {
                 // If this hint is not being driven by the player
                 // choice buttons, then it should fully reset the
@@ -1850,7 +1850,7 @@ public class ActionPopup_SelectResources : PopupBase
 
                     int selectID = 0;
                     // selectID is an out value. Only players this hint allows get an icon.
-                    if(GameOptions.IsSelectableInstanceIDWithHint((UInt16)instance_id, 0xa00a, ref selectID))
+                    if(GameOptions.IsSelectableInstanceIDWithHint((UInt16)instance_id, SelectionHint.SELECT_TARGETOPPONENT, ref selectID))
                     {
                         int faction_index = player_interface.GetFactionIndex();
                         if((faction_index >= 0) && (faction_index < m_PrefabPlayerIcons.Length))
