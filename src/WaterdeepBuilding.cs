@@ -340,7 +340,7 @@ public class WaterdeepBuilding : CardInPlay, IPointerClickHandler
             // This one hint counts only while something is being dragged; with no drag in progress
             // it is skipped and the next hint is tried. If the game object or DragManager can't be
             // found, the hint is treated as active.
-            if (selection_hint == 40990) {
+            if (selection_hint == SelectionHint.MANIPULATE_AGENT) {
                 GameObject game = GameObject.Find("/WaterdeepGame");
                 if (game != null) {
                     DragManager drag_manager = game.GetComponent<DragManager>();

@@ -193,7 +193,7 @@ public class WaterdeepResource : DragObject, IPointerEnterHandler, IPointerExitH
                 bool bResult = false;
 
                 // This hint also passes the token's option index along with the selection.
-                if (hint == 40989)
+                if (hint == SelectionHint.PLACE_TAVERN_ADVENTURER)
                 {
                     bResult = GameOptions.SelectOptionByInstanceIDAndHintWithData(id, hint, (uint)m_GameOptionIndex);
                 }

@@ -192,7 +192,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 			}
 		}
 
-		if( GameOptions.IsSelectableHint( 40990 ) == true )
+		if( GameOptions.IsSelectableHint( SelectionHint.MANIPULATE_AGENT ) == true )
 		{
 			if( dragObject != null )
 			{
@@ -207,7 +207,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 						{
 							for( int i = 0; i < InterfaceSelectionHints.m_DragSelectionHintMapping.Length; ++i )
 							{
-								if( InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_SelectionHint == 40990 )
+								if( InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_SelectionHint == SelectionHint.MANIPULATE_AGENT )
 								{
 									SetSelectable( true, InterfaceSelectionHints.m_DragSelectionHintMapping[i].m_HighlightColor );
 									return;
@@ -369,13 +369,13 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 		if( selectionHints.Count > 0 )
 		{
 			// The return-agent banner appears only when hint 40971 is among this ID's hints.
-			if( selectionHints.Contains(40971) == true && actionBannerManager != null )
+			if( selectionHints.Contains(SelectionHint.SELECT_TARGETAGENT) == true && actionBannerManager != null )
 			{
 				actionBannerManager.DisplayActionBannerReturnAgent();
 			}
 		}
 
-		if( GameOptions.IsSelectableHint( 40990 ) == true && waterdeepGame != null )
+		if( GameOptions.IsSelectableHint( SelectionHint.MANIPULATE_AGENT ) == true && waterdeepGame != null )
 		{
 			waterdeepGame.UpdateGameOptionsSelectionState(true);
 		}
@@ -419,7 +419,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 
 				// For hint 40990 this worker's own instance ID is passed as extra data; other
 				// hints select by ID and hint alone.
-				if( dragObjectSelectionHint == 40990 )
+				if( dragObjectSelectionHint == SelectionHint.MANIPULATE_AGENT )
 				{
 					selectedOption = GameOptions.SelectOptionByInstanceIDAndHintWithData( dragObjectSelectionID, dragObjectSelectionHint, (uint)m_WorkerInstanceID );
 				}
@@ -474,7 +474,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 		}
 
 		// Restores the other workers' highlighting after a drop that selected nothing.
-		if( bRestoreOptions == false && GameOptions.IsSelectableHint( 40990 ) == true && waterdeepGame != null )
+		if( bRestoreOptions == false && GameOptions.IsSelectableHint( SelectionHint.MANIPULATE_AGENT ) == true && waterdeepGame != null )
 		{
 			waterdeepGame.UpdateGameOptionsSelectionState(true);
 		}
