@@ -322,7 +322,7 @@ public class PlayerData : MonoBehaviour, IPointerClickHandler
         IntPtr buffer_handle = bufferHandle.AddrOfPinnedObject();
         // number_of_ids is passed on with the array, so consumers should read only that many
         // entries out of the 64 slots.
-        int number_of_ids = WaterdeepLib.GetInstanceList(8, m_PlayerIndex, buffer_handle, k_maxCardCount);
+        int number_of_ids = WaterdeepLib.GetInstanceList(GameData.WaterdeepInstanceListType.PLAYER_INTRIGUE, m_PlayerIndex, buffer_handle, k_maxCardCount);
 
         if (m_InterfaceStatic != null)
             m_InterfaceStatic.SetIntrigueCardList(number_of_ids, instanceIDS, card_manager);
@@ -341,7 +341,7 @@ public class PlayerData : MonoBehaviour, IPointerClickHandler
         int[] instanceIDS = new int[k_maxCardCount];
         GCHandle bufferHandle = GCHandle.Alloc(instanceIDS, GCHandleType.Pinned);
         IntPtr buffer_handle = bufferHandle.AddrOfPinnedObject();
-        int number_of_ids = WaterdeepLib.GetInstanceList(9, m_PlayerIndex, buffer_handle, k_maxCardCount);
+        int number_of_ids = WaterdeepLib.GetInstanceList(GameData.WaterdeepInstanceListType.PLAYER_QUEST, m_PlayerIndex, buffer_handle, k_maxCardCount);
 
         if (m_InterfaceStatic != null)
             m_InterfaceStatic.SetActiveQuestList(number_of_ids, instanceIDS, card_manager);
@@ -363,7 +363,7 @@ public class PlayerData : MonoBehaviour, IPointerClickHandler
         int[] instanceIDS = new int[k_maxCardCount];
         GCHandle bufferHandle = GCHandle.Alloc(instanceIDS, GCHandleType.Pinned);
         IntPtr buffer_handle = bufferHandle.AddrOfPinnedObject();
-        int number_of_ids = WaterdeepLib.GetInstanceList(10, m_PlayerIndex, buffer_handle, k_maxCardCount);
+        int number_of_ids = WaterdeepLib.GetInstanceList(GameData.WaterdeepInstanceListType.PLAYER_COMPLETED, m_PlayerIndex, buffer_handle, k_maxCardCount);
 
         if (m_InterfaceStatic != null)
             m_InterfaceStatic.SetCompletedQuestList(number_of_ids, instanceIDS, card_manager);
