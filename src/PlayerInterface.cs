@@ -681,8 +681,8 @@ public class PlayerInterface : MonoBehaviour
 			}
 		}
 
-		bool bIsMandatoryA = card_a.GetQuestType() == 5;
-		bool bIsMandatoryB = card_b.GetQuestType() == 5;
+		bool bIsMandatoryA = card_a.GetQuestType() == (int)GameData.WaterdeepQuestType.QUEST_TYPE_MANDATORY;
+		bool bIsMandatoryB = card_b.GetQuestType() == (int)GameData.WaterdeepQuestType.QUEST_TYPE_MANDATORY;
 
 		if (bIsMandatoryA && !bIsMandatoryB)
 		{

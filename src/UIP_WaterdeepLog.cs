@@ -279,7 +279,7 @@ public class UIP_WaterdeepLog : MonoBehaviour
             // Glow colour by card type. For type 2, the purchased card is green and any other is
             // red. Type 0 is yellow when no opponent shared it, otherwise white. Everything else
             // is white.
-            if (m_cardList[i].card.GetCardType() == 2)
+            if (m_cardList[i].card.GetCardType() == (int)GameValue.CardType.Building)
             {
                 if (logData.purchasedInstanceID == m_cardList[i].id)
                 {
@@ -290,11 +290,11 @@ public class UIP_WaterdeepLog : MonoBehaviour
                     glowColor = Color.red;
                 }
             }
-            else if (m_cardList[i].card.GetCardType() == 1)
+            else if (m_cardList[i].card.GetCardType() == (int)GameValue.CardType.Intrigue)
             {
                 glowColor = Color.white;
             }
-            else if (m_cardList[i].card.GetCardType() == 0)
+            else if (m_cardList[i].card.GetCardType() == (int)GameValue.CardType.Quest)
             {
                 if (oppFlags == 0)
                 {

@@ -118,7 +118,7 @@ public class WaterdeepCard : CardObject, IPointerClickHandler, IPointerDownHandl
 			m_bMatchWidthOnActiveDisplay = false;
 			m_bMatchHeightOnActiveDisplay = true;
 			// Quest type 5 uses a different back rotation about z.
-			if (m_QuestType == 5) {
+			if (m_QuestType == (int)GameData.WaterdeepQuestType.QUEST_TYPE_MANDATORY) {
 				m_CardBackTargetRotation = new Vector3(0f, 180f, 90f);
 			}
 			break;

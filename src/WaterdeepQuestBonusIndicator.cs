@@ -18,7 +18,7 @@ public class WaterdeepQuestBonusIndicator : MonoBehaviour
         }
 
         // Only card type 0 can show the marker, and quest type 5 is excluded.
-        if(card.GetCardType() != 0 || card.GetQuestType() == 5)
+        if(card.GetCardType() != (int)GameData.WaterdeepCardType.CARD_TYPE_QUEST || card.GetQuestType() == (int)GameData.WaterdeepQuestType.QUEST_TYPE_MANDATORY)
         {
             card.ShowIconQuestBonusIndicator(false);
             return;
