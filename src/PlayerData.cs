@@ -181,7 +181,7 @@ public class PlayerData : MonoBehaviour, IPointerClickHandler
     {
         GameObject animationManager = GameObject.Find("/Waterdeep Animation Manager");
         if (animationManager != null)
-            m_AnimationManager = animationManager.GetComponent<WaterdeepAnimationManager>() as WaterdeepAnimationManager;
+            m_AnimationManager = animationManager.GetComponent<WaterdeepAnimationManager>();
 
         m_PlayerIndex = 0;
         m_PlayerInstanceID = 0;

@@ -998,8 +998,8 @@ public class Popup_EndGame : PopupBase
             NetworkGameResultData meta = (NetworkGameResultData)Marshal.PtrToStructure(dataPtr, typeof(NetworkGameResultData));
             for (int i = 0; i < meta.result_player_data.Length; ++i)
             {
-                int oldRating = (int)meta.result_player_data[i].initialRating;
-                int newRating = (int)meta.result_player_data[i].updatedRating;
+                int oldRating = meta.result_player_data[i].initialRating;
+                int newRating = meta.result_player_data[i].updatedRating;
                 int newIndex = -1;
                 for (int p = 0; p < m_breakdownNodes.Length; ++p)
                 {

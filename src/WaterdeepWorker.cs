@@ -364,7 +364,7 @@ public class WaterdeepWorker : MonoBehaviour, IPointerClickHandler, IPointerDown
 		ActionBannerManager	actionBannerManager = (waterdeepGame != null) ? waterdeepGame.m_ActionBannerManager : null;
 		
 		ushort instanceID = dragObject.GetDragSelectionID();
-		List<ushort>	selectionHints = GameOptions.GetSelectionHints( (ushort)instanceID );
+		List<ushort>	selectionHints = GameOptions.GetSelectionHints( instanceID );
 
 		if( selectionHints.Count > 0 )
 		{
