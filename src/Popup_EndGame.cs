@@ -585,8 +585,7 @@ public class Popup_EndGame : PopupBase
         int maxVp = -1000;
         int maxGold = -1000;
 
-        const int challengeTwo = 3;
-        const int numPlayers = challengeTwo;
+        const int numPlayers = 3;
 
         // The do-while always runs at least once and stops when m_numPlayers reaches numPlayers.
         do
