@@ -51,7 +51,7 @@ public class WaterdeepLogAndSummary : MonoBehaviour
 
     private List<GameData.GameTurnLogEntry> m_logDataEntries;
     private const int k_maxDataSize = 2048;
-    private bool m_bDataBufferInintaiized = false;
+    private bool m_bDataBufferInitialized = false;
     private byte[] m_dataBuffer;
     private System.Runtime.InteropServices.GCHandle m_hDataBuffer;
     private System.IntPtr m_bufPtr;
@@ -104,7 +104,7 @@ public class WaterdeepLogAndSummary : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        if (m_bDataBufferInintaiized)
+        if (m_bDataBufferInitialized)
         {
             m_hDataBuffer.Free();
         }
@@ -352,13 +352,13 @@ public class WaterdeepLogAndSummary : MonoBehaviour
 
         // The buffer is allocated and pinned once and reused for every entry, so the engine can
         // write into a fixed address; the handle stays pinned until OnDestroy frees it.
-        if (!m_bDataBufferInintaiized)
+        if (!m_bDataBufferInitialized)
         {
             m_dataBuffer = new byte[k_maxDataSize];
             m_hDataBuffer = System.Runtime.InteropServices.GCHandle.Alloc(m_dataBuffer, System.Runtime.InteropServices.GCHandleType.Pinned);
             m_bufPtr = m_hDataBuffer.AddrOfPinnedObject();
 
-            m_bDataBufferInintaiized = true;
+            m_bDataBufferInitialized = true;
         }
         
         int iteration_count = 24;
