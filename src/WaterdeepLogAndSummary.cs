@@ -68,8 +68,8 @@ public class WaterdeepLogAndSummary : MonoBehaviour
         int startingLocalID = localID;
         IntPtr parametersPtr = WaterdeepLib.GetGameParameters();
         GameParameters gameParameters = (GameParameters)Marshal.PtrToStructure(parametersPtr, typeof(GameParameters));
-        // Bit 8 of gameType marks the two-handed mode.
-        bool bTwoHanded = (gameParameters.gameType & 8) == 0 ? false : true;
+        // Bit 8 of gameType turns corruption on.
+        bool bUseCorruption = (gameParameters.gameType & 8) == 0 ? false : true;
 
         int iterationCount = 0;
         // One summary node is made for the local player, then one for each opponent, until the
@@ -81,14 +81,14 @@ public class WaterdeepLogAndSummary : MonoBehaviour
             go.transform.SetParent(m_summaryNodeContent.transform);
             go.transform.localScale = Vector3.one;
 
-            UIP_WaterdeepSummary waterdeepLog = go.GetComponent<UIP_WaterdeepSummary>();
+            UIP_WaterdeepSummary summaryNode = go.GetComponent<UIP_WaterdeepSummary>();
             // Only the first node, the local player, gets true for the last flag.
-            waterdeepLog.Init(localID, m_cardManager, bTwoHanded, localID == startingLocalID);
-            m_summaryNodes.Add(waterdeepLog);
+            summaryNode.Init(localID, m_cardManager, bUseCorruption, localID == startingLocalID);
+            m_summaryNodes.Add(summaryNode);
 
             // Each player's name, avatar and faction are registered with the log, so log nodes can
             // show them later.
-            UIP_WaterdeepLog.SetPlayerData(waterdeepLog.m_name.text, waterdeepLog.m_avatar.GetIndex(), localID, waterdeepLog.m_factionIndex);
+            UIP_WaterdeepLog.SetPlayerData(summaryNode.m_name.text, summaryNode.m_avatar.GetIndex(), localID, summaryNode.m_factionIndex);
 
             localID = WaterdeepLib.GetLocalOpponentPlayerIndex(++iterationCount);
             if (localID == 0)
