@@ -340,9 +340,9 @@ public class WaterdeepBuildingManager : MonoBehaviour
                     // instance ID. They are placed in the scene rather than created, so they get
                     // their instance ID bound here. They also use the map resource tray instead of
                     // the owned tray.
-                    for (int ratio_ndx = 0; ratio_ndx < m_DefaultBuildingList.Length; ++ratio_ndx)
+                    for (int default_ndx = 0; default_ndx < m_DefaultBuildingList.Length; ++default_ndx)
                     {
-                        WaterdeepBuilding building = m_DefaultBuildingList[ratio_ndx];
+                        WaterdeepBuilding building = m_DefaultBuildingList[default_ndx];
                         if (building.GetBuildingName() == building_name)
                         {
                             building.SetBuildingInstanceID(building_info.building_instance_id);
@@ -449,17 +449,17 @@ public class WaterdeepBuildingManager : MonoBehaviour
             return;
         }
 
-        int child_count = 0;
+        int child_index = 0;
         // The index only advances when a child is not moved. Reparenting a child to this object
         // takes it out of the owned list, so the next child slides into the same index and the
         // loop keeps reading index 0 until the list is empty.
-        while (child_count < m_OwnedBuildingList.transform.childCount) {
-            GameObject child_object = m_OwnedBuildingList.transform.GetChild(child_count).gameObject;
+        while (child_index < m_OwnedBuildingList.transform.childCount) {
+            GameObject child_object = m_OwnedBuildingList.transform.GetChild(child_index).gameObject;
             if (child_object != null) {
                 child_object.transform.SetParent(this.transform); 
                 child_object.SetActive(false);
             } else {
-                child_count++;
+                child_index++;
             }
         }
     }
