@@ -74,9 +74,9 @@ public class WaterdeepWorkerManager : MonoBehaviour
 		GCHandle workerDataPin = GCHandle.Alloc(workerData, GCHandleType.Pinned);
 		IntPtr pointerData = workerDataPin.AddrOfPinnedObject();
 		WaterdeepLib.GetInstanceData( (uint)GameData.eInstanceType.Worker, workerInstanceID, pointerData, k_maxDataSize );
-		GameData.WorkerData workerData2 = (GameData.WorkerData)Marshal.PtrToStructure(pointerData, typeof(GameData.WorkerData));
+		GameData.WorkerData worker_data = (GameData.WorkerData)Marshal.PtrToStructure(pointerData, typeof(GameData.WorkerData));
 
-		if( workerData2.worker_instance_id == workerInstanceID )
+		if( worker_data.worker_instance_id == workerInstanceID )
 		{
 			if( m_WorkerPrefab != null )
 			{
@@ -84,13 +84,13 @@ public class WaterdeepWorkerManager : MonoBehaviour
 				if (worker != null) 
 				{			
 					// Owner ID -1 marks an ambassador.
-					if (workerData2.owner_instance_id == -1) 
+					if (worker_data.owner_instance_id == -1) 
 					{
 						worker.name = "Ambassador";
 					} 
 					else 
 					{
-						worker.name = "Worker: " + workerData2.owner_name;
+						worker.name = "Worker: " + worker_data.owner_name;
 					}
 
 					if( m_AnimationManager != null )
@@ -117,7 +117,7 @@ public class WaterdeepWorkerManager : MonoBehaviour
 						worker_script.SetWorkerManager(this);
 						worker_script.SetWorkerInstanceID(workerInstanceID);
 
-						if( workerData2.owner_instance_id == -1 )
+						if( worker_data.owner_instance_id == -1 )
 						{
 							worker_script.SetAmbassdor(true);
 						}
@@ -125,15 +125,15 @@ public class WaterdeepWorkerManager : MonoBehaviour
 						Color workerColor;
 						// A faction index outside the colour array, such as -1, falls back to
 						// opaque white.
-						if (workerData2.owner_faction_index >= 0 && workerData2.owner_faction_index < m_FactionColors.Length) 
+						if (worker_data.owner_faction_index >= 0 && worker_data.owner_faction_index < m_FactionColors.Length) 
 						{
-							workerColor = m_FactionColors [workerData2.owner_faction_index];
+							workerColor = m_FactionColors [worker_data.owner_faction_index];
 						} 
 						else 
 						{
 							workerColor = new Color32 (255, 255, 255, 255);
 						}
-						worker_script.SetOwner (workerData2.owner_instance_id, workerData2.owner_faction_index, workerColor);
+						worker_script.SetOwner (worker_data.owner_instance_id, worker_data.owner_faction_index, workerColor);
 					}
 
 					// New workers start inactive until a building or limbo places them.
@@ -330,20 +330,20 @@ public class WaterdeepWorkerManager : MonoBehaviour
 
 		IntPtr pointerData = m_WorkerListBufferHandle.AddrOfPinnedObject();
 
-		int	opponentPlayerInstanceID = -1;
+		int	opponentPlayerIndex = -1;
 		int localOpponentPlayerIndex = 0;
 		int worker_count;
 
 		// Opponent indices are walked from 0 until the engine returns 0.
 		while(true)
 		{
-			opponentPlayerInstanceID = WaterdeepLib.GetLocalOpponentPlayerIndex(localOpponentPlayerIndex++);
-			if(opponentPlayerInstanceID == 0)
+			opponentPlayerIndex = WaterdeepLib.GetLocalOpponentPlayerIndex(localOpponentPlayerIndex++);
+			if(opponentPlayerIndex == 0)
 			{
 				break;
 			}
 
-			worker_count = WaterdeepLib.GetInstanceList( (uint)eInstanceType.Worker, opponentPlayerInstanceID, pointerData, k_maxWorkerCount);
+			worker_count = WaterdeepLib.GetInstanceList( (uint)eInstanceType.Worker, opponentPlayerIndex, pointerData, k_maxWorkerCount);
 
 			for( int i = 0; i < worker_count; i++)
 			{

@@ -388,11 +388,11 @@ public class WaterdeepWorkerTray : MonoBehaviour {
 			m_CurrentResource = null;
 		}
 
-		int player_instance_id = WaterdeepLib.GetAssignAgentInstanceID();
+		int agent_instance_id = WaterdeepLib.GetAssignAgentInstanceID();
 		// 0 means no agent is currently being assigned, so the tray is left empty until Update
 		// finds one.
-		if (player_instance_id != 0) {
-			GameObject new_worker = m_WorkerManager.GetWorkerFromInstanceID(player_instance_id, true);
+		if (agent_instance_id != 0) {
+			GameObject new_worker = m_WorkerManager.GetWorkerFromInstanceID(agent_instance_id, true);
 			if (new_worker != null) {
 				m_CurrentWorker = new_worker.GetComponent<WaterdeepWorker>();
 				if (m_CurrentWorker != null) {
