@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class PinchZoomMap : MonoBehaviour
@@ -18,10 +17,6 @@ public class PinchZoomMap : MonoBehaviour
 	public float minOrthoSize = 1f;
 
 	public float maxOrthoSize = 4.279998f;
-
-	public PinchZoomMap()
-	{
-	}
 
 	private bool IsInputCollisionOnMap()
 	{
