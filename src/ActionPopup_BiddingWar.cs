@@ -62,7 +62,7 @@ public class ActionPopup_BiddingWar : PopupBase
         {
             if (m_AnimationManager != null)
             {
-                m_AnimationManager.StartAnimation(m_ResolvingCard, WaterdeepAnimationTargetType.BIDDING_WAR_RESOLVING_CARD, 0, WaterdeepAnimationTargetType.RESOLVE_POSITION, 0, 0, 0f, 0f);
+                m_AnimationManager.StartAnimation(m_ResolvingCard, WaterdeepAnimationTargetType.BIDDING_WAR_RESOLVING_CARD, 0, WaterdeepAnimationTargetType.WAIT_ANIMATION_END, 0, 0, 0f, 0f);
                 m_AnimationManager.SetAnimationRatesCard(m_ResolvingCard);
             }
             m_ResolvingCard = null;
@@ -151,7 +151,7 @@ public class ActionPopup_BiddingWar : PopupBase
                     // With animation, the card moves to the resolving slot; without it, the card
                     // is placed there at once.
                     m_AnimationManager.StartAnimation(m_ResolvingCard,
-                        WaterdeepAnimationTargetType.RESOLVE_POSITION, 0,
+                        WaterdeepAnimationTargetType.WAIT_ANIMATION_END, 0,
                         WaterdeepAnimationTargetType.BIDDING_WAR_RESOLVING_CARD, 0, 0, 0f, 0f);
                     m_AnimationManager.SetAnimationRatesCard(m_ResolvingCard);
                 }

@@ -3,7 +3,7 @@
 /// </summary>
 public static class WaterdeepAnimationTargetType
 {
-	public const int RESOLVE_POSITION = 4;
+	public const int WAIT_ANIMATION_END = 4;
 	public const int BIDDING_WAR_RESOLVING_CARD = 27;
 	public const int BIDDING_WAR_CARD_DECK = 28;
 }

@@ -58,7 +58,7 @@
 #define WD_LOC_CORRUPTION               24  /* FIXED eResourceTokenLocation.LOCATION_CORRUPTION [track node, 1-based from the end] */
 #define WD_LOC_CORRUPTION_TRACK         25  /* FIXED eResourceTokenLocation.LOCATION_CORRUPTION_TRACK [first free node] */
 /* C#-only locators (never sent by the library), kept in the same space: */
-#define WD_LOC_WAIT_ANIMATION_END       4   /* WaterdeepAnimationTargetType.RESOLVE_POSITION: a dismissed popup's card goes
+#define WD_LOC_WAIT_ANIMATION_END       4   /* WaterdeepAnimationTargetType.WAIT_ANIMATION_END: a dismissed popup's card goes
                                                back to the resolve position */
 #define WD_LOC_BIDDING_WAR_RESOLVING    27  /* WaterdeepAnimationTargetType.BIDDING_WAR_RESOLVING_CARD */
 #define WD_LOC_BIDDING_WAR_DECK         28  /* WaterdeepAnimationTargetType.BIDDING_WAR_CARD_DECK */
