@@ -279,17 +279,17 @@ public class ActionPopup_SelectResources : PopupBase
             {
                 // The locator indices 0, 1 and 2 must match the card types used in
                 // SetResolvingCard and DismissPopup.
-                m_AnimationManager.SetAnimationLocator((uint)SelectResourcesLocatorID.k_UserSelectResources, 0, m_ResolvingCardQuestLocator);
+                m_AnimationManager.SetAnimationLocator((uint)SynchronizedAnimation.k_UserSelectResources, 0, m_ResolvingCardQuestLocator);
             }
 
             if (m_ResolvingCardIntrigueLocator != null)
             {
-                m_AnimationManager.SetAnimationLocator((uint)SelectResourcesLocatorID.k_UserSelectResources, 1, m_ResolvingCardIntrigueLocator);
+                m_AnimationManager.SetAnimationLocator((uint)SynchronizedAnimation.k_UserSelectResources, 1, m_ResolvingCardIntrigueLocator);
             }
 
             if (m_ResolvingCardBuildingLocator != null)
             {
-                m_AnimationManager.SetAnimationLocator((uint)SelectResourcesLocatorID.k_UserSelectResources, 2, m_ResolvingCardBuildingLocator);
+                m_AnimationManager.SetAnimationLocator((uint)SynchronizedAnimation.k_UserSelectResources, 2, m_ResolvingCardBuildingLocator);
             }
         }
     }
@@ -380,7 +380,7 @@ public class ActionPopup_SelectResources : PopupBase
             {
                 // Runs the opening animation in reverse, from this popup's locator back to the
                 // resolve position, before the reference is cleared.
-                m_AnimationManager.StartAnimation(m_ResolvingCard, (int)SelectResourcesLocatorID.k_UserSelectResources, cardType, (int)SelectResourcesLocatorID.k_ResolvePosition, 0);
+                m_AnimationManager.StartAnimation(m_ResolvingCard, (int)SynchronizedAnimation.k_UserSelectResources, cardType, (int)SynchronizedAnimation.k_None, 0);
                 m_AnimationManager.SetAnimationRatesCard(m_ResolvingCard);
             }
 
@@ -1016,7 +1016,7 @@ public class ActionPopup_SelectResources : PopupBase
                         {
                             // Animates from the resolve position into this popup's locator for the
                             // card type. Otherwise the card is placed there at once.
-                            m_AnimationManager.StartAnimation(m_ResolvingCard, (int)SelectResourcesLocatorID.k_ResolvePosition, 0, (int)SelectResourcesLocatorID.k_UserSelectResources, cardType);
+                            m_AnimationManager.StartAnimation(m_ResolvingCard, (int)SynchronizedAnimation.k_None, 0, (int)SynchronizedAnimation.k_UserSelectResources, cardType);
                             m_AnimationManager.SetAnimationRatesCard(m_ResolvingCard);
                         }
                         else

@@ -62,8 +62,8 @@
                                                back to the resolve position */
 #define WD_LOC_BIDDING_WAR_RESOLVING    27  /* WaterdeepAnimationTargetType.BIDDING_WAR_RESOLVING_CARD */
 #define WD_LOC_BIDDING_WAR_DECK         28  /* WaterdeepAnimationTargetType.BIDDING_WAR_CARD_DECK */
-#define WD_LOC_SYNC_NONE                4   /* SelectResourcesLocatorID.k_ResolvePosition: back to the resolve position, as above */
-#define WD_LOC_SYNC_USER_SELECT         30  /* SelectResourcesLocatorID.k_UserSelectResources [0 quest, 1 intrigue, 2 building] */
+#define WD_LOC_SYNC_NONE                4   /* SynchronizedAnimation.k_None: back to the resolve position, as above */
+#define WD_LOC_SYNC_USER_SELECT         30  /* SynchronizedAnimation.k_UserSelectResources [0 quest, 1 intrigue, 2 building] */
 #define WD_LOC_TEMPORARY_WORKER_DRAG    31  /* EA.TemporaryWorkerDrag */
 
 /* ---- Game event ids (UpdateGame slots; GameEventBuffer handler ids) ---- */
