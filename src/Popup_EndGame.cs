@@ -585,8 +585,7 @@ public class Popup_EndGame : PopupBase
         int maxVp = -1000;
         int maxGold = -1000;
 
-        const int challengeTwo = 3;
-        const int numPlayers = challengeTwo;
+        const int numPlayers = 3;
 
         // The do-while always runs at least once and stops when m_numPlayers reaches numPlayers.
         do
@@ -998,8 +997,8 @@ public class Popup_EndGame : PopupBase
             NetworkGameResultData meta = (NetworkGameResultData)Marshal.PtrToStructure(dataPtr, typeof(NetworkGameResultData));
             for (int i = 0; i < meta.result_player_data.Length; ++i)
             {
-                int oldRating = (int)meta.result_player_data[i].initialRating;
-                int newRating = (int)meta.result_player_data[i].updatedRating;
+                int oldRating = meta.result_player_data[i].initialRating;
+                int newRating = meta.result_player_data[i].updatedRating;
                 int newIndex = -1;
                 for (int p = 0; p < m_breakdownNodes.Length; ++p)
                 {

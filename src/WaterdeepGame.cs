@@ -341,19 +341,19 @@ public partial class WaterdeepGame : MonoBehaviour
 		m_GameEventBuffer.SetUpdateDelegate(WaterdeepLib.UpdateGame);
 		// Event IDs are fixed by the native engine; each maps to exactly one handler here, and
 		// subsystems add their own in Start.
-		m_GameEventBuffer.RegisterEventHandler (1,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventPause);
-		m_GameEventBuffer.RegisterEventHandler (8,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleUpdateActiveQuestList);
-		m_GameEventBuffer.RegisterEventHandler (9,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventQuestCompleted);
-		m_GameEventBuffer.RegisterEventHandler (10,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventPlotQuestEffect);
-		m_GameEventBuffer.RegisterEventHandler (11,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventRevealedCardList);
-		m_GameEventBuffer.RegisterEventHandler (12,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventPlayerChoiceStatus);
-		m_GameEventBuffer.RegisterEventHandler (14,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventMagnifyLordCard);
-		m_GameEventBuffer.RegisterEventHandler (16,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventTutorialAISelectedOption);
-		m_GameEventBuffer.RegisterEventHandler (42,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventCommitPlayerDecision);
-		m_GameEventBuffer.RegisterEventHandler (41,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventLoadProgress);
-		m_GameEventBuffer.RegisterEventHandler (43,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventAchievementData);
-		m_GameEventBuffer.RegisterEventHandler (26,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventGameOver);
-		m_GameEventBuffer.RegisterEventHandler (19,(UnityEngine.Events.UnityAction<IntPtr, GameEventFeedback>) HandleEventRoundAnnounce);
+		m_GameEventBuffer.RegisterEventHandler (1,HandleEventPause);
+		m_GameEventBuffer.RegisterEventHandler (8,HandleUpdateActiveQuestList);
+		m_GameEventBuffer.RegisterEventHandler (9,HandleEventQuestCompleted);
+		m_GameEventBuffer.RegisterEventHandler (10,HandleEventPlotQuestEffect);
+		m_GameEventBuffer.RegisterEventHandler (11,HandleEventRevealedCardList);
+		m_GameEventBuffer.RegisterEventHandler (12,HandleEventPlayerChoiceStatus);
+		m_GameEventBuffer.RegisterEventHandler (14,HandleEventMagnifyLordCard);
+		m_GameEventBuffer.RegisterEventHandler (16,HandleEventTutorialAISelectedOption);
+		m_GameEventBuffer.RegisterEventHandler (42,HandleEventCommitPlayerDecision);
+		m_GameEventBuffer.RegisterEventHandler (41,HandleEventLoadProgress);
+		m_GameEventBuffer.RegisterEventHandler (43,HandleEventAchievementData);
+		m_GameEventBuffer.RegisterEventHandler (26,HandleEventGameOver);
+		m_GameEventBuffer.RegisterEventHandler (19,HandleEventRoundAnnounce);
 	}
 
 	void OnDestroy()
@@ -598,10 +598,10 @@ public partial class WaterdeepGame : MonoBehaviour
 				}
 				GameObject go = null;
 				switch (callout.m_CalloutInstanceType) {
-				case 6:
+				case (int)GameList.Card:
 					go = m_CardManager.GetCardFromInstanceID(instance_id, false);
 					break;
-				case 2:
+				case (int)GameData.eInstanceType.Building:
 					WaterdeepBuilding building = m_BuildingManager.GetBuildingByInstanceID(instance_id, false);
 					if (building != null) {
 						// Building callout index 1 marks the VP token; 2, 3 and 4 mark parts of
@@ -702,7 +702,7 @@ public partial class WaterdeepGame : MonoBehaviour
 	{
 		if (m_Tutorial != null && !m_Tutorial.IsCompleted()) {
 			TutorialStep current_step = m_Tutorial.GetCurrentStep();
-			if (current_step.m_StepType == TutorialStepType.TextPopup && ((current_step.m_StepFlags & 4194304u) != 0)) {
+			if (current_step.m_StepType == TutorialStepType.TextPopup && ((current_step.m_StepFlags & (uint)TutorialStep.EStepFlags.StepFlag_SelectOption) != 0)) {
 				ushort card_ins_id = current_step.GetSelectionID();
 				// A selection ID of 0 lets any card satisfy this step; otherwise only the matching
 				// card does.
@@ -838,7 +838,7 @@ public partial class WaterdeepGame : MonoBehaviour
 			}
 		}
 		//		magnify card
-		if ((current_step.m_StepFlags & 1048576u) != 0) {
+		if ((current_step.m_StepFlags & (uint)TutorialStep.EStepFlags.StepFlag_AdvisorCheckMessage) != 0) {
 			// Magnifies the step's card, first unmagnifying any other card so only one is
 			// enlarged.
 			ushort card_ins_id = current_step.GetSelectionID();
@@ -931,7 +931,7 @@ public partial class WaterdeepGame : MonoBehaviour
 					}
 				}
 			}
-			else if ((current_step.m_StepFlags & 32768u) != 0) {
+			else if ((current_step.m_StepFlags & (uint)TutorialStepFlags.HideAllPopups) != 0) {
 				if (GameOptions.m_OptionCount > 0) {
 					AdvanceTutorial();
 					return;
@@ -1053,14 +1053,14 @@ public partial class WaterdeepGame : MonoBehaviour
 
 	public void OnBeginAnimationCallback(AnimateObject animateObject, int sourceLocatorIndex, int sourceLocatorInstanceID, int destinationLocatorIndex, int destinationLocatorInstanceID)
 	{
-		if (sourceLocatorIndex == 24) {
+		if (sourceLocatorIndex == (int)GameStruct.eResourceTokenLocation.LOCATION_CORRUPTION) {
 			UpdateCorruptionTrack();
 		}
 	}
 
 	public void OnEndAnimationCallback(AnimateObject animateObject, int sourceLocatorIndex, int sourceLocatorInstanceID, int destinationLocatorIndex, int destinationLocatorInstanceID)
 	{
-		if (destinationLocatorIndex == 25) {
+		if (destinationLocatorIndex == (int)GameStruct.eResourceTokenLocation.LOCATION_CORRUPTION_TRACK) {
 			UpdateCorruptionTrack();
 		}
 	}
@@ -1349,9 +1349,9 @@ public partial class WaterdeepGame : MonoBehaviour
 			m_AnimationManager.StartAnimationResource(
 				pendingResources.resource_type,
 				pendingResources.resource_count,
-				3,
+				(int)GameStruct.eResourceTokenLocation.LOCATION_CARD,
 				pendingResources.card_instance_id,
-				20,
+				(int)GameStruct.eResourceTokenLocation.LOCATION_PLAYER,
 				pendingResources.owner_instance_id,
 				0
 				);
@@ -1380,9 +1380,9 @@ public partial class WaterdeepGame : MonoBehaviour
 				float delay_time = m_AnimationManager.AdjustAnimationPauseTime(1.25f, 4f);
 				// The card animates from locator 3 to locator 5 for its owner; if this animation
 				// fails to start, nothing else happens and the update loop is not broken.
-				if (m_AnimationManager.StartAnimation(plot_quest_ao,3,
+				if (m_AnimationManager.StartAnimation(plot_quest_ao,(int)eLocatorIDGlobal.Player_CompletedQuest,
 					event_data.owner_instance_id,
-					5, event_data.owner_instance_id, 
+					(int)eLocatorIDGlobal.PlotQuestAnnounce, event_data.owner_instance_id, 
 					2147483648u, 0.0f, delay_time)) {
 					//	Make animation attractive
 					m_AnimationManager.SetAnimationRatesCard(plot_quest_ao);
@@ -1405,11 +1405,11 @@ public partial class WaterdeepGame : MonoBehaviour
 						// The callback removes itself when it fires, so each pending-resource
 						// record is consumed once.
 						plot_quest_ao.AddOnReachDestinationCallback(PlotQuestEffectReachedDestinationCallback);
-						m_AnimationManager.AddWaitForDestination(5);
+						m_AnimationManager.AddWaitForDestination((int)eLocatorIDGlobal.PlotQuestAnnounce);
 					}
 					// The card is queued to return from locator 5 to locator 3 after the showcase.
-					m_AnimationManager.QueueAnimation(plot_quest_ao, 5, event_data.owner_instance_id, 
-						3, event_data.owner_instance_id, 0, 0f, 0f);
+					m_AnimationManager.QueueAnimation(plot_quest_ao, (int)eLocatorIDGlobal.PlotQuestAnnounce, event_data.owner_instance_id, 
+						(int)eLocatorIDGlobal.Player_CompletedQuest, event_data.owner_instance_id, 0, 0f, 0f);
 
 					if (event_feedback != null) {
 						event_feedback.bBreakFromUpdateLoop = true;
@@ -1663,80 +1663,80 @@ public partial class WaterdeepGame : MonoBehaviour
 		if (!m_PopupManager.HasActiveOrHiddenPopup() || m_PopupManager.GetActivePopup() == EPopups.SELECT_RESOURCES) {
 			// Each hint is checked in turn; if several are selectable at once, the last matching
 			// one in this order decides what the popup shows.
-			if (GameOptions.IsSelectableHint(40976)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_RESOURCEOPTION)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40976,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_RESOURCEOPTION,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40979)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_ADVENTURERS)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40979,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_ADVENTURERS,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40980)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_1ADVENTURER)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40980,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_1ADVENTURER,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40978)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_RESOURCETYPE)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40978,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_RESOURCETYPE,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40972)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.GIVE_RESOURCES)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40972,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.GIVE_RESOURCES,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40982)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.PAY_RESOURCES)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40982,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.PAY_RESOURCES,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40996)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40996,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_CORRUPTIONAMOUNT_TORETURN,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40997)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40997,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_CORRUPTIONAMOUNT_TOREMOVE,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40991)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.ACCEPT_USE_BUILDING)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40991,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.ACCEPT_USE_BUILDING,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40975)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_QUESTTYPE)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40975,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_QUESTTYPE,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
-			if (GameOptions.IsSelectableHint(40970)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.SELECT_TARGETOPPONENT)) {
 				ActionPopup_SelectResources popup = m_PopupManager.GetPopup(EPopups.SELECT_RESOURCES) as ActionPopup_SelectResources;
 				if (popup != null) {
-					popup.UpdateDisplay(GetLocalPlayerIndex(),40970,this);
+					popup.UpdateDisplay(GetLocalPlayerIndex(),SelectionHint.SELECT_TARGETOPPONENT,this);
 					m_PopupManager.SetPopup(EPopups.SELECT_RESOURCES);
 				}
 			}
@@ -1746,7 +1746,7 @@ public partial class WaterdeepGame : MonoBehaviour
 		if (m_TavernAdventurers != null) {
 			// Adventurer tokens 0 to 3 are shown only for classes the local player holds at least
 			// one of; token i selects game option i + 1.
-			if (GameOptions.IsSelectableHint(40989)) {
+			if (GameOptions.IsSelectableHint(SelectionHint.PLACE_TAVERN_ADVENTURER)) {
 				byte[] dataBuffer = new byte[k_maxDataSize];
 				GCHandle hDataBuffer = GCHandle.Alloc(dataBuffer, GCHandleType.Pinned);
 				IntPtr bufPtr = hDataBuffer.AddrOfPinnedObject();
@@ -1795,7 +1795,7 @@ public partial class WaterdeepGame : MonoBehaviour
 				}
 			}
 		}
-		if (GameOptions.IsSelectableHint(40992)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.PLACE_TAVERN_CORRUPTION)) {
 			if (m_TavernCorruption == null) {
 				// The corruption token uses option index 0.
 				m_TavernCorruption = CreatePlaceResource(m_PrefabTavernCorruption,m_LocatorTavernCorruption,0);
@@ -1810,17 +1810,17 @@ public partial class WaterdeepGame : MonoBehaviour
 
 		//	NO ACTION
 		if (m_Button_NoAction != null) {
-			m_Button_NoAction.SetActive(bHighlight && GameOptions.IsSelectableHint(40961) && !m_PopupManager.HasActiveOrHiddenPopup());
+			m_Button_NoAction.SetActive(bHighlight && GameOptions.IsSelectableHint(SelectionHint.NONE) && !m_PopupManager.HasActiveOrHiddenPopup());
 		}
 		//	END TURN
 		if (m_Button_EndTurn != null) {
 			// Because && binds tighter than ||, End Turn stays visible for the whole end-game
 			// sequence regardless of bHighlight or hints.
-			m_Button_EndTurn.SetActive(bHighlight && GameOptions.IsSelectableHint(40960) || m_Popup_EndGame.GetEndGameHasStarted());
+			m_Button_EndTurn.SetActive(bHighlight && GameOptions.IsSelectableHint(SelectionHint.END_TURN) || m_Popup_EndGame.GetEndGameHasStarted());
 		}
 
 		//	Sets local player UI active quests toggle, used to show that additional states can be activated with button presses
-		if (GameOptions.IsSelectableHint(40965)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.COMPLETE_QUEST)) {
 			if (m_LocalPlayerActiveQuestToggle != null && m_LocalPlayerData != null) {
 				WaterdeepAnimationLocator activeQuests = m_LocalPlayerData.GetListActiveQuests();
 				if (activeQuests != null) {
@@ -1830,7 +1830,7 @@ public partial class WaterdeepGame : MonoBehaviour
 						GameObject go = activeQuests.transform.GetChild(i).gameObject;
 						WaterdeepCard card = go.GetComponent<WaterdeepCard>();
 						if (card != null) {
-							if (GameOptions.IsSelectableInstanceIDWithHint((ushort)card.GetCardInstanceID(),(ushort)40965)) {
+							if (GameOptions.IsSelectableInstanceIDWithHint((ushort)card.GetCardInstanceID(),SelectionHint.COMPLETE_QUEST)) {
 								m_LocalPlayerActiveQuestToggle.isOn = true;
 								break;
 							}
@@ -1840,7 +1840,7 @@ public partial class WaterdeepGame : MonoBehaviour
 			}
 		}
 		//		Or if plot quest effect choices are open
-		if (GameOptions.IsSelectableHint(40973) || GameOptions.IsSelectableHint(40993)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.DISCARD_ACTIVEQUEST) || GameOptions.IsSelectableHint(SelectionHint.GIVE_MANDATORYQUEST)) {
 			if (m_LocalPlayerActiveQuestToggle != null) {
 				m_LocalPlayerActiveQuestToggle.isOn = true;
 			}
@@ -1849,7 +1849,7 @@ public partial class WaterdeepGame : MonoBehaviour
 		//	Sets local player UI intrigue cards toggle, used to show that additional states 
 		//		can be activated with button presses
 		//		Or if choosing who betrayed whom for deceive intrigue cards
-		if (GameOptions.IsSelectableHint(40968) || GameOptions.IsSelectableHint(40981)) {
+		if (GameOptions.IsSelectableHint(SelectionHint.PLAY_INTRIGUE) || GameOptions.IsSelectableHint(SelectionHint.DISCARD_INTRIGUE)) {
 			if (m_LocalPlayerIntrigueCardToggle != null) {
 				m_LocalPlayerIntrigueCardToggle.isOn = true;
 			}
@@ -1967,8 +1967,8 @@ public partial class WaterdeepGame : MonoBehaviour
 
 		// Selecting "no action" sends hint 40961 to the engine, and the buttons are hidden first
 		// so they cannot be pressed twice.
-		if (GameOptions.IsSelectableHint(40961)) {
-			GameOptions.SelectOptionByHint(40961);
+		if (GameOptions.IsSelectableHint(SelectionHint.NONE)) {
+			GameOptions.SelectOptionByHint(SelectionHint.NONE);
 		}
 	}
 
@@ -2009,8 +2009,8 @@ public partial class WaterdeepGame : MonoBehaviour
 			if (m_OptionPromptText != null) {
 				m_OptionPromptText.text = string.Empty;
 			}
-			if (GameOptions.IsSelectableHint(40960)) {
-				GameOptions.SelectOptionByHint(40960);
+			if (GameOptions.IsSelectableHint(SelectionHint.END_TURN)) {
+				GameOptions.SelectOptionByHint(SelectionHint.END_TURN);
 				// The end-turn choice is committed at once, together with any queued achievements,
 				// with no separate Commit step.
 				WaterdeepLib.CommitTemporaryMoveBuffer();
