@@ -43,8 +43,8 @@ public static class OnlineScreens
 		UI_Login login = screen.AddComponent<UI_Login>();
 		login.m_emailPrompt = SceneKit.UI("EmailField", screen, typeof(InputField)).GetComponent<InputField>();
 		login.m_passwordPrompt = SceneKit.UI("PasswordField", screen, typeof(InputField)).GetComponent<InputField>();
-		login.m_emailPrompt.selectOnDown = login.m_passwordPrompt;
-		login.m_passwordPrompt.selectOnUp = login.m_emailPrompt;
+		login.m_emailPrompt.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = login.m_passwordPrompt };
+		login.m_passwordPrompt.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = login.m_emailPrompt };
 		login.m_rememberPasswordCheckBox = SceneKit.Toggle("RememberPasswordToggle", screen, false);
 		SceneKit.Button("LoginButton", screen, login.OnClickLoginButton);
 		SceneKit.Button("ForgotPasswordButton", screen, login.OnClickForgotPasswordButton);

@@ -238,14 +238,21 @@ namespace UnityEngine.UI
 		public float fillAmount { get; set; } = 1f;
 	}
 
+	// Keyboard navigation: only the explicit kind, whose neighbours the host sets; none by default.
+	public struct Navigation
+	{
+		public enum Mode { None = 0, Explicit = 4 }
+		public Mode mode { get; set; }
+		public Selectable selectOnUp { get; set; }
+		public Selectable selectOnDown { get; set; }
+	}
+
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		// Neighbours for keyboard navigation, set by the host (explicit navigation); none by default.
-		public Selectable selectOnUp { get; set; }
-		public Selectable selectOnDown { get; set; }
-		public Selectable FindSelectableOnDown() { return selectOnDown; }
-		public Selectable FindSelectableOnUp() { return selectOnUp; }
+		public Navigation navigation { get; set; }
+		public Selectable FindSelectableOnDown() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnDown : null; }
+		public Selectable FindSelectableOnUp() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnUp : null; }
 
 		// Also false under a CanvasGroup that is not interactable, as in Unity.
 		public virtual bool IsInteractable()
