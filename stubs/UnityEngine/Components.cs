@@ -81,31 +81,11 @@ namespace UnityEngine
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { return m_Parameters.TryGetValue(id, out object v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { m_Parameters[id] = value; }
 		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public int GetInteger(int id) { return m_Parameters.TryGetValue(id, out object v) && v is int i ? i : 0; }
-		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
-		public float GetFloat(string name) { return m_Parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f; }
 		public void SetTrigger(string name) { SetBool(name, true); }
-		public void SetTrigger(int id) { SetBool(id, true); }
-		public void ResetTrigger(string name) { SetBool(name, false); }
-		public void ResetTrigger(int id) { SetBool(id, false); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_Current?.name }; }
-
-		public T GetBehaviour<T>() where T : StateMachineBehaviour
-		{
-			T[] all = GetBehaviours<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
-		{
-			List<T> found = new List<T>();
-			foreach (State s in m_States)
-				foreach (StateMachineBehaviour b in s.behaviours)
-					if (b is T t) found.Add(t);
-			return found.ToArray();
-		}
 
 		// Host side: a state entered when the parameter holds the value (bool, int or float); a null value makes the
 		// parameter a trigger, which entering the state resets.

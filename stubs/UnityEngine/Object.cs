@@ -49,12 +49,8 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject m_GameObject;
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 	}
 
@@ -85,7 +81,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_ActiveSelf = true, m_InHierarchy, m_IsAsset, m_DontDestroy;
 		[NonSerialized] internal string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		// Unity's form: typeof(RectTransform) among the components gives the object a RectTransform, as UI objects have.
 		public GameObject(string name, params Type[] components)
@@ -106,7 +101,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public bool CompareTag(string tag) { return m_Tag == tag; }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy { get { return m_InHierarchy; } }
 		public void SetActive(bool value)

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)(PlayerLoop.frameCount * (double)PlayerLoop.k_FrameTime); } }
 		public static float deltaTime { get { return PlayerLoop.k_FrameTime; } }
-		public static int frameCount { get { return PlayerLoop.frameCount; } }
 	}
 
 	public enum KeyCode { None = 0, Tab = 9, Return = 13, Escape = 27, Space = 32, RightShift = 303, LeftShift = 304 }
@@ -54,7 +53,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { LogError(exception); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
 		public static void Assert(bool condition, string message) { if (!condition) LogError("Assertion failed: " + message); }
 	}
 
@@ -115,7 +113,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Remove(key); Save(); }
 		static void Remove(string key) { Values.ints.Remove(key); Values.floats.Remove(key); Values.strings.Remove(key); }
-		public static void DeleteAll() { s_Store = new Store(); Save(); }
 
 		public static int GetInt(string key, int defaultValue = 0) { return Values.ints.TryGetValue(key, out int v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Values.floats.TryGetValue(key, out float v) ? v : defaultValue; }
@@ -143,7 +140,6 @@ namespace UnityEngine
 		}
 		internal static void Clear() { s_Assets.Clear(); }
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			return s_Assets.TryGetValue(path, out Object asset) && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
@@ -175,7 +171,6 @@ namespace UnityEngine.SceneManagement
 		static readonly List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
 		static Scene s_Active = new Scene { name = "", buildIndex = -1 };
 
-		public static int sceneCountInBuildSettings { get { return s_Scenes.Count; } }
 		public static void RegisterScene(string name, Action build) { s_Scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		internal static void Clear() { s_Scenes.Clear(); s_Active = new Scene { name = "", buildIndex = -1 }; }
 
@@ -183,13 +178,6 @@ namespace UnityEngine.SceneManagement
 
 		// The load happens at the start of the next frame, as in Unity.
 		public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex); }
-		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			int index = s_Scenes.FindIndex(s => s.Key == sceneName);
-			if (index < 0) { Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings"); return null; }
-			return LoadSceneAsync(index);
-		}
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
 		{
 			if (sceneBuildIndex < 0 || sceneBuildIndex >= s_Scenes.Count)

@@ -190,8 +190,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> m_Calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_Calls.Add(call); }
-		public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public void Invoke() { foreach (UnityAction call in m_Calls.ToArray()) call(); }
 	}
 
@@ -200,8 +198,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0); }
 	}
 
@@ -210,7 +206,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
 		public void AddListener(UnityAction<T0, T1> call) { m_Calls.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { m_Calls.Remove(call); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> call in m_Calls.ToArray()) call(arg0, arg1); }
 	}
 }
@@ -306,19 +301,16 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable, IPointerClickHandler
 	{
-		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		string m_Text = "";
-		public string text { get { return m_Text; } set { value = value ?? ""; if (value == m_Text) return; m_Text = value; onValueChanged.Invoke(value); } }
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) Select(); }
 	}
 
 	public class ScrollRect : UIBehaviour
 	{
 		public float horizontalNormalizedPosition { get; set; }
-		public float verticalNormalizedPosition { get; set; }
 	}
 
 	public class LayoutElement : UIBehaviour
