@@ -280,7 +280,7 @@ public static partial class GameScene
 	{
 		foreach (string field in fields)
 		{
-			FieldInfo info = Field(target, field);
+			FieldInfo info = SceneKit.Field(target, field);
 			info.SetValue(target, Blank(info.FieldType, field.StartsWith("m_") ? field.Substring(2) : field, parent));
 		}
 	}
@@ -288,7 +288,7 @@ public static partial class GameScene
 	/// <summary>An array field of blank children Name0..Name(count-1).</summary>
 	static Array FillArray(object target, GameObject parent, string field, int count)
 	{
-		FieldInfo info = Field(target, field);
+		FieldInfo info = SceneKit.Field(target, field);
 		Type type = info.FieldType.GetElementType();
 		Array array = Array.CreateInstance(type, count);
 		string name = field.StartsWith("m_") ? field.Substring(2) : field;
@@ -306,15 +306,5 @@ public static partial class GameScene
 		if (type == typeof(Button)) return SceneKit.Button(name, parent);
 		if (type == typeof(Toggle)) return SceneKit.Toggle(name, parent, false);
 		return SceneKit.UI(name, parent, type).GetComponent(type);
-	}
-
-	static FieldInfo Field(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 }

@@ -186,7 +186,7 @@ public static partial class GameScene
 		{
 			object slot = new WaterdeepPause.PausePlayer();
 			Fill(slot, SceneKit.UI("Player" + faction, main), "baseObj", "avatar", "name", "aiBase", "onlineStatusBase", "statsBase", "rating", "timerBase", "timer");
-			Fill(slot, ((GameObject)Field(slot, "aiBase").GetValue(slot)), "aiEasy", "aiMedium", "aiHard");
+			Fill(slot, SceneKit.Get<GameObject>(slot, "aiBase"), "aiEasy", "aiMedium", "aiHard");
 			pause.m_PlayerSlots[faction] = (WaterdeepPause.PausePlayer)slot;
 		}
 
