@@ -99,7 +99,7 @@ public static partial class GameScene
 	static WaterdeepMapMarkers BuildScoreTrack(GameObject board)
 	{
 		WaterdeepMapMarkers markers = Add<WaterdeepMapMarkers>("ScoreTrack", board);
-		markers.m_MapLocators = (GameObject[])FillArray(markers, markers.gameObject, "m_MapLocators", 100);
+		FillArray(markers, markers.gameObject, "m_MapLocators", 100);
 		markers.m_MarkerPrefabs = new GameObject[6];
 		markers.m_mapOffsets = new WaterdeepMapMarkers.MapOffsets[6];
 		for (int faction = 0; faction < 6; faction++)

@@ -30,8 +30,8 @@ public static partial class GameScene
 
 		// The round banner: its intro state starts the pause, its outro state closes the popup.
 		AnnouncePopup_Round round = Popup<AnnouncePopup_Round>("AnnounceRound", popups, typeof(Animator));
-		round.m_roundObjs = (GameObject[])FillArray(round, round.gameObject, "m_roundObjs", 8);
-		round.m_factionObjs = (GameObject[])FillArray(round, round.gameObject, "m_factionObjs", 6);
+		FillArray(round, round.gameObject, "m_roundObjs", 8);
+		FillArray(round, round.gameObject, "m_factionObjs", 6);
 		round.m_roundTitleTexts = new string[8];
 		round.m_roundDescTexts = new string[8];
 		for (int i = 0; i < 8; i++)
