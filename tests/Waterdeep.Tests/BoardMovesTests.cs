@@ -175,7 +175,7 @@ public class BoardMovesTests : GameTest
 		Do("click " + k_Buttons + "/EndTurn");
 
 		const string agent = k_Board + "/Buildings/Waterdeep Harbor 1/Worker: Ann";
-		Assert.True(RunUntil(() => GameOptions.IsSelectableHint(40990), 10));
+		Assert.True(RunUntil(() => GameOptions.IsSelectableHint(SelectionHint.MANIPULATE_AGENT), 10));
 		Do("frames 1");
 		Assert.True(Shown(agent + "/WorkerGlow"));
 		Do("drag \"" + agent + "\" " + k_Board + "/Buildings/Aurora's Realms Shop", "wait 2");

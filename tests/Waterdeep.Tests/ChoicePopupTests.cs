@@ -102,7 +102,7 @@ public class ChoicePopupTests : GameTest
 		Assert.False(Shown(k_Choice + "/Confirm"));
 		Confirm();
 		Assert.True(Shown(k_Choice));
-		Assert.True(GameOptions.IsSelectableHint(40978));
+		Assert.True(GameOptions.IsSelectableHint(SelectionHint.SELECT_RESOURCETYPE));
 
 		Pick("PanelBottomContent/ResourceConvertCleric");
 		Assert.True(Shown(k_Choice + "/Confirm"));

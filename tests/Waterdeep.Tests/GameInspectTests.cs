@@ -112,8 +112,8 @@ public class GameInspectTests : GameTest
 			if (opponent == 1) Do("click \"" + panel + "/Root/TextVictoryPoints\"");
 			int player = Get<PlayerData>(panel).GetPlayerIndex();
 			Assert.Equal(Text(panel + "/Root/TextPlayerName"), Text(k_Chosen + "/TextPlayerName"));
-			Assert.Equal(CardList(8, player), Ids(Object(k_Chosen + "/IntrigueCards").transform));
-			Assert.Equal(CardList(9, player), Ids(Object(k_Chosen + "/ActiveQuests").transform));
+			Assert.Equal(CardList(GameData.WaterdeepInstanceListType.PLAYER_INTRIGUE, player), Ids(Object(k_Chosen + "/IntrigueCards").transform));
+			Assert.Equal(CardList(GameData.WaterdeepInstanceListType.PLAYER_QUEST, player), Ids(Object(k_Chosen + "/ActiveQuests").transform));
 		}
 		Assert.DoesNotContain("Error:", Log);
 	}

@@ -85,7 +85,7 @@ public class GameSceneTests : GameTest
 		foreach (string building in GameScene.k_Buildings)
 		{
 			int id = Get<WaterdeepBuilding>(k_Board + "/Buildings/" + building).GetBuildingInstanceID();
-			Assert.Equal(GameOptions.IsSelectableInstanceIDWithHint((ushort)id, 40962), Shown(Glow(building)));
+			Assert.Equal(GameOptions.IsSelectableInstanceIDWithHint((ushort)id, SelectionHint.ASSIGN_WORKER), Shown(Glow(building)));
 		}
 		Assert.False(Shown(Glow("The Grinning Lion Tavern")));
 		Assert.Equal(GameScene.k_Buildings.Length - 2, GameScene.k_Buildings.Count(building => Shown(Glow(building))));

@@ -193,10 +193,10 @@ public class TutorialTests : GameTest
 		StartTutorial(1);
 		Assert.True(Play(() => At(TutorialStepType.UserAction) && GameOptions.m_OptionCount > 0, 30));
 		// The agent may go to Blackstaff Tower only: the other free spaces are neither offered nor lit.
-		int blackstaff = WaterdeepLib.GetInstanceID(2, "Blackstaff Tower");
+		int blackstaff = WaterdeepLib.GetInstanceID((int)GameData.eInstanceType.Building, "Blackstaff Tower");
 		Assert.Equal(new[] { blackstaff }, Enumerable.Range(0, GameOptions.m_OptionCount).Where(i => !GameOptions.IsOptionIndexHidden(i)).Select(i => (int)GameOptions.GetSelectionIDForOptionIndex(i)));
 		Assert.True(Building(blackstaff).transform.Find("WorkerSpaceGlow").gameObject.activeSelf);
-		Assert.False(Building(WaterdeepLib.GetInstanceID(2, "Field of Triumph")).transform.Find("WorkerSpaceGlow").gameObject.activeSelf);
+		Assert.False(Building(WaterdeepLib.GetInstanceID((int)GameData.eInstanceType.Building, "Field of Triumph")).transform.Find("WorkerSpaceGlow").gameObject.activeSelf);
 
 		// The AI's two waited-for choices (its agent at Castle Waterdeep and its end of turn) lead to the round's end.
 		Assert.True(Play(() => At(TutorialStepType.ContinuePrompt), 300));
