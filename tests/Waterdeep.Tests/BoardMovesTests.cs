@@ -9,8 +9,6 @@ public class BoardMovesTests : GameTest
 {
 	static void Drag(string card, string banner) { Do("drag \"" + card + "\" " + k_Banners + "/" + banner, "wait 1"); }
 
-	static void PlayIntrigue(string card) { Drag(k_Local + "/IntrigueCards/Card: " + card, "PlayIntrigue"); }
-
 	// The opponent's lists show on the chosen opponent's panel (the only opponent here).
 	const string k_Opponent = "/WaterdeepGame/Hud/ActiveOpponent/Root";
 

@@ -15,11 +15,6 @@ public class ChoicePopupTests : GameTest
 
 	static void Confirm() { Do("click " + k_Choice + "/Confirm", "wait 1"); }
 
-	static void PlayIntrigue(string card)
-	{
-		Do("drag \"" + k_Local + "/IntrigueCards/Card: " + card + "\" " + k_Banners + "/PlayIntrigue", "wait 1");
-	}
-
 	static void Buy(string building)
 	{
 		PlaceAgent("Builder's Hall");

@@ -23,10 +23,10 @@ public class GameExpansionTests : GameTest
 		return Shown(count) ? Text(count + "/Count") : "0";
 	}
 
-	static void PlayIntrigue(string card)
+	static void PlayIntrigueAtTheHarbour(string card)
 	{
 		PlaceAgent("Waterdeep Harbor 1");
-		Do("drag \"" + k_Local + "/IntrigueCards/Card: " + card + "\" " + k_Banners + "/PlayIntrigue", "wait 1");
+		PlayIntrigue(card);
 	}
 
 	[Fact]
@@ -75,7 +75,7 @@ public class GameExpansionTests : GameTest
 		EndTurn();
 		string count = kind == "Corruption" ? k_Local + "/NodeCorruption/TextResourceCorruption" : k_Local + "/TextResource" + kind;
 		int held = int.Parse(Text(count));
-		PlayIntrigue(card);
+		PlayIntrigueAtTheHarbour(card);
 		Transform tavern = Object("/WaterdeepGame/Hud/Tavern").transform;
 		Assert.Equal(new[] { kind }, Enumerable.Range(0, tavern.childCount).Select(tavern.GetChild).Where(t => t.childCount > 0).Select(t => t.name));
 		Do("drag \"/WaterdeepGame/Hud/Tavern/" + kind + "/Token(Clone)\" \"" + k_Board + "/Buildings/Blackstaff Tower\"", "wait 1");
@@ -90,7 +90,7 @@ public class GameExpansionTests : GameTest
 	public void TheCorruptionTrackShowsTheTokensTakenFromItAndAgainAfterAnUndo()
 	{
 		StartGame(4, 8);
-		PlayIntrigue("Corrupting Influence");
+		PlayIntrigueAtTheHarbour("Corrupting Influence");
 		for (int token = 1; token <= 2; token++)
 		{
 			Do("drag \"/WaterdeepGame/Hud/WorkerTray/ActiveResource/Token(Clone)\" \"" + k_Board + "/Buildings/" + GameScene.k_Buildings[token] + "\"", "wait 1");

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Plumbing of the game scene's tests: the ways into a game (the create-game screen, as the start command goes, or
@@ -122,6 +121,12 @@ public abstract class GameTest : HostTest
 		Do("drag \"" + k_Worker + "\" " + k_Board + "/Buildings/" + building, "wait 1");
 	}
 
+	/// <summary>Drags one of the local player's intrigue cards (by its name) onto the play banner.</summary>
+	protected static void PlayIntrigue(string card)
+	{
+		Do("drag \"" + k_Local + "/IntrigueCards/Card: " + card + "\" " + k_Banners + "/PlayIntrigue", "wait 1");
+	}
+
 	/// <summary>Ends the local player's turn and waits until it is theirs again (the AI has played).</summary>
 	protected static void EndTurn()
 	{
@@ -134,8 +139,6 @@ public abstract class GameTest : HostTest
 		GameObject go = Object(path);
 		return go != null && go.activeInHierarchy;
 	}
-
-	protected static string Text(string path) { return Get<Text>(path).text; }
 
 	/// <summary>A child's path (cards and workers are named by the game).</summary>
 	protected static string Child(string path, int index) { return path + "/" + Object(path).transform.GetChild(index).name; }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine and the native libraries hold global state.
@@ -61,4 +62,5 @@ public abstract class HostTest : IDisposable
 
 	protected static GameObject Object(string path) { return PlayerLoop.Find(path, true); }
 	protected static T Get<T>(string path) where T : Component { return Object(path).GetComponent<T>(); }
+	protected static string Text(string path) { return Get<Text>(path).text; }
 }

@@ -33,11 +33,6 @@ public class OnlineGameTests : GameTest
 
 	static void BackToLobby() { Assert.True(RunUntil(() => Screen() == "Online Lobby", 10)); }
 
-	static int[] Rows()
-	{
-		return Object(k_Lobby + "/GameList/Content").GetComponentsInChildren<UIP_GameSlot>().Select(s => (int)s.GetNetworkGameID()).ToArray();
-	}
-
 	[Fact]
 	public void AnOnlineGameShowsTheChatInFactionColoursTheTimersAndTheStatusDots()
 	{
@@ -134,7 +129,7 @@ public class OnlineGameTests : GameTest
 		Do("click " + k_Forfeit + "/OkButton");
 		BackToLobby();
 		Do("toggle " + k_Lobby + "/CompletedGamesToggle");
-		Assert.Contains(game, Rows());
+		Assert.Contains(game, OnlineTests.Rows());
 		Assert.DoesNotContain("Error:", Log);
 	}
 
@@ -156,7 +151,7 @@ public class OnlineGameTests : GameTest
 
 		Do("click " + k_EndGame + (rematch ? "/RematchButton" : "/GameOverButton"));
 		BackToLobby();
-		Assert.Equal(rematch ? new[] { 5001, 5002, 5003, 5004, 5005, 5009 } : new[] { 5001, 5002, 5003, 5004, 5005 }, Rows());
+		Assert.Equal(rematch ? new[] { 5001, 5002, 5003, 5004, 5005, 5009 } : new[] { 5001, 5002, 5003, 5004, 5005 }, OnlineTests.Rows());
 		Assert.DoesNotContain("Error:", Log);
 	}
 
@@ -183,7 +178,7 @@ public class OnlineGameTests : GameTest
 		Assert.False(WaterdeepLib.GetIsOnlineGame());
 		BackToLobby();
 		Assert.True(Network.m_Network.m_bConnectedToServer);
-		Assert.Equal(new[] { 5001, 5002, 5003, 5004, 5005 }, Rows());
+		Assert.Equal(new[] { 5001, 5002, 5003, 5004, 5005 }, OnlineTests.Rows());
 		Assert.DoesNotContain("Error:", Log);
 	}
 }

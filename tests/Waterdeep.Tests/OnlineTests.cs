@@ -25,11 +25,10 @@ public class OnlineTests : HostTest
 	}
 
 	static string Screen() { return ScreenManager.instance.GetCurrentScreenName(); }
-	static string Text(string path) { return Get<Text>(path).text; }
 	static string Row(int game) { return k_Lobby + "/GameList/Content/Game" + game; }
 
 	// The ids of the lobby's rows, in order.
-	static int[] Rows()
+	internal static int[] Rows()
 	{
 		return Object(k_Lobby + "/GameList/Content").GetComponentsInChildren<UIP_GameSlot>().Select(s => (int)s.GetNetworkGameID()).ToArray();
 	}
