@@ -122,10 +122,6 @@ int ai_adventurers(const WDGame *g, int p, int code)
 
 static int option_value(const WDGame *g, int p, const WDGameOption *o, const int need[WD_RES_COUNT], uint32_t *data)
 {
-	static const int8_t s_Options[8][WD_RES_COUNT] = {
-		{ 4, 0, 0, 0, 0, 0, 0 }, { 0, 0, 2, 0, 0, 0, 0 }, { 0, 0, 0, 2, 0, 0, 0 }, { 0, 0, 0, 0, 1, 0, 0 }, { 0, 1, 0, 0, 0, 0, 0 },
-		{ 0, 1, 0, 0, 0, 0, 0 }, { 0, 0, 0, 0, 1, 0, 0 }, { 0, 0, 1, 1, 0, 0, 0 }
-	};
 	const int id = o->selection_id;
 	const int b = building_by_id(g, id);
 	const int c = card_by_id(g, id);
@@ -157,7 +153,7 @@ static int option_value(const WDGame *g, int p, const WDGameOption *o, const int
 	case WD_HINT_ACCEPT_USE_BUILDING:
 		return 5;
 	case WD_HINT_SELECT_RESOURCEOPTION:
-		return res_value(need, s_Options[(id & 0xFF) + (id >= 0x100 ? 5 : 0)]);
+		return res_value(need, resource_option(id));
 	case WD_HINT_SELECT_RESOURCETYPE:
 	case WD_HINT_SELECT_1ADVENTURER:
 		return 2 + 4 * need[id];

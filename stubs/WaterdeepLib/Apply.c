@@ -168,14 +168,9 @@ static int apply_step(WDGame *g, WDFrame *f, const WDStep *s, const WDGameOption
 		next_step(f);
 		push_frame(g, FR_CARD, p, c, 0);
 		return 1;
-	case OP_RES_OPTION: {
-		static const int8_t s_Options[8][WD_RES_COUNT] = {
-			{ 4, 0, 0, 0, 0, 0, 0 }, { 0, 0, 2, 0, 0, 0, 0 }, { 0, 0, 0, 2, 0, 0, 0 }, { 0, 0, 0, 0, 1, 0, 0 }, { 0, 1, 0, 0, 0, 0, 0 },
-			{ 0, 1, 0, 0, 0, 0, 0 }, { 0, 0, 0, 0, 1, 0, 0 }, { 0, 0, 1, 1, 0, 0, 0 }
-		};
-		gain_res(g, p, s_Options[(id & 0xFF) + (id >= 0x100 ? 5 : 0)], frame_src_loc(f), frame_src_id(f));
+	case OP_RES_OPTION:
+		gain_res(g, p, resource_option(id), frame_src_loc(f), frame_src_id(f));
 		break;
-	}
 	case OP_RES_TYPE:
 		if (!none) {
 			gain(g, p, WD_RES_GOLD, -2, 0, 0);

@@ -79,6 +79,17 @@ const WDBuildingDef g_BuildingDefs[] = {
 };
 const int g_BuildingDefCount = sizeof(g_BuildingDefs) / sizeof(g_BuildingDefs[0]);
 
+/* The rewards of SELECT_RESOURCEOPTION: ids 0..4 (Call in a Favor), then 0x100..0x102 (Hall of Mirrors). */
+static const int8_t s_ResourceOptions[8][WD_RES_COUNT] = {
+	RES(4, 0, 0, 0, 0, 0, 0), RES(0, 0, 2, 0, 0, 0, 0), RES(0, 0, 0, 2, 0, 0, 0), RES(0, 0, 0, 0, 1, 0, 0), RES(0, 1, 0, 0, 0, 0, 0),
+	RES(0, 1, 0, 0, 0, 0, 0), RES(0, 0, 0, 0, 1, 0, 0), RES(0, 0, 1, 1, 0, 0, 0)
+};
+
+const int8_t *resource_option(int id)
+{
+	return s_ResourceOptions[(id & 0xFF) + (id >= 0x100 ? 5 : 0)];
+}
+
 /* ---- Quest reward steps and intrigue play steps ---- */
 static const WDStep s_DrawIntrigue[] = { STEP(OP_INTRIGUE, 1), END };
 static const WDStep s_TwoAdventurers[] = { STEP(OP_ADVENTURERS, 0x201F), END };

@@ -108,6 +108,7 @@ extern const int g_CardDefCount;
 extern const WDLordDef g_LordDefs[];
 #define LORD_COUNT 11
 extern const char *g_MaskedLordName;
+const int8_t *resource_option(int id);      /* the reward of a SELECT_RESOURCEOPTION id */
 
 /* ---- Game state ---- */
 enum { L_NONE, L_DECK, L_OFFERED, L_HAND, L_ACTIVE, L_COMPLETED, L_DISCARD, L_RESOLVING, L_REVEALED, L_LORD, L_BUILDING };
