@@ -496,6 +496,16 @@ int apply_option(WDGame *g, int index, uint32_t data)
 	return 1;
 }
 
+/* A decision the AI cannot answer is skipped (a step goes on to the next one). */
+void skip_decision(WDGame *g)
+{
+	if (g->dec_kind == DEC_STEP && g->frame_n > 0) {
+		next_step(&g->frames[g->frame_n - 1]);
+	}
+	g->dec_kind = DEC_NONE;
+	rules_advance(g);
+}
+
 /* The agent CanManipulateAgent lets the owner drag: the harbour agent being reassigned. */
 int reassign_worker(const WDGame *g)
 {

@@ -253,6 +253,7 @@ void step_begin(WDGame *g, WDFrame *f, const WDStep *s);
 void step_immediate(WDGame *g, WDFrame *f, const WDStep *s);
 int build_options(const WDGame *g, WDGameOption *opts, const char **prompt);
 int apply_option(WDGame *g, int index, uint32_t data);
+void skip_decision(WDGame *g);
 int reassign_worker(const WDGame *g);
 
 /* ---- Ai.c and Tutorial.c ---- */

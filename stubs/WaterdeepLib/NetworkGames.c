@@ -66,13 +66,7 @@ void net_play_out(WDGame *g)
 		int n = build_options(g, opts, &prompt);
 		int i = n > 0 ? ai_choose(g, opts, n, &data) : -1;
 		if (i < 0 || !apply_option(g, i, data)) {
-			if (g->dec_kind == DEC_STEP && g->frame_n > 0) {
-				g->frames[g->frame_n - 1].step++;
-				g->frames[g->frame_n - 1].begun = 0;
-				g->frames[g->frame_n - 1].count = 0;
-			}
-			g->dec_kind = DEC_NONE;
-			rules_advance(g);
+			skip_decision(g);
 		}
 	}
 	for (int p = 1; p <= g->num_players; ++p) {

@@ -144,14 +144,7 @@ void ai_move(void)
 	int n = build_options(&g_Game, opts, &prompt);
 	int i = n <= 0 ? -1 : g_Game.tutorial ? tutorial_ai_choose(&g_Game, opts, n, &data) : ai_choose(&g_Game, opts, n, &data);
 	if (i < 0 || !apply_option(&g_Game, i, data)) {
-		/* a step the AI cannot answer is skipped */
-		if (g_Game.dec_kind == DEC_STEP && g_Game.frame_n > 0) {
-			g_Game.frames[g_Game.frame_n - 1].step++;
-			g_Game.frames[g_Game.frame_n - 1].begun = 0;
-			g_Game.frames[g_Game.frame_n - 1].count = 0;
-		}
-		g_Game.dec_kind = DEC_NONE;
-		rules_advance(&g_Game);
+		skip_decision(&g_Game);
 	}
 	ev_pause(0, 1, 0);
 	g_CommitRequest = 0;
