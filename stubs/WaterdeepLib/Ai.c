@@ -117,7 +117,7 @@ int ai_adventurers(const WDGame *g, int p, int code)
 		count[best]++;
 		slots--;
 	}
-	return (count[1] << 12) | (count[2] << 8) | (count[3] << 4) | count[4];
+	return (count[WD_RES_CLERIC] << 12) | (count[WD_RES_FIGHTER] << 8) | (count[WD_RES_ROGUE] << 4) | count[WD_RES_WIZARD];
 }
 
 static int option_value(const WDGame *g, int p, const WDGameOption *o, const int need[WD_RES_COUNT], uint32_t *data)
