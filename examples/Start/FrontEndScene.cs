@@ -34,7 +34,8 @@ public static class FrontEndScene
 		BuildHud();
 	}
 
-	static AmbianceController.AmbientSound Sound(string path, int minimumRound, int maximumRound)
+	/// <summary>An ambient clip and the rounds it plays in.</summary>
+	public static AmbianceController.AmbientSound Sound(string path, int minimumRound, int maximumRound)
 	{
 		return new AmbianceController.AmbientSound { path = path, minimumRound = minimumRound, maximumRound = maximumRound };
 	}

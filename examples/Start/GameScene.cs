@@ -112,9 +112,8 @@ public static partial class GameScene
 		ambiance.m_minWaitTime = 2f;
 		ambiance.m_maxWaitTime = 6f;
 		ambiance.m_sounds = new[] {
-			new AmbianceController.AmbientSound { path = Assets.k_AmbienceHarbor, minimumRound = 1, maximumRound = 8 },
-			new AmbianceController.AmbientSound { path = Assets.k_AmbienceMarket, minimumRound = 1, maximumRound = 4 },
-			new AmbianceController.AmbientSound { path = Assets.k_AmbienceTemple, minimumRound = 5, maximumRound = 8 } };
+			FrontEndScene.Sound(Assets.k_AmbienceHarbor, 1, 8), FrontEndScene.Sound(Assets.k_AmbienceMarket, 1, 4),
+			FrontEndScene.Sound(Assets.k_AmbienceTemple, 5, 8) };
 		SceneKit.Set(s_Game, "m_ambiance", ambiance);
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);

@@ -5,11 +5,6 @@ using Xunit;
 
 public class AmbianceTests : HostTest
 {
-	static AmbianceController.AmbientSound Sound(string path, int minimumRound, int maximumRound)
-	{
-		return new AmbianceController.AmbientSound { path = path, minimumRound = minimumRound, maximumRound = maximumRound };
-	}
-
 	// Runs the front end for some seconds (waits of 1 s) and gives the game time, clip and volume of each play.
 	List<string> Play(float seconds, params AmbianceController.AmbientSound[] sounds)
 	{
@@ -36,7 +31,7 @@ public class AmbianceTests : HostTest
 	{
 		PlayerPrefs.SetFloat("Settings_AmbianceVolume", 0.8f);
 		PlayerPrefs.SetInt("Option_Ambient", ambient);
-		List<string> played = Play(40f, Sound(Assets.k_AmbienceHarbor, 1, 8), Sound(Assets.k_AmbienceTemple, 2, 8), Sound(Assets.k_AmbienceMarket, 1, 1));
+		List<string> played = Play(40f, FrontEndScene.Sound(Assets.k_AmbienceHarbor, 1, 8), FrontEndScene.Sound(Assets.k_AmbienceTemple, 2, 8), FrontEndScene.Sound(Assets.k_AmbienceMarket, 1, 1));
 		string at = " at volume " + volume;
 		Assert.Equal(new[] { "1 " + Assets.k_AmbienceMarket + at, "2 " + Assets.k_AmbienceHarbor + at, "33 " + Assets.k_AmbienceHarbor + at, "34 " + Assets.k_AmbienceMarket + at }, played);
 	}
@@ -45,7 +40,7 @@ public class AmbianceTests : HostTest
 	public void AClipThatFailsToLoadIsPassedOverAfterFifteenSeconds()
 	{
 		// Each pass: the harbour plays, 1 s wait, the storm fails for 15 s, then the 30 s wait.
-		List<string> played = Play(100f, Sound("Sounds/Ambience/Storm", 1, 8), Sound(Assets.k_AmbienceHarbor, 1, 8));
+		List<string> played = Play(100f, FrontEndScene.Sound("Sounds/Ambience/Storm", 1, 8), FrontEndScene.Sound(Assets.k_AmbienceHarbor, 1, 8));
 		string harbor = " " + Assets.k_AmbienceHarbor + " at volume 0.5";
 		Assert.Equal(new[] { "1" + harbor, "47" + harbor, "93" + harbor }, played);
 	}
