@@ -231,12 +231,6 @@ void ev_commit(void)
 	push(WD_EVENT_COMMIT_PLAYER_DECISION, 0, 0);
 }
 
-void ev_achievement(int id, int data)
-{
-	WDAchievementData e = { id, data };
-	push(WD_EVENT_ACHIEVEMENT_DATA, &e, sizeof e);
-}
-
 void ev_game_over(int popup)
 {
 	WDGameOver e = { popup };

@@ -287,7 +287,6 @@ void ev_lord(int playerId, int cardId);
 void ev_round(const WDGame *g);
 void ev_load(float progress);
 void ev_commit(void);
-void ev_achievement(int id, int data);
 void ev_game_over(int popup);
 void ev_tutorial_ai(int hint, int id);
 void fill_building_data(const WDGame *g, int b, WDBuildingData *d);
