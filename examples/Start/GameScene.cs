@@ -112,9 +112,8 @@ public static partial class GameScene
 		ambiance.m_minWaitTime = 2f;
 		ambiance.m_maxWaitTime = 6f;
 		ambiance.m_sounds = new[] {
-			new AmbianceController.AmbientSound { path = Assets.k_AmbienceHarbor, minimumRound = 1, maximumRound = 8 },
-			new AmbianceController.AmbientSound { path = Assets.k_AmbienceMarket, minimumRound = 1, maximumRound = 4 },
-			new AmbianceController.AmbientSound { path = Assets.k_AmbienceTemple, minimumRound = 5, maximumRound = 8 } };
+			FrontEndScene.Sound(Assets.k_AmbienceHarbor, 1, 8), FrontEndScene.Sound(Assets.k_AmbienceMarket, 1, 4),
+			FrontEndScene.Sound(Assets.k_AmbienceTemple, 5, 8) };
 		SceneKit.Set(s_Game, "m_ambiance", ambiance);
 
 		BuildPanels(root, board, drag, animation, workers, buildings, magnify);
@@ -280,7 +279,7 @@ public static partial class GameScene
 	{
 		foreach (string field in fields)
 		{
-			FieldInfo info = Field(target, field);
+			FieldInfo info = SceneKit.Field(target, field);
 			info.SetValue(target, Blank(info.FieldType, field.StartsWith("m_") ? field.Substring(2) : field, parent));
 		}
 	}
@@ -288,7 +287,7 @@ public static partial class GameScene
 	/// <summary>An array field of blank children Name0..Name(count-1).</summary>
 	static Array FillArray(object target, GameObject parent, string field, int count)
 	{
-		FieldInfo info = Field(target, field);
+		FieldInfo info = SceneKit.Field(target, field);
 		Type type = info.FieldType.GetElementType();
 		Array array = Array.CreateInstance(type, count);
 		string name = field.StartsWith("m_") ? field.Substring(2) : field;
@@ -306,15 +305,5 @@ public static partial class GameScene
 		if (type == typeof(Button)) return SceneKit.Button(name, parent);
 		if (type == typeof(Toggle)) return SceneKit.Toggle(name, parent, false);
 		return SceneKit.UI(name, parent, type).GetComponent(type);
-	}
-
-	static FieldInfo Field(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 }

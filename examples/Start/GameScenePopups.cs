@@ -30,8 +30,8 @@ public static partial class GameScene
 
 		// The round banner: its intro state starts the pause, its outro state closes the popup.
 		AnnouncePopup_Round round = Popup<AnnouncePopup_Round>("AnnounceRound", popups, typeof(Animator));
-		round.m_roundObjs = (GameObject[])FillArray(round, round.gameObject, "m_roundObjs", 8);
-		round.m_factionObjs = (GameObject[])FillArray(round, round.gameObject, "m_factionObjs", 6);
+		FillArray(round, round.gameObject, "m_roundObjs", 8);
+		FillArray(round, round.gameObject, "m_factionObjs", 6);
 		round.m_roundTitleTexts = new string[8];
 		round.m_roundDescTexts = new string[8];
 		for (int i = 0; i < 8; i++)
@@ -186,7 +186,7 @@ public static partial class GameScene
 		{
 			object slot = new WaterdeepPause.PausePlayer();
 			Fill(slot, SceneKit.UI("Player" + faction, main), "baseObj", "avatar", "name", "aiBase", "onlineStatusBase", "statsBase", "rating", "timerBase", "timer");
-			Fill(slot, ((GameObject)Field(slot, "aiBase").GetValue(slot)), "aiEasy", "aiMedium", "aiHard");
+			Fill(slot, SceneKit.Get<GameObject>(slot, "aiBase"), "aiEasy", "aiMedium", "aiHard");
 			pause.m_PlayerSlots[faction] = (WaterdeepPause.PausePlayer)slot;
 		}
 

@@ -108,6 +108,7 @@ extern const int g_CardDefCount;
 extern const WDLordDef g_LordDefs[];
 #define LORD_COUNT 11
 extern const char *g_MaskedLordName;
+const int8_t *resource_option(int id);      /* the reward of a SELECT_RESOURCEOPTION id */
 
 /* ---- Game state ---- */
 enum { L_NONE, L_DECK, L_OFFERED, L_HAND, L_ACTIVE, L_COMPLETED, L_DISCARD, L_RESOLVING, L_REVEALED, L_LORD, L_BUILDING };
@@ -252,6 +253,7 @@ void step_begin(WDGame *g, WDFrame *f, const WDStep *s);
 void step_immediate(WDGame *g, WDFrame *f, const WDStep *s);
 int build_options(const WDGame *g, WDGameOption *opts, const char **prompt);
 int apply_option(WDGame *g, int index, uint32_t data);
+void skip_decision(WDGame *g);
 int reassign_worker(const WDGame *g);
 
 /* ---- Ai.c and Tutorial.c ---- */
@@ -285,7 +287,6 @@ void ev_lord(int playerId, int cardId);
 void ev_round(const WDGame *g);
 void ev_load(float progress);
 void ev_commit(void);
-void ev_achievement(int id, int data);
 void ev_game_over(int popup);
 void ev_tutorial_ai(int hint, int id);
 void fill_building_data(const WDGame *g, int b, WDBuildingData *d);

@@ -9,8 +9,6 @@ public class BoardMovesTests : GameTest
 {
 	static void Drag(string card, string banner) { Do("drag \"" + card + "\" " + k_Banners + "/" + banner, "wait 1"); }
 
-	static void PlayIntrigue(string card) { Drag(k_Local + "/IntrigueCards/Card: " + card, "PlayIntrigue"); }
-
 	// The opponent's lists show on the chosen opponent's panel (the only opponent here).
 	const string k_Opponent = "/WaterdeepGame/Hud/ActiveOpponent/Root";
 
@@ -175,7 +173,7 @@ public class BoardMovesTests : GameTest
 		Do("click " + k_Buttons + "/EndTurn");
 
 		const string agent = k_Board + "/Buildings/Waterdeep Harbor 1/Worker: Ann";
-		Assert.True(RunUntil(() => GameOptions.IsSelectableHint(40990), 10));
+		Assert.True(RunUntil(() => GameOptions.IsSelectableHint(SelectionHint.MANIPULATE_AGENT), 10));
 		Do("frames 1");
 		Assert.True(Shown(agent + "/WorkerGlow"));
 		Do("drag \"" + agent + "\" " + k_Board + "/Buildings/Aurora's Realms Shop", "wait 2");

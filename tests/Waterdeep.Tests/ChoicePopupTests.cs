@@ -15,11 +15,6 @@ public class ChoicePopupTests : GameTest
 
 	static void Confirm() { Do("click " + k_Choice + "/Confirm", "wait 1"); }
 
-	static void PlayIntrigue(string card)
-	{
-		Do("drag \"" + k_Local + "/IntrigueCards/Card: " + card + "\" " + k_Banners + "/PlayIntrigue", "wait 1");
-	}
-
 	static void Buy(string building)
 	{
 		PlaceAgent("Builder's Hall");
@@ -102,7 +97,7 @@ public class ChoicePopupTests : GameTest
 		Assert.False(Shown(k_Choice + "/Confirm"));
 		Confirm();
 		Assert.True(Shown(k_Choice));
-		Assert.True(GameOptions.IsSelectableHint(40978));
+		Assert.True(GameOptions.IsSelectableHint(SelectionHint.SELECT_RESOURCETYPE));
 
 		Pick("PanelBottomContent/ResourceConvertCleric");
 		Assert.True(Shown(k_Choice + "/Confirm"));
